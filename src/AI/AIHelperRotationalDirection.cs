@@ -1,0 +1,7 @@
+namespace SkinningSample.AI
+{
+    public enum AIHelperRotationalDirection
+    {
+        Neither, Left, Right
+    }
+}

@@ -1,0 +1,9 @@
+namespace SkinningSample.AI
+{
+    public enum BargerAIStates
+    {
+        NotState,
+        Loiter,
+        RunningBurst
+    }
+}

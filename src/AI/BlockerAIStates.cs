@@ -1,0 +1,9 @@
+namespace SkinningSample.AI
+{
+    public enum BlockerAIStates
+    {
+        NotState,
+        Approach,
+        Loiter
+    }
+}

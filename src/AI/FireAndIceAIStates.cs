@@ -1,0 +1,10 @@
+namespace SkinningSample.AI
+{
+    public enum FireAndIceAIStates
+    {
+        NotState,
+        Menace,
+        WalkTowards,
+        Loiter
+    }
+}

@@ -1,0 +1,17 @@
+using Microsoft.Xna.Framework;
+using EddsXNAPatterns.Collections;
+using SkinningSample.CharacterSpecific;
+
+namespace SkinningSample.AI
+{
+    public enum GenericAIStates
+    {
+        GoTowards,
+        GoAway,
+        Approach,
+        Attack1,
+        Loiter,
+        WomanWaitToKick
+    }
+
+}

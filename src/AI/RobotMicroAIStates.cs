@@ -1,0 +1,9 @@
+namespace SkinningSample.AI
+{
+    public enum RobotMicroAIStates
+    {
+        NotState,
+        Approach,
+        Loiter
+    }
+}

@@ -1,0 +1,42 @@
+#region Using Statements
+using Microsoft.Xna.Framework;
+using RendavanXNAPatternsV2;
+using RendavanXNAPatternsV2.FiniteStateMachines;
+#endregion
+
+
+namespace SkinningSample.AI
+{
+    /// <summary>
+    /// Single-state machine. The robot starts in MenaceApproach and is put back there on every
+    /// reset.
+    /// </summary>
+    public class RobotMiniAIStateMachine : AIStateMachine
+    {
+        public RobotMiniAIStateMachine()
+            : base()
+        {
+
+        }
+
+        protected override void BuildDerivedStateMachine()
+        {
+            // The state must be added before the change request that names it.
+            AddState((int)RobotMiniAIStates.MenaceApproach, new RobotMiniMenaceApproach());
+            RequestStateChange((int)RobotMiniAIStates.MenaceApproach);
+        }
+
+        protected override void RefreshAllToStartUp()
+        {
+            RequestStateChange((int)RobotMiniAIStates.MenaceApproach);
+        }
+
+        protected override void SetDefaultState()
+        {
+
+        }
+
+        
+
+    }//eoc
+}

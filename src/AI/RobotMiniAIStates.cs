@@ -1,0 +1,8 @@
+namespace SkinningSample.AI
+{
+    public enum RobotMiniAIStates
+    {
+        NotState,
+        Approach
+    }
+}

@@ -1,0 +1,9 @@
+namespace SkinningSample.AI
+{
+    public enum ScareDAIStates
+    {
+        NotState,
+        Loiter,
+        CircleToBehind
+    }
+}

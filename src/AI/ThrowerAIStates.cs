@@ -1,0 +1,10 @@
+namespace SkinningSample.AI
+{
+    public enum ThrowerAIStates
+    {
+        NotState,
+        Approach,
+        Loiter,
+        WalkInAndThrow
+    }
+}

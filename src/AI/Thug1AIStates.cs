@@ -1,0 +1,9 @@
+namespace SkinningSample.AI
+{
+    public enum Thug1AIStates
+    {
+        Loiter,
+        Wander,
+        Attack
+    }
+}

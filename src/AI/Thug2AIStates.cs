@@ -1,0 +1,9 @@
+namespace SkinningSample.AI
+{
+    public enum Thug2AIStates
+    {
+        Loiter,
+        Wander,
+        Attack
+    }
+}

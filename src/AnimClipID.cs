@@ -1,0 +1,111 @@
+/// <summary>
+/// Identifies each animation clip, grouped by character.
+/// </summary>
+public enum AnimClipID
+{
+    NotSet,
+    TestDummy_Walk,
+    TestDummy_Walk_Hardman,
+    TestDummy_Punch,
+    TestDummy_Jump,
+    TestDummy_JumpKick,
+    TestDummy_Dash,
+    TestDummy_Stance,
+    TestDummy_LeftJab,
+    TestDummy_StomachPunch,
+    TestDummy_Uppercut,
+    TestDummy_DashingUppercut,
+    TestDummy_Grab,
+    TestDummy_Headbutt,
+    TestDummy_KnockBack,
+    TestDummy_KnockDown,
+    TestDummy_FlipBackUp,
+    TestDummy_SpecialPowerMove,
+    TestDummy_Pickup,
+    TestDummy_GroundPunch,
+    TestDummy_Throw,
+    TestDummy_BindPose,
+    TestDummy_Swipe,
+    TestDummy_Special1,
+
+    TestDummy_WholeAnimation,
+    TestDummy_DebugTest,
+    Roxy_Slap,
+
+
+    Robot_Stance,
+    Robot_Walk,
+    Robot_Run,
+    Robot_Jump,
+    Robot_FootStompShort,
+    Robot_FootStompLong,
+    Robot_Die,
+    Robot_Roar,
+    Robot_Flame,
+    Robot_TurningLeft,
+
+    RobotMayor_TurningLeft,
+    RobotMayor_Stance,
+    RobotMayor_Walk,
+    RobotMayor_Run,
+    RobotMayor_Jump,
+    RobotMayor_FootStompShort,
+    RobotMayor_Die,
+    RobotMayor_Roar,
+    RobotMayor_Flame,
+
+
+    LeroyWaistcoat_Walk,
+    Leroy_WalkSideways_Left,
+    LeroyWaistcoat_Stance,
+    LeroyWaistcoat_Punch,
+    LeroyWaistcoat_KnockBack,
+    LeroyWaistcoat_KnockDown,
+    LeroyWaistcoat_FlipBackUp,
+    LeroyWaistcoat_Kick,
+    LeroyWaistcoat_Jump,
+    LeroyWaistcoat_JumpKick,
+    LeroyWaistcoat_Idle1,
+    LeroyWaistcoat_Idle2,
+
+    LeroyWaistcoat_ZombieStance,
+    LeroyWaistcoat_ZombieWalk,
+    LeroyWaistcoat_ZombieLurch,
+    
+
+    
+
+    Woman_Walk,
+    Woman_WalkSideways_Left,
+    Woman_WalkSideways_Right,
+    Woman_Stance,
+    Woman_KnockBack,
+    Woman_KnockDown,
+    Woman_FlipBackUp,
+    Woman_BackFlip,
+    Woman_TurningKick,
+    Woman_Slap,
+    Woman_BackStep,
+
+    Barger_Stance,
+    Barger_Run,
+    Barger_RunningBarge,
+    Barger_KnockBack,
+    Barger_KnockDown,
+    Barger_FlipBackUp,
+    Barger_Punch,
+    Barger_WalkSideways_Left,
+
+    Thrower_Stance,
+    Thrower_Walk,
+    Thrower_WalkSideways_Left,
+    Thrower_KnockBack,
+    Thrower_KnockDown,
+    Thrower_FlipBackUp,
+    Thrower_Throw,
+    Thrower_Taunt,
+    Thrower_Punch,
+    Thrower_Block,
+    Thrower_Headbutt
+
+}

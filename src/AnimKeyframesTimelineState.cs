@@ -1,0 +1,7 @@
+namespace SkinningSample
+{
+    enum AnimKeyframesTimelineState
+    {
+        Playing, Paused, Stopped
+    }
+}

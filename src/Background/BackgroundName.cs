@@ -1,0 +1,11 @@
+namespace SkinningSample.Background
+{
+    public enum BackgroundName
+    {
+        NotSet,
+        DaSlumz,
+        Cemetery,
+        Laboratory,
+        Mansion
+    }
+}

@@ -1,0 +1,14 @@
+namespace SkinningSample.CharacterSpecific
+{
+    enum BargerCharacterStates
+    {
+        WalkAndStance,
+        KnockBack,
+        KnockDown,
+        Grabbed,
+        Grounded,
+        GetUp,
+        KnockedDead,
+        Punch
+    }
+}

@@ -1,0 +1,13 @@
+namespace SkinningSample.CharacterSpecific
+{
+    enum RobotMayorCharacterStates
+    {
+        WalkAndStance,
+        RunningStomp,
+        Jump,
+        FootStompShort,
+        Die,
+        Roar,
+        TurningFlame
+    }
+}

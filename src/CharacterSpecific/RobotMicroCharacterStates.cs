@@ -1,0 +1,9 @@
+namespace SkinningSample.CharacterSpecific
+{
+    enum RobotMicroCharacterStates
+    {
+        WalkAndStance,
+        Jump,
+        Die
+    }
+}

@@ -1,0 +1,9 @@
+namespace SkinningSample.CharacterSpecific
+{
+    enum RobotMiniCharacterStates
+    {
+        WalkAndStance,
+        Explode,
+        Roar
+    }
+}

@@ -1,0 +1,13 @@
+namespace SkinningSample.CharacterSpecific
+{
+    enum ZombieCharacterStates
+    {
+        WalkAndStance,
+        KnockBack,
+        KnockDown,
+        Grounded,
+        KnockedDead,
+        LurchingAttack,
+        GroundAttack
+    }
+}

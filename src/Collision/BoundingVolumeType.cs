@@ -1,0 +1,10 @@
+namespace SkinningSample.Collision
+{
+    public enum BoundingVolumeType
+    {
+        Sphere,
+        Capsule,
+        BoundingVolumeGroup
+    }
+
+}

@@ -1,0 +1,13 @@
+namespace SkinningSample.Collision
+{
+    public enum GrabCouplingMessage
+    {
+        NotSet,
+        Thrown,
+        BuddyThrown,
+        HeadButtNormal,
+        HeadbuttKnockdown,
+        PositionOffset
+
+    }
+}

@@ -1,0 +1,12 @@
+namespace SkinningSample.Collision
+{
+    public enum HitResponseDescription
+    {
+        Light,
+        Uppercut,
+        Headbutt,
+        OmniMedium,
+        AirbornHitForwards,
+        JumpKick
+    }
+}

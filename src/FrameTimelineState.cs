@@ -1,0 +1,9 @@
+namespace SkinningSample
+{
+    enum FrameTimelineState
+    {
+        Playing,
+        Paused,
+        Stopped
+    }
+}

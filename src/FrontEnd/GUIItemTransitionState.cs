@@ -1,0 +1,9 @@
+namespace SkinningSample.FrontEnd
+{
+    enum GUIItemTransitionState
+    {
+        Arrived,
+        GoingIn,
+        GoingOut
+    }
+}

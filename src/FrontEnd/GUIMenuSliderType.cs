@@ -1,0 +1,9 @@
+namespace SkinningSample.FrontEnd
+{
+    enum GUIMenuSliderType
+    {
+        String,
+        Numeric,
+        NumericGraphical
+    }
+}

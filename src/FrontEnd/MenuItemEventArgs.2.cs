@@ -1,0 +1,4 @@
+namespace SkinningSample.FrontEnd
+{
+    public delegate void MenuItemEventHandler(object sender, MenuItemEventArgs e);
+}

@@ -1,0 +1,10 @@
+namespace SkinningSample.FrontEnd
+{
+    enum ScreenTransitionState
+    {
+        ScreenNotActive,
+        Arrived,
+        GoingIn,
+        GoingOut
+    }
+}

@@ -1,0 +1,10 @@
+namespace SkinningSample.GameWorld
+{
+    public enum GameLevelEventEndingType
+    {
+        Notset,
+        Good,
+        Evil,
+        Sleazy
+    }
+}

@@ -1,0 +1,8 @@
+namespace SkinningSample.GameWorld
+{
+    public enum GameLevelEventSpecialProperty
+    {
+        NoFlagsSet,
+        IsBystander
+    }
+}

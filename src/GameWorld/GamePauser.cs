@@ -1,0 +1,9 @@
+namespace SkinningSample.GameWorld
+{
+    public enum GamePauser
+    {
+        NotSet,
+        PausedBy_PlayerOne,
+        PausedBy_PlayerTwo
+    }
+}

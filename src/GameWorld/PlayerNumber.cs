@@ -1,0 +1,8 @@
+namespace SkinningSample.GameWorld
+{
+    public enum PlayerNumber
+    {
+        PlayerOne,
+        PlayerTwo
+    }
+}

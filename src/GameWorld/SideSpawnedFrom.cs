@@ -1,0 +1,8 @@
+namespace SkinningSample.GameWorld
+{
+    public enum SideSpawnedFrom
+    {
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,13 @@
+namespace SkinningSample.GlobalIdentifiers
+{
+    public enum PickupItemType
+    {
+        NotSet,
+        Chicken,
+        GoldBar,
+        PowerPill,
+        DeathPill,
+        DrunkPill
+    }
+
+}

@@ -1,0 +1,12 @@
+namespace SkinningSample.GlobalIdentifiers
+{
+    public enum PillEffect
+    {
+        NoEffect,
+        Drunk,
+        Powerful,
+        DeathPill,
+        InvincibleGetUp
+    }
+
+}

@@ -1,0 +1,9 @@
+namespace SkinningSample.GlobalIdentifiers
+{
+    public enum PlayerSide
+    {
+        PlayerOneSide,
+        PlayerTwoSide
+    }
+
+}

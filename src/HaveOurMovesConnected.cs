@@ -1,0 +1,9 @@
+namespace SkinningSample
+{
+    enum HaveOurMovesConnected
+    {
+        NoMessage,
+        MovesHasConnected,
+        MoveHasNotConnected
+    }
+}

@@ -1,0 +1,8 @@
+namespace SkinningSample
+{
+    enum OurHitState
+    {
+        NoHitMessage,
+        HasBeenHit
+    }
+}

@@ -1,0 +1,9 @@
+namespace SkinningSample
+{
+    public enum PlayerControllerType
+    {
+        NotSet,
+        Human,
+        AI
+    }
+}

@@ -1,0 +1,11 @@
+namespace SkinningSample
+{
+    public enum UPHandleHitPriority
+    {
+        NoResponse,
+        HitBack,
+        HitBackDead,
+        KnockDown,
+        FireAndIceCollisionHack
+    }
+}

@@ -1,0 +1,9 @@
+namespace SkinningSample
+{
+    enum UPPlayAnim
+    {
+        NoAnimation,
+        HitBack,
+        KnockDown
+    }
+}

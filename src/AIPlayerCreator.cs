@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.CoreMathematics;
-using RendavanXNAPatternsV2.LinkedListV2;
+using EddsXNAPatternsV2;
 
-using XmlContents;
 
 using SkinningSample.Collision;
 using SkinningSample.GameWorld;

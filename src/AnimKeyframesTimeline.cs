@@ -2,8 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System.Xml.Serialization;
 
-using GetSet;
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 
 namespace SkinningSample
 {

@@ -3,9 +3,6 @@ using System.Linq;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 
-using SkinningSample.BGameCollisionInterfaces;
-using SkinningSample.Rendering;
-using SkinningSample.BGameAnimation;
 
 
 

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using EddsXNAPatternsV2;
-using SkinningSample.PickupsSpace;
 
 
 namespace SkinningSample

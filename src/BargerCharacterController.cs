@@ -3,12 +3,8 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-using RendavanXNAPatternsV2.FiniteStateMachines;
-using RendavanXNAPatternsV2.FrameTimelineV2;
-using RendavanXNAPatternsV2.CoreMathematics;
 
 using SkinningSample;
-using SkinningSample.Effects;
 using SkinningSample.Collision;
 using SkinningSample.GameWorld;
 using SkinningSample.GlobalIdentifiers;

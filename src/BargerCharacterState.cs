@@ -1,12 +1,10 @@
 #define release
 
 using Microsoft.Xna.Framework;
-using RendavanXNAPatternsV2.FiniteStateMachines;
 
 using SkinningSample.Collision;
 using SkinningSample.GlobalIdentifiers;
 using SkinningSample.Miscellaneous;
-using SkinningSample.Animation;
 using SkinningSample.Particles;
 using SkinningSample.AI;
 using SkinningSample.GameWorld;

@@ -2,8 +2,6 @@
 
 using Microsoft.Xna.Framework;
 
-using RendavanXNAPatternsV2.FiniteStateMachines;
-using RendavanXNAPatternsV2.FrameTimelineV2;
 
 
 namespace SkinningSample

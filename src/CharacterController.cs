@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 using SkinningSample.GlobalIdentifiers;
 using SkinningSample.CharacterSpecific;
 using SkinningSample.Collision;
 using SkinningSample.GameWorld;
 using SkinningSample.AI;
 using SkinningSample.Background;
-using SkinningSample.PS3;
 
 namespace SkinningSample
 {

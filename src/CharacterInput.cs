@@ -3,7 +3,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 
 
 namespace SkinningSample

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 
 namespace SkinningSample
 {

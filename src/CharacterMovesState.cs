@@ -5,7 +5,6 @@ using EddsXNAPatternsV2;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using SkinningSample.AI;
-using EddsXNAPatternsV2.Timelines;
 using SkinningSample.GlobalIdentifiers;
 using SkinningSample.Gamer;
 using SkinningSample.GameWorld;

@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using SkinningSample.Background;
 using SkinningSample.GameWorld;
-using SkinningSample.Physics;
 
 using EddsXNAPatternsV2;
 

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using SkinningSample.GameWorld;
-using EddsXNAPatternsV2.Others;
 using EddsXNAPatternsV2;
 using SkinningSample.Collision;
 using SkinningSample.GlobalIdentifiers;

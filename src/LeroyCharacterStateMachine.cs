@@ -2,14 +2,8 @@ using Microsoft.Xna.Framework;
 using EddsXNAPatternsV2;
 using EddsXNAPatternsV2.FiniteStateMachines;
 using SkinningSample.GameWorld;
-using SkinningSample.Camera;
-using SkinningSample.Players;
-using SkinningSample.Lights;
 using SkinningSample.Collision;
-using SkinningSample.CollisionVolumes;
-using SkinningSample.Characters;
 using SkinningSample.HUD;
-using BasicModel.AnimationInformation;
 
 namespace SkinningSample
 {

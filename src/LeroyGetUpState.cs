@@ -3,10 +3,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 using SkinningSample.GameWorld;
 using SkinningSample.HUD;
-using SkinningSample.Physics;
-using SkinningSample.Curves;
 
-using SpriteCutter;
 
 namespace SkinningSample
 {

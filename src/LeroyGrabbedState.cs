@@ -2,8 +2,7 @@
 
 using Microsoft.Xna.Framework;
 
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.FrameTimelineV2;
+using EddsXNAPatternsV2;
 
 
 namespace SkinningSample

@@ -3,8 +3,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using SkinningSample.GameWorld;
 using SkinningSample.HUD;
-using SkinningSample.Physics;
-using SkinningSample.Curves;
 
 namespace SkinningSample
 {

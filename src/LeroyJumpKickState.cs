@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
 using EddsXNAPatternsV2;
-using EddsXNAPatternsV2.Model;
 
 using SkinningSample.Collision;
 

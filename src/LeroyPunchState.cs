@@ -3,7 +3,6 @@ using EddsXNAPatternsV2;
 using EddsXNAPatternsV2.FiniteStateMachines;
 using SkinningSample.Collision;
 using SkinningSample.GameWorld;
-using SkinningSample.CollisionVolumes;
 using SkinningSample.AI;
 
 namespace SkinningSample

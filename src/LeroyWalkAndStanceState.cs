@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using EddsXNAPatternsV2;
 using EddsXNAPatternsV2.FiniteStateMachines;
-using BasicModel.AnimationInformation;
 using SkinningSample.Collision;
 using SkinningSample.GameWorld;
-using SkinningSample.CollisionVolumes;
-using SkinningSample.Characters;
 using SkinningSample.AI;
 
 namespace SkinningSample

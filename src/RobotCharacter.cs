@@ -1,5 +1,5 @@
 using System;
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 using Microsoft.Xna.Framework;
 using SkinningSample.Collision;
 using SkinningSample.Particles;

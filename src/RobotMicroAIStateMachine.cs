@@ -2,9 +2,7 @@
 
 using Microsoft.Xna.Framework;
 
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.FiniteStateMachines;
-using RendavanXNAPatternsV2.CoreMathematics;
+using EddsXNAPatternsV2;
 
 using SkinningSample.Collision;
 using SkinningSample.GlobalIdentifiers;

@@ -6,10 +6,6 @@ using SkinningSample.Input;
 using SkinningSample.GameWorld;
 using SkinningSample.Collision;
 using SkinningSample.Particles;
-using SkinningSample.Graphics;
-using SkinningSample.Misc;
-using SkinningSample.Graphics.Misc;
-using SkinningSample.StateMachines;
 
 namespace SkinningSample
 {

@@ -2,11 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using EddsXNAPatternsV2;
 using SkinningSample.GameWorld;
-using AIFramework.FiniteStateMachines;
-using SkinningSample.TestDummyMapObjects;
 using SkinningSample.Collision;
-using SkinningSample.Map;
-using SkinningSample.GameEffects;
 
 
 namespace SkinningSample

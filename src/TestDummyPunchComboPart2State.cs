@@ -2,13 +2,9 @@
 using System;
 
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Graphics;
 
-using RendavanXNAPatternsV2.FiniteStateMachines;
-using RendavanXNAPatternsV2.FrameTimelineV2;
 
-using SkinningSample.Animation;
 using SkinningSample.Collision;
 
 

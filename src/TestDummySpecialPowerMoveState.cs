@@ -1,13 +1,9 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using SkinningSample.Input;
-using SkinningSample.GameStates;
 using SkinningSample.GameWorld;
 using SkinningSample.Particles;
-using SkinningSample.Graphics;
-using SkinningSample.Misc;
 using SkinningSample.Collision;
-using SkinningSample.StateMachines;
 
 namespace SkinningSample
 {

@@ -2,10 +2,8 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using EddsXNAPatternsV2;
-using EddsXNAPatternsV2.BasicPhysics;
 using EddsXNAPatternsV2.FiniteStateMachines;
 using EddsXNAPatternsV2.CollisionPrimitives;
-using EddsXNAPatternsV2.CollisionContainers;
 
 namespace SkinningSample
 {

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
 using EddsXNAPatternsV2;
 using EddsXNAPatternsV2.CollisionPrimitives;
-using EddsXNAPatternsV2.CollisionContainers;
 using EddsXNAPatternsV2.FiniteStateMachines;
 
 namespace SkinningSample

@@ -2,7 +2,6 @@ namespace SkinningSample.AI
 {
     using System;
     using Microsoft.Xna.Framework;
-    using EddsXNAPatterns;
     using EddsXNAPatternsV2;
     using Microsoft.Xna.Framework.Graphics;
 

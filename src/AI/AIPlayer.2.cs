@@ -3,8 +3,6 @@ namespace SkinningSample.AI
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
 
-    using EddsXNAPatterns;
-    using EddsXNAPatterns.FiniteStateMachines;
     using EddsXNAPatternsV2.FiniteStateMachines;
 
     using Microsoft.Xna.Framework.Input;

@@ -1,6 +1,5 @@
 namespace SkinningSample.AI
 {
-    using EddsXNAPatterns.FiniteStateMachines;
     using EddsXNAPatternsV2;
     using EddsXNAPatternsV2.FiniteStateMachines;
     using SkinningSample.HUD;

@@ -1,9 +1,7 @@
 using Microsoft.Xna.Framework;
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.FiniteStateMachines;
-using RendavanXNAPatternsV2.GarbageFree;
+using EddsXNAPatternsV2;
+using EddsXNAPatternsV2.GarbageFree;
 using SkinningSample.GameWorld;
-using RendavanXNAPatternsV2.HelpersSpecificToGame;
 using SkinningSample.CharacterSpecific;
 using SkinningSample.Collision;
 

@@ -1,10 +1,8 @@
 using Microsoft.Xna.Framework;
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.FiniteStateMachines;
+using EddsXNAPatternsV2;
 using SkinningSample.GameWorld;
 using SkinningSample.AI;
 
-using RendavanXNAPatternsV2.HelpersSpecificToGame;
 
 namespace SkinningSample.AI
 {

@@ -1,10 +1,8 @@
 using Microsoft.Xna.Framework;
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.FiniteStateMachines;
-using RendavanXNAPatternsV2.GarbageFree;
+using EddsXNAPatternsV2;
+using EddsXNAPatternsV2.GarbageFree;
 using SkinningSample.GameWorld;
 
-using RendavanXNAPatternsV2.HelpersSpecificToGame;
 
 
 namespace SkinningSample.AI

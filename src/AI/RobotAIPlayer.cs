@@ -1,6 +1,4 @@
 using Microsoft.Xna.Framework;
-using EddsXNAPatterns.Collections;
-using SkinningSample.Services;
 using SkinningSample.GameWorld;
 using SkinningSample.GlobalIdentifiers;
 using EddsXNAPatternsV2.FiniteStateMachines;

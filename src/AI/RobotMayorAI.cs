@@ -6,8 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
 using EddsXNAPatternsV2;
-using EddsXNAPatternsV2.AI;
-using EddsXNAPatternsV2.AI.Management;
 
 using SkinningSample.CharacterSpecific;
 using SkinningSample.GlobalIdentifiers;

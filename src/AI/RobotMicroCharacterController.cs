@@ -1,6 +1,6 @@
 using SkinningSample.AI;
 using SkinningSample.Particles;
-using RendavanXNAPatternsV2.GarbageFree;
+using EddsXNAPatternsV2.GarbageFree;
 using Microsoft.Xna.Framework;
 
 namespace SkinningSample.AI
@@ -88,7 +88,7 @@ namespace SkinningSample.AI
 
             float last_ang = record_Angle.GetEndItem();
 
-            float ang_dif = RendavanXNAPatternsV2.GeneralMathsHelpers.FindAngleDifference(last_ang, ang);
+            float ang_dif = EddsXNAPatternsV2.GeneralMathsHelpers.FindAngleDifference(last_ang, ang);
 
             float changeMaco = MathHelper.ToRadians(60);
 
@@ -181,7 +181,7 @@ namespace SkinningSample.AI
                 menaceDistance = 1.90f;
 
                 // About one chance in 180 each frame of breaking off to loiter.
-                if (RendavanXNAPatternsV2.GenerateRandom.Chance_OneOutOf(180))
+                if (EddsXNAPatternsV2.GenerateRandom.Chance_OneOutOf(180))
                 {
                     RequestStateChange(ThrowerAIStates.Loiter, true);
                     return;
@@ -189,7 +189,7 @@ namespace SkinningSample.AI
 
                 // grab!!!
                 if (AI_HaveGotHumanTargetAndNotGrounded() && AI_IsHumanTargetWithinRange(this.menaceDistance + 0.5f) &&
-                    RendavanXNAPatternsV2.GenerateRandom.ChancePerSecond_OneOutOf(3))
+                    EddsXNAPatternsV2.GenerateRandom.ChancePerSecond_OneOutOf(3))
                 {
                     RequestStateChange(ThrowerAIStates.WalkInAndThrow, true);
                     return;
@@ -217,10 +217,10 @@ namespace SkinningSample.AI
                         // A random shift of up to 50 degrees either way from the current angle, at
                         // a distance of 1.4 to 2.4 units.
                         this.currentAngleRelativeToVictim += 
-                           RendavanXNAPatternsV2.GenerateRandom.Float(-ang_r, ang_r);
-                        this.currentAngleRelativeToVictim = RendavanXNAPatternsV2.GeneralMathsHelpers.WrapAngle(
+                           EddsXNAPatternsV2.GenerateRandom.Float(-ang_r, ang_r);
+                        this.currentAngleRelativeToVictim = EddsXNAPatternsV2.GeneralMathsHelpers.WrapAngle(
                             this.currentAngleRelativeToVictim);
-                        float dist = RendavanXNAPatternsV2.GenerateRandom.Float(
+                        float dist = EddsXNAPatternsV2.GenerateRandom.Float(
                             this.menaceDistance - 0.5f, this.menaceDistance + 0.5f);
                         PickTargetPoint(this.currentAngleRelativeToVictim, dist);
                         this.AI_TurnTowardsAttacker();
@@ -242,10 +242,10 @@ namespace SkinningSample.AI
                     {
                         // Each new strafe point is between 15 and 50 degrees from the last, either
                         // way, so the enemy keeps moving.
-                        this.currentAngleRelativeToVictim += RendavanXNAPatternsV2.GenerateRandom.FloatPositiveOrNegative(
+                        this.currentAngleRelativeToVictim += EddsXNAPatternsV2.GenerateRandom.FloatPositiveOrNegative(
                             MathHelper.ToRadians(15), MathHelper.ToRadians(50));
-                        this.currentAngleRelativeToVictim = RendavanXNAPatternsV2.GeneralMathsHelpers.WrapAngle(this.currentAngleRelativeToVictim);
-                        float dist = RendavanXNAPatternsV2.GenerateRandom.Float(
+                        this.currentAngleRelativeToVictim = EddsXNAPatternsV2.GeneralMathsHelpers.WrapAngle(this.currentAngleRelativeToVictim);
+                        float dist = EddsXNAPatternsV2.GenerateRandom.Float(
                             this.menaceDistance - 0.10f, this.menaceDistance + 0.10f);
                         this.PickTargetPoint(this.currentAngleRelativeToVictim,
                              dist);
@@ -304,7 +304,7 @@ namespace SkinningSample.AI
         public override void EnterAI()
         {
             // Loiters for 15 to 120 frames, and only leaves once there is a standing human target.
-            loiterTime = RendavanXNAPatternsV2.GenerateRandom.Integer(15, 120);
+            loiterTime = EddsXNAPatternsV2.GenerateRandom.Integer(15, 120);
         }
 
         public override void UpdateAI()
@@ -330,7 +330,7 @@ namespace SkinningSample.AI
 
         public override void EnterAI()
         {
-            this.loiterTime = RendavanXNAPatternsV2.GenerateRandom.Integer_NumberOfFramesFromSeconds(1.5f, 1.75f);
+            this.loiterTime = EddsXNAPatternsV2.GenerateRandom.Integer_NumberOfFramesFromSeconds(1.5f, 1.75f);
             this.numberGrabAttempts = 0;
         }
 

@@ -3,8 +3,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.FiniteStateMachines;
+using EddsXNAPatternsV2;
 
 #endregion
 

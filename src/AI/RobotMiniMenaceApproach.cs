@@ -1,7 +1,6 @@
 #region Using Statements
 using Microsoft.Xna.Framework;
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.FiniteStateMachines;
+using EddsXNAPatternsV2;
 #endregion
 
 namespace SkinningSample.AI

@@ -6,7 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using SkinningSample.GameWorld;
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 
 /* ////////////////////////////////////////////////
  *  BackgroundPlayArea

@@ -1,5 +1,5 @@
 using Microsoft.Xna.Framework;
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 using SkinningSample.GlobalIdentifiers;
 
 namespace SkinningSample.CharacterSpecific

@@ -1,4 +1,4 @@
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 using SkinningSample.GlobalIdentifiers;
 
 namespace SkinningSample.CharacterSpecific

@@ -1,6 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 using SkinningSample.GlobalIdentifiers;
 using SkinningSample.Collision;
 

@@ -1,4 +1,4 @@
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 using Microsoft.Xna.Framework;
 using SkinningSample.Collision;
 

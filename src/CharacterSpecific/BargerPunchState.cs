@@ -2,14 +2,10 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using SkinningSample.Input;
-using SkinningSample.GameStates;
 using SkinningSample.GameWorld;
 using SkinningSample.Particles;
-using SkinningSample.Misc;
 using SkinningSample.Collision;
 using EddsXNAPatternsV2;
-using SkinningSample.GameObjects;
-using SkinningSample.StateMachines;
 
 namespace SkinningSample.CharacterSpecific
 {

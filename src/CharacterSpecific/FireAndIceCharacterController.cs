@@ -1,10 +1,9 @@
 using Microsoft.Xna.Framework;
 
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 
 using SkinningSample.AI;
 using SkinningSample.Collision;
-using SkinningSample.AnimLib;
 using SkinningSample.Particles;
 using SkinningSample.GlobalIdentifiers;
 using SkinningSample.GameWorld;

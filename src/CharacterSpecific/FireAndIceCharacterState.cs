@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 using Microsoft.Xna.Framework;
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 
 using SkinningSample.GameWorld;
 using SkinningSample.GlobalIdentifiers;

@@ -5,11 +5,8 @@ using EddsXNAPatternsV2;
 
 
 using SkinningSample.GameWorld;
-using SkinningSample.AnimationChannelFolder;
-using SkinningSample.ScreenGroups.Controllers;
 using SkinningSample.Collision;
 using SkinningSample.Particles;
-using SkinningSample.GameStates;
 
 
 namespace SkinningSample.CharacterSpecific

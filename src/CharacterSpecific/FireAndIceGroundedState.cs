@@ -1,4 +1,4 @@
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 
 namespace SkinningSample.CharacterSpecific
 {

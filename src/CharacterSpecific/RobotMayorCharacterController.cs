@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework;
 
 using SkinningSample.Collision;
 
-using AnimModelManagement = SkinningSample.AnimModelManagement;
 
 namespace SkinningSample.CharacterSpecific
 {

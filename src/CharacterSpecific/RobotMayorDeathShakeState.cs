@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Input;
 using SkinningSample.GameWorld;
 using SkinningSample.HUD;
 using SkinningSample.Particles;
-using SkinningSample.CommonTasks;
 
 namespace SkinningSample.CharacterSpecific
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 using Microsoft.Xna.Framework;
 using SkinningSample.Collision;
 using SkinningSample.Particles;

@@ -1,4 +1,3 @@
-using RendavanXNAPatternsV2.FiniteStateMachines;
 
 namespace SkinningSample.CharacterSpecific
 {

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using SkinningSample.AnimationSystem;
 using Microsoft.Xna.Framework.Graphics;
 using EddsXNAPatternsV2;
 using SkinningSample.GameWorld;

@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using EddsXNAPatterns.Collections;
 using SkinningSample.Collision;
 using SkinningSample.GameWorld;
 using SkinningSample.AI;

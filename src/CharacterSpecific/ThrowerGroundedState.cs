@@ -1,7 +1,5 @@
 using Microsoft.Xna.Framework;
 using SkinningSample.Collision;
-using SkinningSample.DemoMoveProperties;
-using SkinningSample.SyncPhysDemoSpecifics;
 using EddsXNAPatternsV2;
 
 namespace SkinningSample.CharacterSpecific

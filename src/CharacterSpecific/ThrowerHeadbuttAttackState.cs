@@ -1,4 +1,3 @@
-using SkinningSample.DemoMoveProperties;
 using SkinningSample.Collision;
 using EddsXNAPatternsV2;
 

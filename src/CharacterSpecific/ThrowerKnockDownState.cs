@@ -1,5 +1,4 @@
 using Microsoft.Xna.Framework;
-using SkinningSample.DemoMoveProperties;
 using SkinningSample.Collision;
 
 namespace SkinningSample.CharacterSpecific

@@ -1,4 +1,3 @@
-using SkinningSample.DemoMoveProperties;
 
 namespace SkinningSample.CharacterSpecific
 {

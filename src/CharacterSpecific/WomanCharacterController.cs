@@ -5,16 +5,12 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.FiniteStateMachines;
-using RendavanXNAPatternsV2.GarbageFree;
-using RendavanXNAPatternsV2.HelpersSpecificToGame;
+using EddsXNAPatternsV2;
+using EddsXNAPatternsV2.GarbageFree;
 using SkinnedModel;
-using RendavanXNAPatternsV2.TextureHelpers;
 using SkinningSample.Collision;
 using SkinningSample.GameWorld;
 using SkinningSample.GlobalIdentifiers;
-using SkinningSample.WorldEntities.ItemClasses;
 
 namespace SkinningSample.CharacterSpecific
 {

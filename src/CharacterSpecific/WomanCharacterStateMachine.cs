@@ -6,9 +6,6 @@ using Microsoft.Xna.Framework.Input;
 using EddsXNAPatternsV2;
 
 using SkinningSample;
-using SkinningSample.BGameAnimation;
-using SkinningSample.BGameState;
-using SkinningSample.BGameMessaging;
 using SkinningSample.Collision;
 
 

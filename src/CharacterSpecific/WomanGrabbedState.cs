@@ -1,12 +1,9 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using EddsXNAPatternsV2;
-using EddsXNAPatternsV2.BasicPhysics;
 using EddsXNAPatternsV2.FiniteStateMachines;
 using EddsXNAPatternsV2.CollisionPrimitives;
-using EddsXNAPatternsV2.CollisionContainers;
 using SkinningSample.GlobalIdentifiers;
-using SkinningSample.Sound;
 using SkinningSample.AI;
 using SkinningSample.Collision;
 

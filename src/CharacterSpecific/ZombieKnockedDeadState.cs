@@ -5,11 +5,8 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.HelpersSpecificToGame;
+using EddsXNAPatternsV2;
 using SkinnedModel;
-using RendavanXNAPatternsV2.TextureHelpers;
-using RendavanXNAPatternsV2.FiniteStateMachines;
 using SkinningSample.Collision;
 
 

@@ -2,9 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
 
-using Visual_Movement_Editor.GameCode.AnimationHelpers;
 using SkinningSample.GlobalIdentifiers;
-using SkinningSample.HAL;
 using SkinningSample.GameWorld;
 
 namespace SkinningSample.Collision

@@ -4,8 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 using SkinningSample.Particles;
-using SkinningSample.GlobalConstants;
-using SkinningSample.HAL;
 using SkinningSample.GameWorld;
 
 namespace SkinningSample.Collision

@@ -9,7 +9,6 @@
 using System;
 
 using Microsoft.Xna.Framework;
-using KeyframedSkinning;
 using Microsoft.Xna.Framework.Graphics;
 using SkinningSample.GameWorld;
 

@@ -28,7 +28,7 @@ namespace SkinningSample.FrontEnd
 
           if( allow_but_after_counter < 60)
           {
-            QualalinInput.Hack_BlankAllUIInput_ShouldSortOutControlFocusInstead();
+            OrganonInput.Hack_BlankAllUIInput_ShouldSortOutControlFocusInstead();
           }
 
           gui.UpdateFromMultipleJoypads_ThatArePlayingNow_Hack(HasControlFocus);

@@ -103,8 +103,8 @@ namespace SkinningSample.FrontEnd
             // if the user pressed a cancel or confirm button
             // then it exits out of the intro screen and 
             // goes back to the title screen.
-            if (QualalinInput.AnyJoypad.uiInfo.CancelPressed ||
-                QualalinInput.AnyJoypad.uiInfo.AcceptPressed)
+            if (OrganonInput.AnyJoypad.uiInfo.CancelPressed ||
+                OrganonInput.AnyJoypad.uiInfo.AcceptPressed)
             {
                 BackToTitleScreen();
                 return;

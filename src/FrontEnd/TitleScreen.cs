@@ -242,7 +242,7 @@ namespace SkinningSample.FrontEnd
             // Accept is ignored for the first 121 updates (about two seconds) and while
             // transitioning, so the press that opened this screen cannot skip it.
             if (this.frameCounterTitleScreen > 120 &&
-                     QualalinInput.AnyJoypad.uiInfo.AcceptPressed &&
+                     OrganonInput.AnyJoypad.uiInfo.AcceptPressed &&
                      transitionState == ScreenTransitionState.Arrived)
             {
                 AudioManager.PlayMenuAcceptSound();

@@ -1,4 +1,3 @@
-using GameMode;
 using SkinningSample.Background;
 using SkinningSample.GameWorld;
 using SkinningSample.GlobalIdentifiers;

@@ -4,7 +4,7 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 using SkinningSample.GlobalIdentifiers;
 using SkinningSample.GameWorld;
 using SkinningSample.HUD;

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.GarbageFree;
+using EddsXNAPatternsV2;
+using EddsXNAPatternsV2.GarbageFree;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
@@ -12,9 +12,7 @@ using Microsoft.Xna.Framework.Input;
 
 using SkinningSample.Background;
 using SkinningSample.GlobalIdentifiers;
-using SkinningSample.Content;
 using SkinningSample.HUD;
-using SkinningSample.GamePlay;
 using SkinningSample.Collision;
 using SkinningSample.Particles;
 using SkinningSample.EnergyAndPickups;
@@ -1007,7 +1005,7 @@ namespace SkinningSample.GameWorld
 
         private static void Debug_AddAnotherCharacter_1()
         {
-            Vector3 pos = new Vector3(RendavanXNAPatternsV2.GenerateRandom.Float(5f, 10f), 0f, RendavanXNAPatternsV2.GenerateRandom.Float(0.5f, 3f));
+            Vector3 pos = new Vector3(EddsXNAPatternsV2.GenerateRandom.Float(5f, 10f), 0f, EddsXNAPatternsV2.GenerateRandom.Float(0.5f, 3f));
 
             pos = World.BG.GetPlaceToStartPlayer(PlayerSide.PlayerOneSide);
 
@@ -1020,7 +1018,7 @@ namespace SkinningSample.GameWorld
 
         private static void Debug_AddAnotherCharacter_2()
         {
-            Vector3 pos = new Vector3(RendavanXNAPatternsV2.GenerateRandom.Float(5f, 10f), 0f, RendavanXNAPatternsV2.GenerateRandom.Float(0.5f, 3f));
+            Vector3 pos = new Vector3(EddsXNAPatternsV2.GenerateRandom.Float(5f, 10f), 0f, EddsXNAPatternsV2.GenerateRandom.Float(0.5f, 3f));
 
             pos = World.BG.GetPlaceToStartPlayer(PlayerSide.PlayerOneSide);
 
@@ -1029,7 +1027,7 @@ namespace SkinningSample.GameWorld
 
         private static void Debug_AddAnotherCharacter_Woman()
         {
-            Vector3 pos = new Vector3(RendavanXNAPatternsV2.GenerateRandom.Float(5f, 10f), 0f, RendavanXNAPatternsV2.GenerateRandom.Float(0.5f, 3f));
+            Vector3 pos = new Vector3(EddsXNAPatternsV2.GenerateRandom.Float(5f, 10f), 0f, EddsXNAPatternsV2.GenerateRandom.Float(0.5f, 3f));
 
             pos = World.BG.GetPlaceToStartPlayer(PlayerSide.PlayerOneSide);
 
@@ -1722,7 +1720,7 @@ namespace SkinningSample.GameWorld
             public static void Debug_AddPickupItemInMiddleOfScreen(PickupItemType item_type)
             {
                 Vector3 pos = World.BG.GetCentrePointInCameraView();
-                pos.Z = RendavanXNAPatternsV2.GenerateRandom.Float(0.25f, 3.75f);
+                pos.Z = EddsXNAPatternsV2.GenerateRandom.Float(0.25f, 3.75f);
 
                 Pickups.AddPickupItem(item_type, pos);
             }
@@ -1899,7 +1897,7 @@ namespace SkinningSample.GameWorld
 
             private static GameLevelEvent[] levelEvents;
             private static GFLinkedList<ChainedSpawnRecord> charactersToBeSpawned;
-            private static RendavanXNAPatternsV2.GarbageFree.GFIntegerList newlyDeceasedCharacters;
+            private static EddsXNAPatternsV2.GarbageFree.GFIntegerList newlyDeceasedCharacters;
 
             private static bool humanPlayerUnderCPUControlForCutScenes;
             private static bool havePickedUpLoot;
@@ -1977,8 +1975,8 @@ namespace SkinningSample.GameWorld
 
                 // The pending spawns list and the deaths list come from the GarbageFree library,
                 // with fixed starting capacities.
-                World.LevelEvents.charactersToBeSpawned = new RendavanXNAPatternsV2.GFLinkedList<ChainedSpawnRecord>(100);
-                World.LevelEvents.newlyDeceasedCharacters = new RendavanXNAPatternsV2.GarbageFree.GFIntegerList(World.MaximumNumberOfCharacters);
+                World.LevelEvents.charactersToBeSpawned = new EddsXNAPatternsV2.GFLinkedList<ChainedSpawnRecord>(100);
+                World.LevelEvents.newlyDeceasedCharacters = new EddsXNAPatternsV2.GarbageFree.GFIntegerList(World.MaximumNumberOfCharacters);
 
                 World.LevelEvents.ClearAll();
             }
@@ -3134,7 +3132,7 @@ namespace SkinningSample.GameWorld
             }
             public static Vector3 GetPointRandomPointWithinCurrentCameraView()
             {
-                return World.Background.Camera.GetPointWithinCurrentCameraView(RendavanXNAPatternsV2.GenerateRandom.Float(), RendavanXNAPatternsV2.GenerateRandom.Float());
+                return World.Background.Camera.GetPointWithinCurrentCameraView(EddsXNAPatternsV2.GenerateRandom.Float(), EddsXNAPatternsV2.GenerateRandom.Float());
             }
             /// <summary>
             /// The offset is in metres beyond the left (negative) or right (positive) edge of the

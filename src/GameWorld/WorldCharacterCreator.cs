@@ -5,10 +5,8 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 using SkinningSample.GlobalIdentifiers;
-using SkinningSample.AITree;
 
 using EddsXNAPatternsV2;
-using EddsXNAPatternsV2.ClassExtensions;
 
 namespace SkinningSample.GameWorld
 {

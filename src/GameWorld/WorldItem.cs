@@ -1,4 +1,3 @@
-using EddsXNAPatternsV2.ClassExtensions;
 using SkinningSample.Collision;
 
 namespace SkinningSample.GameWorld

@@ -1,7 +1,7 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.GarbageFree;
+using EddsXNAPatternsV2;
+using EddsXNAPatternsV2.GarbageFree;
 
 using SkinningSample.GlobalIdentifiers;
 

@@ -2,10 +2,8 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.HelpersSpecificToGame;
-using RendavanXNAPatternsV2.TextureHelpers;
-using RendavanXNAPatternsV2.GarbageFree;
+using EddsXNAPatternsV2;
+using EddsXNAPatternsV2.GarbageFree;
 
 
 

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Content;
 using SkinningSample.Gamer;
 using SkinningSample.FrontEnd;
 using SkinningSample.GlobalIdentifiers;
-using SkinningSample.Characters;
 using SkinningSample.Background;
 
 using EddsXNAPatternsV2.GarbageFree;

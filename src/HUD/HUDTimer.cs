@@ -1,6 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using RendavanXNAPatternsV2;
+using EddsXNAPatternsV2;
 
 
 namespace SkinningSample.HUD

@@ -59,17 +59,17 @@ namespace SkinningSample.Input
 
         public static bool HACK_PressingStart(PlayerIndex i)
         {
-            return QualalinInput.UI_ButtonPressed_Start(i);
+            return OrganonInput.UI_ButtonPressed_Start(i);
         }
 
         public static bool HACK_Pressing_Start_Or_Button_A(PlayerIndex i)
         {
-            return QualalinInput.UI_ButtonPressed_Accept(i);
+            return OrganonInput.UI_ButtonPressed_Accept(i);
         }
 
         public static bool HACK_Pressing_Cancel(PlayerIndex i)
         {
-            return QualalinInput.UI_ButtonPressed_Cancel(i);
+            return OrganonInput.UI_ButtonPressed_Cancel(i);
         }
 
         public static void Rumble_UpdateRumbleState()

@@ -2,11 +2,7 @@ using EddsXNAPatternsV2;
 using Microsoft.Xna.Framework;
 using SkinningSample.Collision;
 using SkinningSample.GameWorld;
-using SkinningSample.Map;
-using SkinningSample.Map.MapGen;
 using SkinningSample.Particles;
-using SkinningSample.ScreenGroups;
-using SkinningSample.ScreenGroups.Controllers;
 
 namespace SkinningSample.Particles
 {

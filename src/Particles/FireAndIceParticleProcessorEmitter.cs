@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using EddsXNAPatternsV2;
-using EddsXNAPatternsV2.LinearMathWrapper;
 
 namespace SkinningSample.Particles
 {

@@ -3,8 +3,7 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using RendavanXNAPatternsV2;
-using RendavanXNAPatternsV2.HelpersSpecificToGame;
+using EddsXNAPatternsV2;
 
 using SkinningSample.Collision;
 

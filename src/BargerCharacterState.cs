@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 
 using SkinningSample.Collision;
 using SkinningSample.GlobalIdentifiers;
-using SkinningSample.Miscellaneous;
 using SkinningSample.Particles;
 using SkinningSample.AI;
 using SkinningSample.GameWorld;
@@ -75,23 +74,23 @@ namespace SkinningSample
                     (int)knockDown_StateId, (int)knockBack_StateId);
             }
             /// <summary>
-            /// Passing Invalid for the knockback state leaves only the knockdown reaction.
+            /// Passing 0 (no state) for the knockback state leaves only the knockdown reaction.
             /// </summary>
             public bool UniversalCollisionMessagesDispatcher_KnockDownOnly(
                 BargerCharacterStates knockDown_StateId)
             {
                 return base.UniversalCollisionMessagesDispatcher_General(
-                    (int)knockDown_StateId,(int)BargerCharacterStates.Invalid);
+                    (int)knockDown_StateId, 0);
             }
 
             /// <summary>
-            /// Passing Invalid for the knockdown state leaves only the knockback reaction.
+            /// Passing 0 (no state) for the knockdown state leaves only the knockback reaction.
             /// </summary>
             public bool UniversalCollisionMessagesDispatcher_KnockBackOnly(
                 BargerCharacterStates knockBack_StateId)
             {
                 return base.UniversalCollisionMessagesDispatcher_General(
-                    (int)BargerCharacterStates.Invalid, (int)knockBack_StateId);
+                    0, (int)knockBack_StateId);
             }
 
             #endregion

@@ -152,7 +152,7 @@ namespace SkinningSample
                 if (moveStates == null)
                     return false;
                 int id = moveStates.GetCurrentStateID();
-                return id == (int)MoveStateIDs.DropFromTheAir_0;
+                return id == (int)TestDummyCharacterStates.DropDown;
             }
         }
 
@@ -163,10 +163,10 @@ namespace SkinningSample
                 if (moveStates == null)
                     return false;
                 int id = moveStates.GetCurrentStateID();
-                return id == (int)MoveStateIDs.Ready_0 ||
-                       id == (int)MoveStateIDs.ReadyForCounter_0 ||
-                       id == (int)MoveStateIDs.Idle_1 ||
-                       id == (int)MoveStateIDs.FireAndIceIdle_0;
+                return id == (int)TestDummyCharacterStates.KnockDown ||
+                       id == (int)TestDummyCharacterStates.Grounded ||
+                       id == (int)TestDummyCharacterStates.GetUp ||
+                       id == (int)TestDummyCharacterStates.KnockedDead;
             }
         }
 
@@ -177,7 +177,7 @@ namespace SkinningSample
                 if (moveStates == null)
                     return false;
                 int id = moveStates.GetCurrentStateID();
-                return id == (int)MoveStateIDs.DrunkWalkStance_0;
+                return id == (int)LeroyCharacterStates.WalkAndStance;
             }
         }
     #endregion

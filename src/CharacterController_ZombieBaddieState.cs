@@ -428,7 +428,7 @@ namespace SkinningSample
 
                     const MiscMoveProperty removePropertyOnlyIfPresent 
                         = MiscMoveProperty.KDFlag_TransferKnockDownAbility
-                        | MiscMoveProperty.IsThisHitKnockDown
+                        | MiscMoveProperty.KnockDown
                         | MiscMoveProperty.UsesOnlyHandsAndFeetCollisionSpheres;
 
                     // Strips the transfer, knock-down and hands-and-feet flags and adds

@@ -64,7 +64,7 @@ namespace SkinningSample
         {
             if (this.HaveFellowBystandersBeenHitOnThisLevel())
             {
-                this.RequestStateChange(LeroyCharacterStates.Stance);
+                this.RequestStateChange((int)LeroyCharacterStates.WalkAndStance);
             }
         }
 

@@ -30,11 +30,11 @@ namespace SkinningSample
             // bystander opens in its dialog state, any other Leroy starts walking.
             if (HasDialogTalk_WorldCharacterSpecialProperty() == true)
             {
-                base.RequestStateChange((int)LeroyStates.LeroyDialog1);
+                base.RequestStateChange((int)LeroyCharacterStates.BystanderDialog1);
             }
             else
             {
-                base.RequestStateChange((int)LeroyStates.WalkAndStance);
+                base.RequestStateChange((int)LeroyCharacterStates.WalkAndStance);
             }
         }
 
@@ -48,11 +48,11 @@ namespace SkinningSample
 
             if (HasDialogTalk_WorldCharacterSpecialProperty() == true)
             {
-                base.RequestStateChange((int)LeroyStates.LeroyDialog1);
+                base.RequestStateChange((int)LeroyCharacterStates.BystanderDialog1);
             }
             else
             {
-                base.RequestStateChange((int)LeroyStates.WalkAndStance);
+                base.RequestStateChange((int)LeroyCharacterStates.WalkAndStance);
             }
         }
 
@@ -79,18 +79,18 @@ namespace SkinningSample
         protected override void BuildDerivedStateMachine()
         {
             // Every state id that any Leroy state requests must be registered here.
-            AddState((int)LeroyStates.WalkAndStance, new LeroyWalkAndStanceState());
-            AddState((int)LeroyStates.Punch, new LeroyPunchState());
-            AddState((int)LeroyStates.Jump, new LeroyJumpState());
-            AddState((int)LeroyStates.KnockBack, new LeroyKnockBackState());
-            AddState((int)LeroyStates.KnockDown, new LeroyKnockDownState());
-            AddState((int)LeroyStates.Grabbed, new LeroyGrabbedState());
-            AddState((int)LeroyStates.Grounded, new LeroyGroundedState());
-            AddState((int)LeroyStates.GetUp, new LeroyGetUpState());
-            AddState((int)LeroyStates.KnockedDead, new LeroyKnockedDeadState());
-            AddState((int)LeroyStates.LeroyDialog1, new LeroyBystanderDialog1State());
-            AddState((int)LeroyStates.Kick, new LeroyKickState());
-            AddState((int)LeroyStates.JumpKick, new LeroyJumpKickState());
+            AddState((int)LeroyCharacterStates.WalkAndStance, new LeroyWalkAndStanceState());
+            AddState((int)LeroyCharacterStates.Punch, new LeroyPunchState());
+            AddState((int)LeroyCharacterStates.Jump, new LeroyJumpState());
+            AddState((int)LeroyCharacterStates.KnockBack, new LeroyKnockBackState());
+            AddState((int)LeroyCharacterStates.KnockDown, new LeroyKnockDownState());
+            AddState((int)LeroyCharacterStates.Grabbed, new LeroyGrabbedState());
+            AddState((int)LeroyCharacterStates.Grounded, new LeroyGroundedState());
+            AddState((int)LeroyCharacterStates.GetUp, new LeroyGetUpState());
+            AddState((int)LeroyCharacterStates.KnockedDead, new LeroyKnockedDeadState());
+            AddState((int)LeroyCharacterStates.BystanderDialog1, new LeroyBystanderDialog1State());
+            AddState((int)LeroyCharacterStates.Kick, new LeroyKickState());
+            AddState((int)LeroyCharacterStates.JumpKick, new LeroyJumpKickState());
         }
     }
 }

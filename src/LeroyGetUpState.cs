@@ -58,7 +58,7 @@ namespace SkinningSample
         {
             if (moveTimeline.IsAtEnd())
             {
-                this.RequestStateChange(LeroyCharacterStates.Stance);
+                this.RequestStateChange((int)LeroyCharacterStates.WalkAndStance);
                 return;
             }
         }

@@ -72,9 +72,9 @@ namespace SkinningSample
             if (girlMesssage == Collision.GrabCouplingMessage.Thrown)
             {
                 // Both throw kinds pass the coupling, whether it was a headbutt, the move id and
-                // the fallback grabbed state to the shared handler.
+                // the knock-down state (where the throw lands him) to the shared handler.
                 UniversalProcessThrows_ShoulderThrow_HeadbuttThrow_FromGrabCoupling_2(cont.grabCoupling,
-                    false, GlobalIdentifiers.MoveIDs.Ian_Throw, (int)CharacterStates.GrabbedState);
+                    false, GlobalIdentifiers.MoveIDs.Ian_Throw, (int)LeroyCharacterStates.KnockDown);
 
                 tossPlayer = true;
             }
@@ -86,7 +86,7 @@ namespace SkinningSample
             else if (girlMesssage == Collision.GrabCouplingMessage.HeadbuttKnockdown)
             {
                 UniversalProcessThrows_ShoulderThrow_HeadbuttThrow_FromGrabCoupling_2(cont.grabCoupling,
-                    true, GlobalIdentifiers.MoveIDs.Ian_HeadbuttThrow, (int)CharacterStates.GrabbedState);
+                    true, GlobalIdentifiers.MoveIDs.Ian_HeadbuttThrow, (int)LeroyCharacterStates.KnockDown);
 
                 playerHakcHitByHeadbutt = true;
                 tossPlayer = true;
@@ -95,13 +95,13 @@ namespace SkinningSample
             }
 
             
-            // Released without being thrown: go to Dead if energy is gone, otherwise back to
+            // Released without being thrown: go to KnockedDead if energy is gone, otherwise back to
             // walking.
             if (!tossPlayer && !cont.grabCoupling.IsCoupled)
             {
                 if (Energy_IsDead() == true)
                 {
-                    RequestStateChange((int)LeroyCharacterStates.Dead);    //This erased the message                
+                    RequestStateChange((int)LeroyCharacterStates.KnockedDead);    //This erased the message                
                 }
                 else
                 {

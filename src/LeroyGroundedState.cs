@@ -93,7 +93,7 @@ namespace SkinningSample
             {
                 if(!this.Energy_IsDead())
                 {
-                    this.RequestStateChange(LeroyCharacterStates.GetUp);
+                    this.RequestStateChange((int)LeroyCharacterStates.GetUp);
                 }
                 else
                 {

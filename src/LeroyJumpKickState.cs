@@ -85,8 +85,8 @@ namespace SkinningSample
 
         public override void Update()
         {
-            if (this.UniversalCollisionMessagesDispatcher_General((uint)StandardMoveImpulseAmount.Walking,
-                                                                  (uint)StandardMoveImpulseAmount.Heavy) == true)
+            if (this.UniversalCollisionMessagesDispatcher_General((int)LeroyCharacterStates.KnockDown,
+                                                                  (int)LeroyCharacterStates.KnockBack) == true)
             {
                 return;
             }
@@ -120,8 +120,8 @@ namespace SkinningSample
                 {
                     this.jHeight = 0f;
                     // Landing is found here, when the height goes below zero; the height is
-                    // clamped to the ground before the Idle request.
-                    RequestStateChange(LeroyCharacterStates.Idle);
+                    // clamped to the ground before the WalkAndStance request.
+                    RequestStateChange((int)LeroyCharacterStates.WalkAndStance);
                 }
             }
 

@@ -110,7 +110,7 @@ namespace SkinningSample
         {
             if (moveTimeline.IsPastEnd() == true)
             {
-                base.RequestStateChange((int)LeroyStates.WalkAndStance);
+                base.RequestStateChange((int)LeroyCharacterStates.WalkAndStance);
             }
         }
     }

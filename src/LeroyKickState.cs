@@ -50,8 +50,8 @@ namespace SkinningSample
         {
             // If an incoming hit is dispatched, this frame is skipped entirely: the pose, the
             // collision clip and the timeline are all left as they were.
-            if(this.UniversalCollisionMessagesDispatcher_General((uint)StandardMoveImpulseAmount.Walking,
-                                                                 (uint)StandardMoveImpulseAmount.Ultra) == true)
+            if(this.UniversalCollisionMessagesDispatcher_General((int)LeroyCharacterStates.KnockDown,
+                                                                 (int)LeroyCharacterStates.KnockBack) == true)
             {
                 return;
             }
@@ -81,7 +81,7 @@ namespace SkinningSample
         {
             if (this.moveTimeline.IsAtEnd() == true)
             {
-                this.RequestStateChange(LeroyCharacterStates.Idle);
+                this.RequestStateChange((int)LeroyCharacterStates.WalkAndStance);
             }
         }
 

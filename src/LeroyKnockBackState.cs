@@ -113,7 +113,7 @@ namespace SkinningSample
                 }
                 else if (h_hit_ret == UPHandleHitPriority.HitBackDead)
                 {
-                    RequestStateChange((int)LeroyCharacterStates.Die_01);
+                    RequestStateChange((int)LeroyCharacterStates.KnockedDead);
                 }
             }
 

@@ -8,7 +8,7 @@ namespace SkinningSample
 {
     /// <summary>
     /// Knock-down reaction: the character flies under gravity along globalHitVelocityVector until
-    /// it reaches the ground, then hands over to KneelAndGetUp.
+    /// it reaches the ground, then hands over to Grounded.
     /// </summary>
     class LeroyKnockDownState : LeroyCharacterState
     {
@@ -107,7 +107,7 @@ namespace SkinningSample
             {
                 Vector3 p = cc.axes.GetPosition();
                 cc.axes.SetPosition(p.X, 0.0f, p.Z);
-                RequestStateChange(LeroyCharacterStates.KneelAndGetUp);
+                RequestStateChange((int)LeroyCharacterStates.Grounded);
             }
 
             // The timeline advances after it is sampled, so the first update shows position 0.

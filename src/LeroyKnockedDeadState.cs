@@ -22,7 +22,7 @@ namespace SkinningSample
 
         private void Reset()
         {
-            moveTimeline.Reset();
+            moveTimeline.Reset(FrameTimelineState.Playing);
         }
         #region State control
         public override void Enter()
@@ -72,9 +72,8 @@ namespace SkinningSample
             if (StopBecausWeHitGround)
             {
                 cc.axes.SetPosition_YtoZero();
-                // Unlike the woman's version, landing leads to the Die transition and not to
-                // Grounded.
-                base.RequestStateChange((int)CharacterTransitions.Die);
+                // As in the woman's version, landing leads to Grounded, which finishes the death.
+                base.RequestStateChange((int)LeroyCharacterStates.Grounded);
             }
 
             moveTimeline.Update();

@@ -39,8 +39,8 @@ namespace SkinningSample
         {
             // If a hit or grab message triggered a state change, the punch stops here without
             // animating this frame.
-            if (UniversalCollisionMessagesDispatcher_General((ushort)LeroyCME.Messages_Leroy.Attack,
-                (ushort)LeroyCME.Messages_Leroy.Grab) == true)
+            if (UniversalCollisionMessagesDispatcher_General((int)LeroyCharacterStates.KnockDown,
+                (int)LeroyCharacterStates.KnockBack) == true)
             {
                 return;
             }
@@ -71,7 +71,7 @@ namespace SkinningSample
             // besides collision messages.
             if (this.moveTimeline.IsAtEnd() == true)
             {
-                RequestStateChange((int)LeroyStates.WalkAndStance);
+                RequestStateChange((int)LeroyCharacterStates.WalkAndStance);
             }
         }
     }

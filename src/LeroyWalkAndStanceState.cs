@@ -21,14 +21,14 @@ namespace SkinningSample
             // messages are skipped entirely.
             if (HaveBeenGrabbed() == true)
             {
-                base.RequestStateChange((int)LeroyStates.Grabbed, true);
+                base.RequestStateChange((int)LeroyCharacterStates.Grabbed, true);
                 return;
             }
             else
             {
                 UpdateUsingAI();
 
-                UniversalCollisionMessagesDispatcher_General((ushort)LeroyCME.Messages_Leroy.Attack, (ushort)LeroyCME.Messages_Leroy.Grab);
+                UniversalCollisionMessagesDispatcher_General((int)LeroyCharacterStates.KnockDown, (int)LeroyCharacterStates.KnockBack);
 
                 // Grabbing is only allowed on frames where no state change was requested, so a
                 // character leaving this state can't be caught mid-transition.
@@ -72,15 +72,15 @@ namespace SkinningSample
                 }
                 else if (message.MessageIDasAICharacterCommands == AICharacterCommands.Attack)
                 {
-                    base.RequestStateChange((int)LeroyStates.Punch);
+                    base.RequestStateChange((int)LeroyCharacterStates.Punch);
                 }
                 else if (message.MessageIDasAICharacterCommands == AICharacterCommands.Attack_Kick)
                 {
-                    base.RequestStateChange((int)LeroyStates.Kick);
+                    base.RequestStateChange((int)LeroyCharacterStates.Kick);
                 }
                 else if (message.MessageIDasAICharacterCommands == AICharacterCommands.Attack_JumpKick)
                 {
-                    base.RequestStateChange((int)LeroyStates.JumpKick);
+                    base.RequestStateChange((int)LeroyCharacterStates.JumpKick);
                 }
             }
 

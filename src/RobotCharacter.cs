@@ -261,9 +261,9 @@ namespace SkinningSample
         protected override void BuildDerivedStateMachine()
         {
             this.AddState((int)RobotCharacterStates.WalkAndStance, new RobotWalkAndStanceState());
-            this.AddState((int)RobotCharacterStates.FootStomp, new RobotFootStompState());
+            this.AddState((int)RobotCharacterStates.FootStompShort, new RobotFootStompState());
             this.AddState((int)RobotCharacterStates.Roar, new RobotRoarState());
-            this.AddState((int)RobotCharacterStates.DieShake, new RobotDeathShakeState());
+            this.AddState((int)RobotCharacterStates.Die, new RobotDeathShakeState());
             this.AddState((int)RobotCharacterStates.TurningFlame, new RobotTurningFlameState());
 
             this.RequestStateChange((int)RobotCharacterStates.WalkAndStance);

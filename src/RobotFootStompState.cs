@@ -54,7 +54,7 @@ namespace SkinningSample
         {
             if (UPHandleHitPriority.HitBackDead == HandleHitMessagesForRobot())
             {
-                base.RequestStateChange((int)RobotCharacterStates.Death);
+                base.RequestStateChange((int)RobotCharacterStates.Die);
                 return;
             }
 

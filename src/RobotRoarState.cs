@@ -37,7 +37,7 @@ namespace SkinningSample
             // Only a fatal hit interrupts the roar; other hit results let it keep playing.
             if (UPHandleHitPriority.HitBackDead == HandleHitMessagesForRobot())
             {
-                base.RequestStateChange((int)RobotCharacterStates.Death);
+                base.RequestStateChange((int)RobotCharacterStates.Die);
                 return;
             }
 
@@ -70,7 +70,7 @@ namespace SkinningSample
 
             if (this.moveTimeline.IsAtEnd() == true)
             {
-                RequestStateChange((int)RobotCharacterStates.Bored);
+                RequestStateChange((int)RobotCharacterStates.WalkAndStance);
             }
         }
 

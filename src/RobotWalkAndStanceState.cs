@@ -35,13 +35,13 @@ namespace SkinningSample
 
         public override void Update()
         {
-            // Hits are handled before any AI command, so a fatal hit moves to the Dead state and
+            // Hits are handled before any AI command, so a fatal hit moves to the Die state and
             // skips movement for this frame.
             UPHandleHitPriority res = HandleHitMessagesForRobot();
 
             if (res == UPHandleHitPriority.HitBackDead)
             {
-                RequestStateChange(RobotControllerStates.Dead);
+                RequestStateChange(RobotCharacterStates.Die);
                 return;
             }
 
@@ -84,7 +84,7 @@ namespace SkinningSample
                 if (cmd.MessageIDasAICharacterCommands == AICharacterCommands.Jump)
                 {
 
-                    RequestStateChange(RobotControllerStates.Jump);
+                    RequestStateChange(RobotCharacterStates.Jump);
                 }
                 else if (cmd.MessageIDasAICharacterCommands == AICharacterCommands.TurnToDirection)
                 {
@@ -96,11 +96,11 @@ namespace SkinningSample
                 }
                 else if (cmd.MessageIDasAICharacterCommands == AICharacterCommands.Attack)
                 {
-                    RequestStateChange(RobotControllerStates.Attack);
+                    RequestStateChange(RobotCharacterStates.FootStompShort);
                 }
                 else if (cmd.MessageIDasAICharacterCommands == AICharacterCommands.Attack_JumpKick)
                 {
-                    RequestStateChange(RobotControllerStates.JumpAttack);
+                    RequestStateChange(RobotCharacterStates.TurningFlame);
                 }
             }
 

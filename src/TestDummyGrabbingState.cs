@@ -158,8 +158,8 @@ namespace SkinningSample
             c = this.GetTestDummyCharacterController();
             CharacterController oppCC = c.grabCoupling.OpponentCharacterController;
 
-            if (this.UniversalCollisionMessagesDispatcher_General((int)TestDummyCharacterStates.HitBackDead,
-                                                             (int)TestDummyCharacterStates.HitBackKnocked))
+            if (this.UniversalCollisionMessagesDispatcher_General((int)TestDummyCharacterStates.KnockDown,
+                                                             (int)TestDummyCharacterStates.KnockBack))
                     {
                         c.grabCoupling.DeCouple();
                         return;
@@ -367,8 +367,8 @@ namespace SkinningSample
 
             bool individualFrotnToFront = false;
 
-            opponentCharacter.Nav_FaceCharacter(cc, individualFrotnToFront);
-            cc.Nav_FaceCharacter(opponentCharacter, individualFrotnToFront);
+            opponentCharacter.Nav_FaceCharacter(cc);
+            cc.Nav_FaceCharacter(opponentCharacter);
         }
 
         private void GetPositionInfrontLaunchForThrow(TestDummyCharacterController cc, CharacterController opponentCharacter, float t)

@@ -29,6 +29,11 @@ namespace SkinningSample
         float jump_speed;
         bool start_jump_decline;
 
+        // Air travel at directionSpeed 1: 5 units a second, as in the co-op jump.
+        const float WORLD_COORDS_MAX = 5.0f;
+        // Heights at or below this count as landed (the co-op jump lands at the same 0.00001).
+        const float FLOATING_POINT_ZERO_ERROR_CORRECTION = 0.00001f;
+
         FrameTimeline jumpAnimClipTimeline;
         ushort individualMoveNumber;
 
@@ -253,7 +258,7 @@ namespace SkinningSample
             // Speed is capped at 1.5 so a large directionSpeed cannot throw the dummy far through
             // the air.
             charDSpeedNormal = Math.Min(charDSpeedNormal, 1.5f);
-            float distTravelledThisFrame = charDSpeedNormal * gameSpeed * WORLD_COORDS_MAX;
+            float distTravelledThisFrame = charDSpeedNormal * GameWorldMetrics.WorldMetrics.SecondsPerFrame * WORLD_COORDS_MAX;
 
 
 

@@ -47,7 +47,7 @@ namespace SkinningSample
 
             individualMoveCounter++;
             // The generated number replaces the increment. It keys this punch's collision clip.
-            individualMoveCounter = Miscellaneous.MiscHelpers.GenerateIndividualMoveNumberShort();
+            individualMoveCounter = MiscHelpers.GenerateIndividualMoveNumberShort();
 
             Nav_TurnToJoystickDirectionIfPossible();
         }
@@ -59,7 +59,7 @@ namespace SkinningSample
                 AudioManager.PlaySound(SoundNames.PunchWhoosh);
             }
 
-            if (UniversalCollisionMessagesDispatcher_General((int)TestDummyCharacterStates.Fall, 
+            if (UniversalCollisionMessagesDispatcher_General((int)TestDummyCharacterStates.KnockDown, 
                 (int)TestDummyCharacterStates.KnockBack))
             {
                 return;
@@ -113,7 +113,7 @@ namespace SkinningSample
             if (moveTimeline.IsPastFrame(checkNextPunchFrame) && 
                 haveRequestedNextPunch)
             {
-                RequestStateChange((int)TestDummyCharacterStates.PunchComboPart3);
+                RequestStateChange((int)TestDummyCharacterStates.PunchPart3);
             }
 
             // An end request made after a part 3 request in the same frame can override it.

@@ -6,7 +6,7 @@ namespace SkinningSample
 {
 		/// <summary>
 		/// Third punch of the test dummy combo, lasting 25 frames. Pressing Attack1 again chains
-		/// into PunchCombo4 after frame 14.
+		/// into PunchPart4 after frame 14.
 		/// </summary>
 		internal class TestDummyPunchComboPart3State : TestDummyState
 		{
@@ -101,7 +101,7 @@ namespace SkinningSample
 				{
 					if(haveRequestedNextPunch == true)
 					{
-						base.RequestStateChange((int)TestDummyCharacterStates.PunchCombo4);
+						base.RequestStateChange((int)TestDummyCharacterStates.PunchPart4);
 					}
 					
 				}

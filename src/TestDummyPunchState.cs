@@ -85,7 +85,7 @@ namespace SkinningSample
             individualMoveCounter++;
             // The increment is overwritten at once, so the id comes only from the generator. Hit
             // confirms are matched against this id.
-            individualMoveCounter = Miscellaneous.MiscHelpers.GenerateIndividualMoveNumberShort();
+            individualMoveCounter = MiscHelpers.GenerateIndividualMoveNumberShort();
 
             TestDummyCharacterController cont = GetTestDummyCharacterController();
             
@@ -112,7 +112,7 @@ namespace SkinningSample
 
             // Being hit takes priority: when the dispatcher changes state, nothing else in this
             // frame may run.
-            if (UniversalCollisionMessagesDispatcher_General((int)TestDummyCharacterStates.Fall, (int)TestDummyCharacterStates.KnockBack))
+            if (UniversalCollisionMessagesDispatcher_General((int)TestDummyCharacterStates.KnockDown, (int)TestDummyCharacterStates.KnockBack))
             {
                 return;
             }
@@ -206,7 +206,7 @@ namespace SkinningSample
                 haveGotHitConfirm && 
                 !dashCommandHasBeenGiven)
             {
-                RequestStateChange((int)TestDummyCharacterStates.PunchComboPart2);
+                RequestStateChange((int)TestDummyCharacterStates.PunchPart2);
             }
 
             // A combo request above does not return, so an end-of-move request in the same frame

@@ -93,7 +93,7 @@ namespace SkinningSample
             // false is returned.
             if (Energy_GetEnergyLevel_ZeroToOne() > 0.06f)
             {
-                RequestStateChange((int)TestDummyCharacterStates.PerformingComboPowerMove);
+                RequestStateChange((int)TestDummyCharacterStates.SpecialPowerMove);
                 return true;
             }
             else

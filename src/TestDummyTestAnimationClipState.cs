@@ -22,7 +22,7 @@ namespace SkinningSample
 
         private void Reset()
         {
-            moveTimeline.Reset();
+            moveTimeline.Reset(FrameTimelineState.Playing);
         }
 
         #region State controls

@@ -38,7 +38,7 @@ namespace SkinningSample
 
         private void Reset()
         {
-            moveTimeline.Reset();
+            moveTimeline.Reset(FrameTimelineState.Playing);
             isAirborn = false;
             knockDownPropertiesToTransferToPossibleFurtherCollisions =
                 MiscMoveProperty.None;

@@ -44,14 +44,14 @@ namespace SkinningSample
             // over damage handled later in this frame.
             if (HaveGrabbedSomeone())
             {
-                RequestStateChange((int)TestDummyCharacterStates.Grab);
+                RequestStateChange((int)TestDummyCharacterStates.Grabbing);
                 return;
             }
             else if (HaveBeenGrabbed())
             {               
                 // The true argument is passed here and for KnockedDead, but not for the other
                 // requests in this state.
-                RequestStateChange((int)TestDummyCharacterStates.BeingGrabbed, true);
+                RequestStateChange((int)TestDummyCharacterStates.Grabbed, true);
                 return;
             }            
             

@@ -56,7 +56,7 @@ namespace SkinningSample
             charact.SetCurrentCollisionClip(charact.JumpCollisionClip);
             //-----------------
 
-            float dashMotionAmount = charact.directionSpeed * CharacterMovesMachine.TBC * 15.0f;
+            float dashMotionAmount = charact.directionSpeed * GameWorldMetrics.WorldMetrics.MilesPerHour_to_MPF * 15.0f;
 
             // The speed scale goes from 1 at the start to 0 at the end. For example, halfway
             // through gives 1 - 0.5^1.7, about 0.69.
@@ -81,13 +81,13 @@ namespace SkinningSample
 
             if (charInput.JumpPressedThisFrame == true)
             {
-                RequestStateChange((int)TestDummyCharacterStates.JumpMove);
+                RequestStateChange((int)TestDummyCharacterStates.Jump);
             }
             else
             {
                 if (charInput.Attack1PressedThisFrame == true)
                 {
-                    RequestStateChange((int)TestDummyCharacterStates.Dashing_Uppercut_Move);
+                    RequestStateChange((int)TestDummyCharacterStates.DashingUppercut);
                 }
             }
 

@@ -10,7 +10,7 @@ namespace SkinningSample
 {
     /// <summary>
     /// Move state machine for the test dummy. Every state is registered under its
-    /// TestDummyCharacterStates id, and the machine starts in DropState.
+    /// TestDummyCharacterStates id, and the machine starts in DropDown.
     /// </summary>
     class TestDummyStateMachine : CharacterMovesMachine
     {
@@ -26,9 +26,9 @@ namespace SkinningSample
 
         public override void RefreshAllToStartUp()
         {
-            // Every reset starts in DropState, the same state used at first build and for a new
+            // Every reset starts in DropDown, the same state used at first build and for a new
             // instance.
-            RequestStateChange((int)TestDummyCharacterStates.DropState);
+            RequestStateChange((int)TestDummyCharacterStates.DropDown);
             this.ResetCertainVariables();
         }
 
@@ -44,43 +44,43 @@ namespace SkinningSample
             // registered here.
             base.AddState((int)TestDummyCharacterStates.WalkAndStance, new TestDummyWalkAndStanceState());
 
-            base.AddState((int)TestDummyCharacterStates.PunchMove, new TestDummyPunchState());
-            base.AddState((int)TestDummyCharacterStates.PunchComboPart2ndPunch, new TestDummyPunchComboPart2State());
-            base.AddState((int)TestDummyCharacterStates.PunchComboPart3rdPunch, new TestDummyPunchComboPart3State());
-            base.AddState((int)TestDummyCharacterStates.PunchComboPart4thPunch, new TestDummyPunchComboPart4State());
+            base.AddState((int)TestDummyCharacterStates.Punch, new TestDummyPunchState());
+            base.AddState((int)TestDummyCharacterStates.PunchPart2, new TestDummyPunchComboPart2State());
+            base.AddState((int)TestDummyCharacterStates.PunchPart3, new TestDummyPunchComboPart3State());
+            base.AddState((int)TestDummyCharacterStates.PunchPart4, new TestDummyPunchComboPart4State());
 
-            base.AddState((int)TestDummyCharacterStates.JumpMove, new TestDummyJumpState());
+            base.AddState((int)TestDummyCharacterStates.Jump, new TestDummyJumpState());
 
-            base.AddState((int)TestDummyCharacterStates.Dash_Move, new TestDummyDashState());
+            base.AddState((int)TestDummyCharacterStates.Dash, new TestDummyDashState());
 
-            base.AddState((int)TestDummyCharacterStates.FullVoltBlast, new TestDummySpecialPowerMoveState());
+            base.AddState((int)TestDummyCharacterStates.SpecialPowerMove, new TestDummySpecialPowerMoveState());
 
-            base.AddState((int)TestDummyCharacterStates.Dashing_Uppercut_Move, new TestDummyDashingUppercutMoveState());
+            base.AddState((int)TestDummyCharacterStates.DashingUppercut, new TestDummyDashingUppercutMoveState());
 
             base.AddState((int)TestDummyCharacterStates.KnockBack, new TestDummyKnockBackState());
             base.AddState((int)TestDummyCharacterStates.KnockDown, new TestDummyKnockDownState());
 
-            base.AddState((int)TestDummyCharacterStates.Loner_Attack_Move_One, new TestDummyGrabbingState());
-            base.AddState((int)TestDummyCharacterStates.Thrown, new TestDummyPickupState());
-            base.AddState((int)TestDummyCharacterStates.Grabbed_State, new TesstDummyGrabbedState());
+            base.AddState((int)TestDummyCharacterStates.Grabbing, new TestDummyGrabbingState());
+            base.AddState((int)TestDummyCharacterStates.Pickup, new TestDummyPickupState());
+            base.AddState((int)TestDummyCharacterStates.Grabbed, new TesstDummyGrabbedState());
 
 
-            base.AddState((int)TestDummyCharacterStates.TwoPlayerJump, new TestDummyCoOpJump());
+            base.AddState((int)TestDummyCharacterStates.CoOpJump, new TestDummyCoOpJump());
             base.AddState((int)TestDummyCharacterStates.Grounded, new TestDummyGroundedState());
             base.AddState((int)TestDummyCharacterStates.GetUp, new TestDummyGetUpState());
             base.AddState((int)TestDummyCharacterStates.KnockedDead, new TestDummyKnockedDeadState());
-            base.AddState((int)TestDummyCharacterStates.DropState, new TestDummyDropDownState());
+            base.AddState((int)TestDummyCharacterStates.DropDown, new TestDummyDropDownState());
 
 
-            base.AddState((int)TestDummyCharacterStates.AutoControlState, new TestDummyAutoControlState());
-            base.AddState((int)TestDummyCharacterStates.TestAnimationClip, new TestDummyTestAnimationClipState());
-            base.AddState((int)TestDummyCharacterStates.TestKnockDownAmountsClip, new TestDummyTestKnockDownAmountsClipState());
+            base.AddState((int)TestDummyCharacterStates.AutoControl, new TestDummyAutoControlState());
+            base.AddState((int)TestDummyCharacterStates.Debug_TestAnimationsClip, new TestDummyTestAnimationClipState());
+            base.AddState((int)TestDummyCharacterStates.Debug_TestKnockDownAmounts, new TestDummyTestKnockDownAmountsClipState());
 
 
 
             // Set the first state only after every state has been added, so the requested state
             // exists.
-            base.RequestStateChange((int)TestDummyCharacterStates.DropState);
+            base.RequestStateChange((int)TestDummyCharacterStates.DropDown);
             this.ResetCertainVariables();
         }
 
@@ -93,7 +93,7 @@ namespace SkinningSample
         public void ResetForNewInstance()
         {
             this.ResetCertainVariables();
-            base.RequestStateChange((int)TestDummyCharacterStates.DropState);
+            base.RequestStateChange((int)TestDummyCharacterStates.DropDown);
         }
 
 

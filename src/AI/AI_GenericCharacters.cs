@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using EddsXNAPatternsV2;
-using SkinningSample.AIWorld;
+using static SkinningSample.AI.AIWorld;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using SkinningSample.GameWorld;

@@ -20,18 +20,18 @@ namespace SkinningSample.AI
         /// </summary>
         protected override void BuildDerivedStateMachine()
         {
-            AddState((int)GenericAIFSMStates.GoAway, new GenericGoAway());
-            AddState((int)GenericAIFSMStates.Approach, new GenericApproach());
-            AddState((int)GenericAIFSMStates.Attack, new GenericAttack());
-            AddState((int)GenericAIFSMStates.Loiter, new GenericLoiter());
+            AddState((int)GenericAIStates.GoAway, new GenericGoAway());
+            AddState((int)GenericAIStates.Approach, new GenericApproach());
+            AddState((int)GenericAIStates.Attack1, new GenericAttack());
+            AddState((int)GenericAIStates.Loiter, new GenericLoiter());
 
-            RequestStateChange((int)GenericAIFSMStates.Approach);
+            RequestStateChange((int)GenericAIStates.Approach);
         }
 
         protected override void RefreshAllToStartUp()
         {
             // After a refresh the machine starts again in Approach.
-            RequestStateChange((int)GenericAIFSMStates.Approach);
+            RequestStateChange((int)GenericAIStates.Approach);
         }
 
         protected override void SetDefaultState()

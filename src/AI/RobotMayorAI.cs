@@ -123,7 +123,7 @@ namespace SkinningSample.AI
 
             c.AIReport_GetPosition();
 
-            Vector3 playerPosn = this.AIWorld.AIQuery.GetHumanPlayerPosition(this.HumanTarget);
+            Vector3 playerPosn = AIWorld.AIQuery.GetHumanPlayerPosition(this.HumanTarget);
 
             float currentDirection = c.AIReport_GetDirection();
             float targetDirection = c.AIReport_GetDirectionTowards(ref playerPosn);

@@ -28,10 +28,10 @@ namespace SkinningSample.AI
         }
         protected override void BuildDerivedStateMachine()
         {
-            // Starts and restarts in Initial; TurnTowards is mapped to the walk towards state.
+            // Starts and restarts in Initial.
             this.AddState((int)RobotMayorAIStates.Initial, new RobotMayorInitial());
-            this.AddState((int)RobotMayorAIStates.TurnTowards, new RobotMayorWalkTowards());
-            this.AddState((int)RobotMayorAIStates.WalkTowardsSpot, new RobotMayorGoToStumpStartPoint());
+            this.AddState((int)RobotMayorAIStates.WalkTowards, new RobotMayorWalkTowards());
+            this.AddState((int)RobotMayorAIStates.StompingRun, new RobotMayorGoToStumpStartPoint());
             this.RequestStateChange((int)RobotMayorAIStates.Initial);
         }
 

@@ -7,7 +7,7 @@ using EddsXNAPatternsV2;
 namespace SkinningSample.AI
 {
     /// <summary>
-    /// Single-state machine. The robot starts in MenaceApproach and is put back there on every
+    /// Single-state machine. The robot starts in Approach and is put back there on every
     /// reset.
     /// </summary>
     public class RobotMiniAIStateMachine : AIStateMachine
@@ -21,13 +21,13 @@ namespace SkinningSample.AI
         protected override void BuildDerivedStateMachine()
         {
             // The state must be added before the change request that names it.
-            AddState((int)RobotMiniAIStates.MenaceApproach, new RobotMiniMenaceApproach());
-            RequestStateChange((int)RobotMiniAIStates.MenaceApproach);
+            AddState((int)RobotMiniAIStates.Approach, new RobotMiniMenaceApproach());
+            RequestStateChange((int)RobotMiniAIStates.Approach);
         }
 
         protected override void RefreshAllToStartUp()
         {
-            RequestStateChange((int)RobotMiniAIStates.MenaceApproach);
+            RequestStateChange((int)RobotMiniAIStates.Approach);
         }
 
         protected override void SetDefaultState()

@@ -17,15 +17,15 @@ namespace SkinningSample.AI
 
         protected override void BuildDerivedStateMachine()
         {
-            this.AddState(GenericAIStates.Approach, new GenericMenaceApproach());
-            this.AddState(GenericAIStates.Loiter, new WomanLoiter());
-            this.AddState(GenericAIStates.WomanWaitToKick, new WomanWaitToKick());
-            RequestStateChange(GenericAIStates.Approach);
+            this.AddState((int)GenericAIStates.Approach, new GenericMenaceApproach());
+            this.AddState((int)GenericAIStates.Loiter, new WomanLoiter());
+            this.AddState((int)GenericAIStates.WomanWaitToKick, new WomanWaitToKick());
+            RequestStateChange((int)GenericAIStates.Approach);
         }
 
         protected override void RefreshAllToStartUp()
         {
-            RequestStateChange(GenericAIStates.Approach);
+            RequestStateChange((int)GenericAIStates.Approach);
         }
 
         protected override void SetDefaultState()

@@ -14,14 +14,14 @@ namespace SkinningSample.AI
 
         protected override void BuildDerivedStateMachine()
         {
-            this.AddState(ZombieAIStates.Approach, new ZombieMenaceApproach());
-            this.AddState(ZombieAIStates.Loiter, new ZombieLoiter());
-            RequestStateChange(ZombieAIStates.Approach);
+            this.AddState((int)ZombieAIStates.Approach, new ZombieMenaceApproach());
+            this.AddState((int)ZombieAIStates.Loiter, new ZombieLoiter());
+            RequestStateChange((int)ZombieAIStates.Approach);
         }
 
         protected override void RefreshAllToStartUp()
         {
-            RequestStateChange(ZombieAIStates.Approach);
+            RequestStateChange((int)ZombieAIStates.Approach);
         }
 
         protected override void SetDefaultState()

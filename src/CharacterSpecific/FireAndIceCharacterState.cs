@@ -428,7 +428,7 @@ namespace SkinningSample.CharacterSpecific
 			}
 			else if (moveProperty.IsFlagSet(MiscMoveProperty.KDFlag_NoFurtherOffensiveCollisions))
 			{
-				MiscMoveProperty removeThese = MiscMoveProperty.KCFlag_KnockDown | MiscMoveProperty.KnockBack;
+				MiscMoveProperty removeThese = MiscMoveProperty.KnockDown | MiscMoveProperty.KnockBack;
 				newProperty = (moveProperty.RemoveFlag( removeThese)) | MiscMoveProperty.MakeSureWeOveride;
 			}
 			else

@@ -133,7 +133,7 @@ namespace SkinningSample.CharacterSpecific
             float forwardAmount = 80f;
 
             // Starts at 80 times the per-frame speed and slows to zero along the curve.
-            float perFrameMovement = forwardAmount * MyGame.realtimeSpeedMetersPerFrame;
+            float perFrameMovement = forwardAmount * GameWorldMetrics.WorldMetrics.MetresPerSecond_to_MPF;
 
             perFrameMovement *= SlowdownCurve(moveTimeline.PositionInPercentage0To1);
 

@@ -147,7 +147,7 @@ namespace SkinningSample.CharacterSpecific
 			}
 
 			this.knockDownPropertiesToTransferToPossibleFurtherCollisions =
-				(MiscMoveProperty)(  MiscMoveProperty.KCFlag_KnockDown | MiscMoveProperty.KDFlag_NoFurtherOffensiveCollisions | MiscMoveProperty.KDFlag_TransferKnockDownAbility ) ;
+				(MiscMoveProperty)(  MiscMoveProperty.KnockDown | MiscMoveProperty.KDFlag_NoFurtherOffensiveCollisions | MiscMoveProperty.KDFlag_TransferKnockDownAbility ) ;
 			cc.KnockDownCollisionClip.timeline.MoveToFrame(currentKnockDownFrame);
 			cc.SetCurrentCollisionClip((int)this.individualMoveCounter, this.knockDownPropertiesToTransferToPossibleFurtherCollisions, this.ifThrownThrowerID, cc.KnockDownCollisionClip);
 		}
@@ -162,7 +162,7 @@ namespace SkinningSample.CharacterSpecific
 			else if (moveProperty.IsFlagSet(MiscMoveProperty.KDFlag_NoFurtherOffensiveCollisions))
 			{
 				// Remove dominoeffect 
-				MiscMoveProperty removeThese = MiscMoveProperty.KCFlag_KnockDown | MiscMoveProperty.KnockBack;
+				MiscMoveProperty removeThese = MiscMoveProperty.KnockDown | MiscMoveProperty.KnockBack;
 				this.knockDownPropertiesToTransferToPossibleFurtherCollisions = (moveProperty.RemoveFlag( removeThese)) | MiscMoveProperty.MakeSureWeOveride;
 			}
 			else

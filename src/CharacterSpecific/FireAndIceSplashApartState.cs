@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework;
 using SkinningSample.AI;
 using SkinningSample.Background;
 using SkinningSample.Collision;
+using SkinningSample.GameWorld;
 using SkinningSample.GlobalIdentifiers;
 
 namespace SkinningSample.CharacterSpecific

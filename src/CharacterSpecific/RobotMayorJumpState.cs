@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework;
 using EddsXNAPatternsV2;
 using SkinningSample.GameWorld;
 using SkinningSample.Collision;
-using SkinningSample.AI.AIWorld;
+using static SkinningSample.AI.AIWorld;
 
 
 
@@ -109,7 +109,7 @@ namespace SkinningSample.CharacterSpecific
             float jumpForwardDistance = 3.5f;
 
 
-            float forwardAmount = MyGame.realtimeSpeedMetersPerFrame * jumpForwardDistance;
+            float forwardAmount = GameWorldMetrics.WorldMetrics.MetresPerSecond_to_MPF * jumpForwardDistance;
 
             float takeoffCut = 0.125f;
 

@@ -34,7 +34,7 @@ namespace SkinningSample.CharacterSpecific
             // 13 m in 7 s; the frame count comes out as 7 / (metres per frame * 13), which
             // replaces the 320-frame timeline.
             float distance = 13;
-            float secondsNeededToComplete = 7 / (MyGame.realtimeSpeedMetersPerFrame * distance);
+            float secondsNeededToComplete = 7 / (GameWorldMetrics.WorldMetrics.MetresPerSecond_to_MPF * distance);
             float totalFrames = secondsNeededToComplete;
 
             moveTimeline = new FrameTimeline((int)totalFrames);
@@ -129,7 +129,7 @@ namespace SkinningSample.CharacterSpecific
 
 
             //the amount of movement per frame
-            float amount = MyGame.realtimeSpeedMetersPerFrame * theSpeedToMove;
+            float amount = GameWorldMetrics.WorldMetrics.MetresPerSecond_to_MPF * theSpeedToMove;
             // Moves 13 times the per-frame real-time speed forward in local Z.
             rmController.axes.MoveInLocalAxes(0, 0, amount);
         }

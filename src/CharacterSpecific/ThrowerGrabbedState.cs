@@ -79,7 +79,7 @@ namespace SkinningSample.CharacterSpecific
 
         private void HandleHitMessages()
         {
-            uint controlledBy = 0; uint doNotControl = 0;
+            int controlledBy = 0; int doNotControl = 0;
             UPHandleHitPriority res = UniversalHandleHitMessages(controlledBy, 1f, doNotControl, 1f, true, false); // force knockback if play being hit.
             if (res == UPHandleHitPriority.HitBack)
             {

@@ -184,14 +184,14 @@ namespace SkinningSample.CharacterSpecific
         private void HandleHitMessages()
         {
             // The properties and thrower ID are passed by ref so a new hit can replace what this
-            // body passes on; knock-back is not handled while airborne.
+            // body passes on.
             UPHandleHitPriority result = UniversalHandleHitMessages(
                 0, 1f, 0, 1f, 
-                canHandleKnockDown: true, 
-                canHandleKnockBack: false,
-                knockDownPropertiesToTransferToPossibleFurtherCollisions: ref knockDownPropertiesToTransferToPossibleFurtherCollisions,
-                reactToGroundSweeps: true,
-                ifThrowerWhoThrewYouIDSetCurIDTo: ref ifThrownThrowerID);
+                allowDamage: true, 
+                processKnockDownAsKnockBack: false,
+                changeMoveProperties: ref knockDownPropertiesToTransferToPossibleFurtherCollisions,
+                allowChangeMoveProperties: true,
+                if_Thrown_ThrowerID: ref ifThrownThrowerID);
         }
     }
 }

@@ -110,8 +110,8 @@ namespace SkinningSample.CharacterSpecific
             // Timeline movement checks and SetNextTimeline() check.
             UpdateUsingAI();
             // Attack Collider Data.
-            this.UniversalCollisionMessagesDispatcher_General(GeneralCollisionData.CollisionState_ChangeState.IDLIE,
-                                                               GeneralCollisionData.GroundedState_ChangeState.GROUNDED);
+            this.UniversalCollisionMessagesDispatcher_General((int)WomanCharacterStates.KnockDown,
+                                                               (int)WomanCharacterStates.KnockBack);
 
             SetAbilityToGrabAndBeGrabbed(this.HaveNotRequestedStateChangeThisFrame);
         }

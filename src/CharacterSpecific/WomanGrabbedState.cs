@@ -63,7 +63,7 @@ namespace SkinningSample.CharacterSpecific
 
             if (message == GrabCouplingMessage.Thrown)
             {
-                this.UniversalProcessThrows_ShoulderThrow_HeadbuttThrow_FromGrabCoupling_2(charact.grabCoupling, false, MoveIDs.Ian_Throw);
+                this.UniversalProcessThrows_ShoulderThrow_HeadbuttThrow_FromGrabCoupling_2(charact.grabCoupling, false, MoveIDs.Ian_Throw, (int)WomanCharacterStates.KnockDown);
                 exitGrab = true;
             }
 
@@ -78,7 +78,7 @@ namespace SkinningSample.CharacterSpecific
             else
                 if (message == GrabCouplingMessage.HeadbuttKnockdown)
                 {
-                    this.UniversalProcessThrows_ShoulderThrow_HeadbuttThrow_FromGrabCoupling_2(charact.grabCoupling, true, MoveIDs.Ian_HeadbuttThrow);
+                    this.UniversalProcessThrows_ShoulderThrow_HeadbuttThrow_FromGrabCoupling_2(charact.grabCoupling, true, MoveIDs.Ian_HeadbuttThrow, (int)WomanCharacterStates.KnockDown);
                     isBeingHit = true;
                     exitGrab = true;
 

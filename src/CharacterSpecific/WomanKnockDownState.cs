@@ -40,7 +40,7 @@ namespace SkinningSample.CharacterSpecific
 
         private void Reset()
         {
-            moveTimeline.Reset();
+            moveTimeline.Reset(FrameTimelineState.Playing);
 
             knockDownPropertiesToTransferToPossibleFurtherCollisions =
                 MiscMoveProperty.None;

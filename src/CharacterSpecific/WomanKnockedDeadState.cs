@@ -21,7 +21,7 @@ namespace SkinningSample.CharacterSpecific
 
         private void Reset()
         {
-            moveTimeline.Reset();
+            moveTimeline.Reset(FrameTimelineState.Playing);
         }
         #region State control
         public override void Enter()

@@ -21,7 +21,7 @@ namespace SkinningSample.Collision
 
 			MiscMoveProperty ourAttackProperties =
 				MiscMoveProperty.UsesOnlyHandsAndFeetCollisionSpheres |
-				MiscMoveProperty.IsThisHitKnockDown;
+				MiscMoveProperty.KnockDown;
 
 			//*** Construct the clip.  If we don't want at least one
 			//*** animation frame in case of something weird, probablyu
@@ -74,7 +74,7 @@ namespace SkinningSample.Collision
 
 			MiscMoveProperty ourAttackProperties =
 				MiscMoveProperty.UsesOnlyHandsAndFeetCollisionSpheres |
-				MiscMoveProperty.IsThisHitKnockDown |
+				MiscMoveProperty.KnockDown |
 				MiscMoveProperty.MayBeBlockedInRun;
 
 			//*** Construct the clip.  If we don't want at least one
@@ -129,7 +129,7 @@ namespace SkinningSample.Collision
 
 			MiscMoveProperty ourAttackProperties =
 				MiscMoveProperty.UsesOnlyHandsAndFeetCollisionSpheres |
-				MiscMoveProperty.IsThisHitKnockDown;
+				MiscMoveProperty.KnockDown;
 
 			//*** Construct the clip.  If we don't want at least one
 			//*** animation frame in case of something weird, probablyu
@@ -185,7 +185,7 @@ namespace SkinningSample.Collision
 
 			MiscMoveProperty ourAttackProperties =
 				MiscMoveProperty.UsesOnlyHandsAndFeetCollisionSpheres |
-				MiscMoveProperty.IsThisHitKnockDown;
+				MiscMoveProperty.KnockDown;
 
 			//*** Construct the clip.  If we don't want at least one
 			//*** animation frame in case of something weird, probablyu

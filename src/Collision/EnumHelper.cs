@@ -2,7 +2,7 @@ namespace SkinningSample.Collision
 {
     public static class EnumHelper
     {
-        public static bool IsFlagSet(MiscMoveProperty a, MiscMoveProperty b)
+        public static bool IsFlagSet(this MiscMoveProperty a, MiscMoveProperty b)
         {
             // True if any bit of b is set in a, not only when all are set.
             return (0 != (a & b));
@@ -15,7 +15,7 @@ namespace SkinningSample.Collision
 
 
 
-        public static MiscMoveProperty RemoveFlag(MiscMoveProperty moves_value, MiscMoveProperty flagToRemove)
+        public static MiscMoveProperty RemoveFlag(this MiscMoveProperty moves_value, MiscMoveProperty flagToRemove)
         {
             return moves_value & ~flagToRemove;
         }

@@ -1,4 +1,5 @@
 using Microsoft.Xna.Framework;
+using EddsXNAPatternsV2;
 
 using SkinningSample.GlobalIdentifiers;
 

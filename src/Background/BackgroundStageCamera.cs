@@ -125,7 +125,7 @@ namespace SkinningSample.Background
         public void GetCameraAxesMatrix(out Matrix axes_mat)
         {
             axes_mat = Matrix.Identity;
-            axes.GetAxes(ref axes_mat);
+            axes.GetAxes(out axes_mat);
         }
 
         public Matrix GetViewMatrix()

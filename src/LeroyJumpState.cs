@@ -14,7 +14,7 @@ namespace SkinningSample
         {
             // With 41 frames the timeline pauses one step past the end, which lets CheckTransition
             // use IsPastEnd and show the final frame before landing.
-            moveTimeline = new FrameTimeline(41, EddsXNAPatternsV2.FrameTimelineLoopType.PauseAtOneStepPastTheEnd);
+            moveTimeline = new FrameTimeline(41, FrameTimelineLoopType.PauseAtOneStepPastTheEnd);
             Reset();
         }
 

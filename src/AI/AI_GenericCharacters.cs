@@ -9,7 +9,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace SkinningSample.AI
 {    
-    public class AIState : FiniteStateMachines.FSMState
+    public class AIState : EddsXNAPatternsV2.FiniteStateMachines.FSMState
     {
         protected int frameCounter;
 

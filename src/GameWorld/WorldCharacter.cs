@@ -1,4 +1,4 @@
-using System;using System.Collections.Generic;using System.Linq;using System.Text;using Microsoft.Xna.Framework;using Microsoft.Xna.Framework.Graphics;using Microsoft.Xna.Framework.Input;using Microsoft.Xna.Framework.Content;using Microsoft.Xna.Framework.Storage;using SkinningSample.Gamer;
+using System;using System.Collections.Generic;using System.Linq;using System.Text;using Microsoft.Xna.Framework;using Microsoft.Xna.Framework.Graphics;using Microsoft.Xna.Framework.Input;using Microsoft.Xna.Framework.Content;using SkinningSample.Gamer;
 using SkinningSample.AI;using SkinningSample.Collision;using SkinningSample.CharacterSpecific;using SkinningSample.EnergyAndPickups; using SkinningSample.Background; using SkinningSample.GlobalIdentifiers; using SkinningSample.HUD;
 namespace SkinningSample.GameWorld{ public class WorldCharacter : WorldItem {private PlayerControllerType playerType;public CharacterController characterController;private PlayerInput humanPlayer;private GamePlayer humanGamePlayer;private AIPlayer aiPlayer;private EnergyPickupsAndStatus energyPickupsAndStatus;
 public bool IsAIControlled { get { return playerType == PlayerControllerType.AI; } }

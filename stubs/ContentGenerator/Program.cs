@@ -16,6 +16,8 @@ namespace ContentGenerator
             Xact.WriteAll(dir, src);
             Videos.WriteAll(dir);
             Textures.WriteAll(dir, src);
+            Effects.WriteAll(dir);
+            Models.WriteAll(dir);
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace SkinningSample
         {
             WorldCharacter c = GetWorldCharacterParent();
 
-            if (c.PlayerScreenSide == PlayerScreenSide.Left)
+            if (c.PlayerScreenSide == PlayerSide.PlayerOneSide)
             {
                 // Each screen side has its own target, which keeps the two players from walking to
                 // the same spot.

@@ -184,10 +184,7 @@ namespace SkinningSample.Background
         {
             GraphicsDevice graphics = be.GraphicsDevice;
 
-            graphics.SamplerStates[0].MagFilter = TextureFilter.Anisotropic;
-            graphics.SamplerStates[0].MinFilter = TextureFilter.Anisotropic;
-            graphics.SamplerStates[0].MipFilter = TextureFilter.Linear;
-            graphics.SamplerStates[0].MaxAnisotropy = 4;
+            graphics.SamplerStates[0] = SamplerState.AnisotropicWrap;      // anisotropic min/mag, linear mips, 4 taps
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace SkinningSample.Collision
 
         public abstract BoundingVolume CreateCopy();
 
-        public abstract void Debug_Draw(Microsoft.Xna.Framework.Graphics.Color bvColour);
+        public abstract void Debug_Draw(Color bvColour);
 
         public abstract void Debug_Draw(Matrix worldMat);
     }

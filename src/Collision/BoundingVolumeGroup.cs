@@ -446,7 +446,7 @@ namespace SkinningSample.Collision
             }
         }
 
-        public override void Debug_Draw(Microsoft.Xna.Framework.Graphics.Color bvColour)
+        public override void Debug_Draw(Color bvColour)
         {
             if (null == boundingVolumes)
             {

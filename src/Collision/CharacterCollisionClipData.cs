@@ -122,7 +122,7 @@ namespace SkinningSample.Collision
         #endregion
 
         #region UTIL functions
-        public void Debug_Draw(int frame, Microsoft.Xna.Framework.Graphics.Color colour)
+        public void Debug_Draw(int frame, Color colour)
         {
             if (frame < 0)
             {

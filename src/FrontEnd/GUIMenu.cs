@@ -170,7 +170,7 @@ namespace SkinningSample.FrontEnd
             Int32 height = (Int32)lineSpacing;
             // Built in code rather than loaded, one line tall, so lineSpacing must be set before
             // LoadContent and rounds down to whole pixels.
-            menuSelectBar = new Texture2D(parentGUI.graphicsDevice, xSize, height, 1, TextureUsage.None, SurfaceFormat.Color);
+            menuSelectBar = new Texture2D(parentGUI.graphicsDevice, xSize, height, false, SurfaceFormat.Color);
             Color[] pixelData = new Color[xSize * height];
 
             float alphaVal = 0.3f;
@@ -227,7 +227,7 @@ namespace SkinningSample.FrontEnd
             // The new entry goes one line below the last; with Y = 200 and spacing 40, the third
             // item lands at 280.
             float posY = positionMenuBox.Y + (menuItems.Count * lineSpacing);
-            SkinningSample.GameScreens.GUIMenuText menuText = new SkinningSample.GameScreens.GUIMenuText(positionMenuBox.X, posY, text);
+            SkinningSample.FrontEnd.GUIMenuText menuText = new SkinningSample.FrontEnd.GUIMenuText(positionMenuBox.X, posY, text);
             menuText.indexInMenu = (Int32)menuItems.Count;
 
             if (eventHandler != null)
@@ -238,7 +238,7 @@ namespace SkinningSample.FrontEnd
         internal void AddMenuTextItem(string menuItemName, string menuText, MenuItemEventHandler eventHandler)
         {
             float posY = positionMenuBox.Y + (menuItems.Count * lineSpacing);
-            SkinningSample.GameScreens.GUIMenuText menuTextIt = new SkinningSample.GameScreens.GUIMenuText(positionMenuBox.X, posY, menuText);
+            SkinningSample.FrontEnd.GUIMenuText menuTextIt = new SkinningSample.FrontEnd.GUIMenuText(positionMenuBox.X, posY, menuText);
             menuTextIt.indexInMenu = (Int32)menuItems.Count;
 
             if (eventHandler != null)
@@ -451,7 +451,7 @@ namespace SkinningSample.FrontEnd
             {
                 // An item may be text or slider; each type owns its own accept event, so both
                 // casts are tried. Unknown names are ignored silently.
-                GameScreens.GUIMenuText er = foundItem as GameScreens.GUIMenuText;
+                FrontEnd.GUIMenuText er = foundItem as FrontEnd.GUIMenuText;
                 if (er != null)
                     er.MenuItemAccepted += command;
 
@@ -465,7 +465,7 @@ namespace SkinningSample.FrontEnd
             GUIMenuItem foundItem = FindMenuItem(name);
             if (foundItem != null)
             {
-                GameScreens.GUIMenuText t = foundItem as GameScreens.GUIMenuText;
+                FrontEnd.GUIMenuText t = foundItem as FrontEnd.GUIMenuText;
                 if (t != null)
                     t.MenuItemCancelled += command;
 

@@ -11,7 +11,7 @@ namespace SkinningSample.FrontEnd
         public static Color NotSelected(byte alpha)
         {
             // Always the light blue shade listed above; only the alpha varies between callers.
-            return new Color(90,181,219,alpha);
+            return new Color(90,181,219,(int)alpha);
         }
         public static Color NotSelected(float alpha)
         {
@@ -42,7 +42,7 @@ namespace SkinningSample.FrontEnd
         }
         public static Color Selected(byte alpha)
         {
-            return new Color(255,151,59,alpha);
+            return new Color(255,151,59,(int)alpha);
         }
         public static Color Selected(float alpha)
         {

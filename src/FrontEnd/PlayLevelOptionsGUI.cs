@@ -18,8 +18,8 @@ namespace SkinningSample.FrontEnd
             menu = new GUIMenu(100, 220f, 23);
             AddItem(menu);
 
-            menu.AddMenuTextItem("ReturnToGame", "Return To Game");
-            menu.AddMenuTextItem("Controls", "Controls + Moves");
+            menu.AddMenuTextItem("ReturnToGame", "Return To Game", null);
+            menu.AddMenuTextItem("Controls", "Controls + Moves", null);
 
             // Ten graphical segments. The sliders report float values that the screen passes on as
             // volumes.
@@ -29,7 +29,7 @@ namespace SkinningSample.FrontEnd
             // rumble getter and setter depend on.
             menu.AddMenuSliderWithStringValues("Rumble", "Rumble", 500, "On", "Off");
 
-            menu.AddMenuTextItem("ReturnToMainMenu", "Exit to main menu");
+            menu.AddMenuTextItem("ReturnToMainMenu", "Exit to main menu", null);
 
 
             // Focus and display setup come after every item is added, so the menu is built with

@@ -10,6 +10,7 @@ using Microsoft.Xna.Framework.Media;
 using EddsXNAPatternsV2;
 using SkinningSample.GameWorld;
 using SkinningSample.Input;
+using SkinningSample.Gamer;
 
 
 namespace SkinningSample.FrontEnd

@@ -398,7 +398,7 @@ namespace SkinningSample.FrontEnd
 
                 // Weights follow each screen's state: the lower screen fades from 1 down as it
                 // goes out, the top screen rises from 0 as it comes in.
-                if (LastOrLowerGameScreen.TransitionState == ScreenTransitionState.NotTransitioning)
+                if (LastOrLowerGameScreen.TransitionState == ScreenTransitionState.ScreenNotActive)
                 {
                     bottomScreenWeight = 0.0f; 
                 }
@@ -416,7 +416,7 @@ namespace SkinningSample.FrontEnd
                 }
 
                 // 0.0f is the default
-                if (CurrentGameScreen.TransitionState == ScreenTransitionState.NotTransitioning)
+                if (CurrentGameScreen.TransitionState == ScreenTransitionState.ScreenNotActive)
                 {
                     topScreenWeight = 0.0f; 
                 }

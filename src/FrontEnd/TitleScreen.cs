@@ -176,7 +176,7 @@ namespace SkinningSample.FrontEnd
         }
         public override void TransitionInEnded(GameTime gameTime)
         {
-            this.ScreenManager.SetMainMenuToFirstItemIfItIsThere();
+            ScreenManager.SetMainMenuToFirstItemIfItIsThere();
             
 
         }

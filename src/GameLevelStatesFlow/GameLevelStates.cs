@@ -339,7 +339,7 @@ namespace SkinningSample.GameLevelStatesFlow
         #region Level Helpers
         public void Debug_DrawTimeAndCameraPosition()
         {
-            Vector3 pos = World.BG.GetCamera().CameraTrackPosition;
+            float pos = World.BG.GetCamera().CameraTrackPosition;
             
             HUDManager.Debug_DrawCamPosAndTime( pos, this.TimeInLevel_Seconds);
         }
@@ -433,29 +433,29 @@ namespace SkinningSample.GameLevelStatesFlow
         
         protected void SetCurrentState_DummyEnd()
         {
-            this.SetCurrentState( GLSLevelStateIDs.Dummy_End);
+            this.SetCurrentState( GLSLevelStateIDs.DummyEnd);
         }
         protected void SetCurrentState_Boss_Arrive()
         {
-            this.SetCurrentState( GLSLevelStateIDs.Boss_Arrives);
+            this.SetCurrentState( GLSLevelStateIDs.Boss_Arrive);
         }
         protected void SetCurrentState_EndStates_BeginEndingShortTimeDelay()
         {
             // EndStates_BeginEndingShortTimeDelay
             //
-            this.SetCurrentState( GLSLevelStateIDs.EndStates_BeginEndingShortTimeDelay);
+            this.SetCurrentState( GLSLevelStateIDs.EndLevelState_Begin);
         }
         protected void SetCurrentState_EndStates_FadeOutAndScoring()
         {
             // EndStates_FadeOutAndScoring
             //
-            this.SetCurrentState( GLSLevelStateIDs.EndStates_FadeOutAndScoring);
+            this.SetCurrentState( GLSLevelStateIDs.EndLevelState_FadeAndScoring);
         }
         protected void SetCurrentState_EndStates_FinisedScoring_OnToNextLevel()
         {
             // EndStates_FinisedScoring_OnToNextLevel
             //
-            this.SetCurrentState( GLSLevelStateIDs.EndStates_FinisedScoring_OnToNextLevel);
+            this.SetCurrentState( GLSLevelStateIDs.EndLevelState_FinisedScoring_OnToNextLevel);
         }
 
         #endregion

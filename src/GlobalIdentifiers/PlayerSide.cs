@@ -3,7 +3,8 @@ namespace SkinningSample.GlobalIdentifiers
     public enum PlayerSide
     {
         PlayerOneSide,
-        PlayerTwoSide
+        PlayerTwoSide,
+        NullSide
     }
 
 }

@@ -26,6 +26,7 @@ namespace SkinningSample.HUD
         Num_7,
         Num_8,
         Num_9,
-        Num_0
+        Num_0,
+        PressContinueToCreateAGloomBoomCloudsMan
     }
 }

@@ -43,6 +43,16 @@ namespace SkinningSample.HUD
         TextBarBlack,
         BlackPixel,
         SmallHead_Geoffrey,
+        SmallEnergyBarFrame,
+        ScoreBoardSideSlice,
+        TextWindow,
+        TextWindow_Goes_Edge,
+        TextWindow_Goes,
+        TextWindow_NewLife,
+        TextWindow_Continue,
+        TextWindow_GameOver,
+        GameSummaryPic_P1,
+        GameSummaryPic_P2,
         NotSet
     }
 }

@@ -15,7 +15,7 @@ namespace SkinningSample.HUD
     public class HUDLargeEnergyBarRenderer
     {
         /// <summary>
-        /// Chooses the default bar position and which portrait icon is drawn: Left gets the
+        /// Chooses the default bar position and which portrait icon is drawn: PlayerOneSide gets the
         /// IanHeadSmall icon, any other side gets ZackHeadSmall.
         /// </summary>
         PlayerSide sideOfScreen;
@@ -61,7 +61,7 @@ namespace SkinningSample.HUD
             int barwidth = 328; 
             int barheight = 21;
 
-            if( sideOfScreen == PlayerSide.Left)
+            if( sideOfScreen == PlayerSide.PlayerOneSide)
             {
               // Top is 32+22+21 = 75 and the surround is 328 by 36; the two sides differ only in
               // their left edge, 160 or 800.
@@ -264,7 +264,7 @@ spriteBatch.Draw(hudElemetsTexture, gaugeDestRect, energyBarActualGreyRect, grey
         Rectangle energyBarSurroundsRect  = HUDManager.GetHUDTextureElementRect(HUDElementRectangle.EnergyBarSurround);
 
         Rectangle iconRect;
-        if( sideOfScreen == PlayerSide.Left)
+        if( sideOfScreen == PlayerSide.PlayerOneSide)
         {
             iconRect  = HUDManager.GetHUDTextureElementRect(HUDElementRectangle.IanHeadSmall);
         }

@@ -186,21 +186,20 @@ namespace SkinningSample.HUD
 
         public static void InitialiseAndDefineHUDTextureElementRectangles()
         {
-            // The size 35 must cover every HUDElementRectangle value used as an index. An enum
-            // value at 35 or above throws IndexOutOfRange, and slots never assigned stay empty
-            // rectangles.
-            hudTextureElementRectangles = new Rectangle[35];// each gets mapped from enum HUDTextureElementRectangles
+            // The size covers every HUDElementRectangle value used as an index, up to NotSet (the
+            // last); slots never assigned stay empty rectangles.
+            hudTextureElementRectangles = new Rectangle[(int)HUDElementRectangle.NotSet + 1];// each gets mapped from enum HUDTextureElementRectangles
 
             hudTextureElementRectangles[(int)HUDElementRectangle.BlackPixel] = new Rectangle(20,20, 4,4); 
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadLeroy_Default] = new Rectangle(0,0,128,128);
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadLeroy_Kick] = new Rectangle(128, 0, 128, 128);
+            hudTextureElementRectangles[(int)HUDElementRectangle.IanHeadSmall] = new Rectangle(0,0,128,128);
+            hudTextureElementRectangles[(int)HUDElementRectangle.ZackHeadSmall] = new Rectangle(128, 0, 128, 128);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.LargeEnergyBarFrame_OnLeft] = 
+            hudTextureElementRectangles[(int)HUDElementRectangle.EnergyBarSurround] = 
                 new Rectangle(0,150,532,36);
-            hudTextureElementRectangles[(int)HUDElementRectangle.LargeEnergyBarFrame_OnRight] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.EnergyBarActual] =
                 new Rectangle(0, 200, 503, 18);
-            hudTextureElementRectangles[(int)HUDElementRectangle.LargeEnergyBarBluePixel] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.EnergyBarActualGrey] =
                 new Rectangle(535, 200, 18, 18);
 
             hudTextureElementRectangles[(int)HUDElementRectangle.SmallEnergyBarFrame] =
@@ -211,63 +210,63 @@ namespace SkinningSample.HUD
             // times 64, for example index 5 gives x 320.
             int head_w_and_gap = 64;
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Leroy_Default] = 
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_LeroyPurple] = 
                 new Rectangle(0, 230, 64, 64);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Leroy_JumpKick] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_LeroyJumpKick] =
                 new Rectangle(head_w_and_gap, 230, 64, 64);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Leroy_Kick] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_LeroyGreasy] =
                 new Rectangle(head_w_and_gap * 2, 230, 64, 64);
 
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Blocker] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Goose] =
                 new Rectangle(head_w_and_gap * 3, 230, 64, 64);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Thrower] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Clem] =
                 new Rectangle(head_w_and_gap * 4, 230, 64, 64);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Barger] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Rush] =
                 new Rectangle(head_w_and_gap * 5, 230, 64, 64);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_ScareD] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Scare_D] =
               new Rectangle(head_w_and_gap * 6, 230, 64, 64);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Woman_Yolanda] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Yolanda] =
               new Rectangle(head_w_and_gap * 7, 230, 64, 64);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Woman_Yelena] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Yelena] =
               new Rectangle(head_w_and_gap * 8, 230, 64, 64);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Robot_Tiny] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Robot_Micro] =
               new Rectangle(head_w_and_gap * 9, 230, 64, 64);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Robot_SmallExplode] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Robot_Mini] =
               new Rectangle(head_w_and_gap * 10, 230, 64, 64);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Robot_Lev1] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Robot_Boss] =
               new Rectangle(head_w_and_gap * 11, 230, 64, 64);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Zombie] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Zombie] =
               new Rectangle(head_w_and_gap * 12, 230, 64, 64);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Robot_Mayor] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Mayor] =
               new Rectangle(head_w_and_gap * 13, 230, 64, 64);
 
             // Fire uses cell 15 and Ice uses cell 14, so the order of these two rows differs from
             // their place in the list.
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Zombie_Fire] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Fire] =
               new Rectangle(head_w_and_gap * 15, 230, 64, 64);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Zombie_Ice] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Ice] =
               new Rectangle(head_w_and_gap * 14, 230, 64, 64);
 
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Geoffrey] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Geoffrey] =
               new Rectangle(head_w_and_gap * 16, 230, 64, 64);
 
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.SpeechBubbleLeftAngle] =
+            hudTextureElementRectangles[(int)HUDElementRectangle.SpeechBubble] =
                 new Rectangle(555, 0, 512, 152);
 
             hudTextureElementRectangles[(int)HUDElementRectangle.GoSign] =
@@ -282,7 +281,7 @@ namespace SkinningSample.HUD
             hudTextureElementRectangles[(int)HUDElementRectangle.TextWindow_Continue] = new Rectangle(810, 312, 200, 200);
             hudTextureElementRectangles[(int)HUDElementRectangle.TextWindow_GameOver] = new Rectangle(1010, 312, 200, 200);
 
-            hudTextureElementRectangles[(int)HUDElementRectangle.ChatterBar] = new Rectangle(1, 400, 2, 2);
+            hudTextureElementRectangles[(int)HUDElementRectangle.TextBarBlack] = new Rectangle(1, 400, 2, 2);
         }
 
 
@@ -298,48 +297,48 @@ namespace SkinningSample.HUD
             switch(name)
             {
                 case CharacterNames.Leroy:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Leroy_Default];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_LeroyPurple];
                 case CharacterNames.Leroy_Kick:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Leroy_Kick];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_LeroyGreasy];
 
                 case CharacterNames.Leroy_JumpJick:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Leroy_JumpKick];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_LeroyJumpKick];
 
                 case CharacterNames.Geoffrey:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Geoffrey];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Geoffrey];
 
                 case CharacterNames.RobotLev1:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Robot_Lev1];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Robot_Boss];
 
                 case CharacterNames.RobotMayor:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Robot_Mayor];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Mayor];
 
                 case CharacterNames.Woman_Yelena:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Woman_Yelena];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Yelena];
                 case CharacterNames.Woman_Yolanda:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Woman_Yolanda];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Yolanda];
                     
                 case CharacterNames.Barger:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Barger];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Rush];
                 case CharacterNames.ScareD:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_ScareD];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Scare_D];
 
                 case CharacterNames.Thrower:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Thrower];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Clem];
                 case CharacterNames.Blocker:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Blocker];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Goose];
                 case CharacterNames.Zombie:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Zombie];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Zombie];
                     
                 case CharacterNames.FireAndIce_Fire:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Zombie_Fire];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Fire];
                 case CharacterNames.FireAndIce_Ice:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Zombie_Ice];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Ice];
 
                 case CharacterNames.RobotSmallExploder:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Robot_SmallExplode];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Robot_Mini];
                 case CharacterNames.RobotTinyRunner:
-                    return hudTextureElementRectangles[(int)HUDElementRectangle.HeadSmall_Robot_Tiny];
+                    return hudTextureElementRectangles[(int)HUDElementRectangle.SmallHead_Robot_Micro];
             }
 
             return new Rectangle();

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using EddsXNAPatternsV2;
-using SkinningSample.AIWorld;
+using static SkinningSample.AI.AIWorld;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using SkinningSample.GameWorld;
@@ -9,7 +9,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace SkinningSample.AI
 {    
-    public class AIState : FiniteStateMachines.FSMState
+    public class AIState : EddsXNAPatternsV2.FiniteStateMachines.FSMState
     {
         protected int frameCounter;
 

@@ -84,7 +84,7 @@ namespace SkinningSample.FrontEnd
             Color textColour = new Color(1.0f, 1.0f, 1.0f, TransitionAlpha);
             Screen.graphicsDevice.Clear(Color.Black);
     
-            Screen.spriteBatch.Begin();
+            Screen.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             int topOfImage = 104;
             // The picture fades with TransitionAlpha; the description text below uses its own
             // fixed colour and does not fade.
@@ -92,7 +92,7 @@ namespace SkinningSample.FrontEnd
             
             Screen.spriteBatch.End();
 
-            Screen.spriteBatch.Begin();
+            Screen.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             string description = GetCharacterProfileDecriptionString((CharacterProfileNumber)characterProfileNumberID);
             float fontsize = 0.77f;
             Color tTxt = GUITextColour.NotSelected();

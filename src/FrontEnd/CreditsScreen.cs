@@ -144,7 +144,7 @@ namespace SkinningSample.FrontEnd
             // columns would drift apart.
             Vector2 textMidPoint_Origin = hypFont.MeasureString(text1) * 0.5f;
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
 
             // The scale shrinks the text about the centred origin, so it stays centred on screen.

@@ -139,7 +139,7 @@ namespace SkinningSample.FrontEnd
                 pictureToUse = evilEndingPicture;
             }
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(pictureToUse, Vector2.Zero, pictureDrawCol);
 
             spriteBatch.End();
@@ -164,7 +164,7 @@ namespace SkinningSample.FrontEnd
             float wholeTextSizeInScreens = textDims.Y + 720f;
             if (distanceScrolledSoFar < wholeTextSizeInScreens)
             {
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 // The shadow is drawn first, offset down and right, so the white text sits on top
                 // of it.
                 float Xshadow = X + 2.6f;

@@ -87,7 +87,7 @@ namespace SkinningSample.FrontEnd
         /// </summary>
         internal override void Draw()
         {
-            parentGUI.spriteBatch.Begin();
+            parentGUI.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             parentGUI.spriteBatch.DrawString(parentGUI.defaultFont, Text,
                 positionOfText, colour);
             parentGUI.spriteBatch.End();

@@ -431,7 +431,7 @@ namespace SkinningSample.FrontEnd
                 menuSelectBarFinishedMoving = false;
             }
 
-            parentGUI.spriteBatch.Begin();
+            parentGUI.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             Color col = Color.Orange;
             col = new Color(byte.Parse("255"), byte.Parse("251"), byte.Parse("119"));

@@ -223,7 +223,7 @@ namespace SkinningSample.FrontEnd
 
             // Each text item opens and closes its own sprite batch, so Draw must not be called
             // while the parent's batch is already begun.
-            parentGUI.spriteBatch.Begin();
+            parentGUI.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             {
                 parentGUI.spriteBatch.DrawString(parentGUI.defaultFont, Text, transitionPos, currentColour, 0.0f, Vector2.Zero, scaleText, SpriteEffects.None, 0.0f);
             }
@@ -360,7 +360,7 @@ namespace SkinningSample.FrontEnd
         {
             // The batch begun here is ended inside DrawDifferentSliderTypes, so the two must stay
             // paired.
-            parentGUI.spriteBatch.Begin();
+            parentGUI.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             {
                 Color currentSelectColour = isSelected ? selectedColour : colour;
 

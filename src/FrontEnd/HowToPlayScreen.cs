@@ -165,7 +165,7 @@ namespace SkinningSample.FrontEnd
 
 
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
 
 

@@ -186,7 +186,7 @@ namespace SkinningSample.FrontEnd
         {
 
             // Draw fancy loading circle?
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             Vector2 pos = new Vector2(562, 336);
             // Cycles through 0, 1, 2 every three frames, so the dots change every 3 frames and the
             // pattern repeats every 9.

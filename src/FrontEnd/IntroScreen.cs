@@ -130,7 +130,7 @@ namespace SkinningSample.FrontEnd
             if( videoTexture != null)
             {
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(videoTexture, new Rectangle(0,0,1280,720), drawColour );
 

@@ -200,7 +200,7 @@ namespace SkinningSample.FrontEnd
             int screenheight = Screen.graphicsDevice.Viewport.Height;
 
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             DrawlevelStoryPicture(level);
 

@@ -366,7 +366,7 @@ namespace SkinningSample.FrontEnd
 
             //the actual drawing code - below
 
-            Screen.spriteBatch.Begin();
+            Screen.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             //added padding optin for non-resolution independent games
             bottomRowHeight = 666 - backStrBounds.Y;//(7 * 720/8)
@@ -432,7 +432,7 @@ namespace SkinningSample.FrontEnd
 
             //the actual drawing code - below
 
-            Screen.spriteBatch.Begin();
+            Screen.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             bottomRowHeight = 666 - confirmStrBounds.Y;//(7 * 720/8)
 

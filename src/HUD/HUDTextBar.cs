@@ -599,7 +599,7 @@ namespace SkinningSample.HUD
             Vector2 origin = new Vector2(drawRct.Width * 0.5f, drawRct.Height * 0.5f);
 
             // A default Begin, unlike the HUD layers, which use AlphaBlend with SaveState.
-            sprite.Begin();
+            sprite.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             sprite.Draw(bigTextElementGraphics, centre, drawRct, HUDColours.White(alpha_tfp), 0.0f, origin,
                                 scale, SpriteEffects.None, 0.5f);
             sprite.End();

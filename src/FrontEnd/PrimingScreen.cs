@@ -10,6 +10,7 @@ using Microsoft.Xna.Framework.Media;
 using EddsXNAPatternsV2;
 using SkinningSample.GameWorld;
 using SkinningSample.Input;
+using SkinningSample.Gamer;
 
 
 namespace SkinningSample.FrontEnd
@@ -199,7 +200,7 @@ namespace SkinningSample.FrontEnd
             int screenheight = Screen.graphicsDevice.Viewport.Height;
 
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             DrawlevelStoryPicture(level);
 

@@ -1,5 +1,5 @@
 // Stands in for the paint program: writes every texture the game loads as a blank PNG (flat white
-// for sprite sheets and particles, flat grey for pictures and model paint), big enough for every
+// for sprite sheets and particles, flat grey for pictures; model paint white so characters stand out on the grey stage), big enough for every
 // source rectangle the code cuts. Names loaded with a literal that the table lacks (the title logo)
 // are taken from the game's own Load<Texture2D> calls. ModelTexture, which the static models name
 // as an external reference (loaded as Texture, so no PNG fallback), is written as a Texture2D .xnb.
@@ -42,7 +42,7 @@ namespace ContentGenerator
         public static void WriteAll(string dir, string src)
         {
             var all = Table.ToList();
-            all.AddRange(Paint.Select(n => (n, 64, 64, Grey)));
+            all.AddRange(Paint.Select(n => (n, 64, 64, White)));
             var loaded = Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories)
                 .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"Load<Texture2D>\(\s*""([^""]+)""\s*\)"))
                 .Select(m => m.Groups[1].Value).Distinct();

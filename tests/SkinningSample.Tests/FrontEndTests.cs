@@ -5,22 +5,23 @@ using Xunit;
 
 namespace SkinningSample.Tests
 {
-    // Tests that open a window (and so a graphics device) run one at a time.
-    [CollectionDefinition("Game window", DisableParallelization = true)]
-    public class GameWindowCollection
-    {
-    }
-
-    [Collection("Game window")]
+    [Collection("Game")]
     public class RenderStateTests
     {
+        readonly GameHarness game;
+
+        public RenderStateTests(GameHarness game)
+        {
+            this.game = game;
+        }
+
         [Fact]
         public void EachRendererBlendSettingBecomesTheDevicesBlendState()
         {
-            using (Game game = new Game())
+            game.Run(() =>
             {
-                ((IGraphicsDeviceManager)new GraphicsDeviceManager(game)).CreateDevice();
-                GraphicsDevice device = game.GraphicsDevice;
+                GraphicsDevice device = game.Game.GraphicsDevice;
+                BlendState before = device.BlendState;
 
                 // Renderer's alpha blend, additive, fire-and-ice and no-transparency settings.
                 var asked = new (bool enable, Blend source, Blend destination)[]
@@ -43,7 +44,8 @@ namespace SkinningSample.Tests
                     Assert.Equal((source, destination, source, destination, BlendFunction.Add),
                         (b.ColorSourceBlend, b.ColorDestinationBlend, b.AlphaSourceBlend, b.AlphaDestinationBlend, b.ColorBlendFunction));
                 }
-            }
+                device.BlendState = before;
+            });
         }
     }
 

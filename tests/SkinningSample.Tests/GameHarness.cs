@@ -30,7 +30,8 @@ namespace SkinningSample.Tests
                 Game = new Game1();
                 Game.IsFixedTimeStep = false; // frames as fast as they come: the game counts frames, not time
                 // Loading runs on its worker thread; the game switches to play speed when it is done.
-                for (int frame = 0; frame < 600 && ScreenManager.finishedLoading == 0; frame++)
+                System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+                while (ScreenManager.finishedLoading == 0 && clock.Elapsed.TotalSeconds < 120)
                 {
                     Frame();
                 }

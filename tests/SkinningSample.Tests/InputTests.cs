@@ -63,7 +63,6 @@ public class InputTests
         Assert.False(OrganonInput.FilterAllJoypadsForUIInput().uiInfo.CancelPressed);
     }
 
-#if PLAYERINPUT_IN_BUILD // PlayerInput.cs needs the helper library and World: waits on the merge
     [Fact]
     public void PlayerInputTurnsTheStickAndButtonsIntoCharacterInput()
     {
@@ -89,5 +88,4 @@ public class InputTests
         Assert.Equal(-127, input.GetCharacterInput().XAxis);
         GamePad.SetTestState(PlayerIndex.Three, null);
     }
-#endif
 }

@@ -1,7 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
+using System.Reflection;
+using EddsXNAPatternsV2.FiniteStateMachines;
+using Microsoft.Xna.Framework;
 using SkinningSample.Collision;
+using SkinningSample.GameWorld;
+using SkinningSample.GlobalIdentifiers;
 using Xunit;
 
 namespace SkinningSample.Tests
@@ -30,6 +36,48 @@ namespace SkinningSample.Tests
             Assert.False(left.IsFlagSet(MiscMoveProperty.HG_HeadButt));
             Assert.True(left.IsFlagSet(MiscMoveProperty.KnockDown));
             Assert.False(left.IsFlagSet(MiscMoveProperty.KnockBack));
+        }
+
+        // The machine changes state with states[id], so an id no state is registered under throws.
+        static void AssertRegistered(CharacterController character, params (Enum id, Type state)[] requested)
+        {
+            object machine = typeof(CharacterController).GetField("moveStates", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(character);
+            var states = (Dictionary<int, FSMState>)typeof(FSMFiniteStateMachine).GetField("states", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(machine);
+            Assert.All(requested, r =>
+            {
+                Assert.True(states.ContainsKey(Convert.ToInt32(r.id)), r.id + " is requested but not registered");
+                Assert.IsType(r.state, states[Convert.ToInt32(r.id)]);
+            });
+        }
+
+        [Fact]
+        public void EveryStateIdTheMovesRequestReachesItsState()
+        {
+            // The ids the states, the machines and CharacterController request, read from the code
+            // (the dummy's raw 8, 9 and 13 are KnockBack, KnockDown and CoOpJump; Leroy's 3 and 4
+            // KnockBack and KnockDown), each with the state it must reach.
+            AssertRegistered(new TestDummyCharacterController(CharacterNames.Ian),
+                (TestDummyCharacterStates.WalkAndStance, typeof(TestDummyWalkAndStanceState)), (TestDummyCharacterStates.Punch, typeof(TestDummyPunchState)),
+                (TestDummyCharacterStates.PunchPart2, typeof(TestDummyPunchComboPart2State)), (TestDummyCharacterStates.PunchPart3, typeof(TestDummyPunchComboPart3State)),
+                (TestDummyCharacterStates.PunchPart4, typeof(TestDummyPunchComboPart4State)), (TestDummyCharacterStates.Jump, typeof(TestDummyJumpState)),
+                (TestDummyCharacterStates.Dash, typeof(TestDummyDashState)), (TestDummyCharacterStates.SpecialPowerMove, typeof(TestDummySpecialPowerMoveState)),
+                (TestDummyCharacterStates.DashingUppercut, typeof(TestDummyDashingUppercutMoveState)), (TestDummyCharacterStates.KnockBack, typeof(TestDummyKnockBackState)),
+                (TestDummyCharacterStates.KnockDown, typeof(TestDummyKnockDownState)), (TestDummyCharacterStates.Grabbing, typeof(TestDummyGrabbingState)),
+                (TestDummyCharacterStates.Pickup, typeof(TestDummyPickupState)), (TestDummyCharacterStates.Grabbed, typeof(TesstDummyGrabbedState)),
+                (TestDummyCharacterStates.CoOpJump, typeof(TestDummyCoOpJump)), (TestDummyCharacterStates.Grounded, typeof(TestDummyGroundedState)),
+                (TestDummyCharacterStates.GetUp, typeof(TestDummyGetUpState)), (TestDummyCharacterStates.KnockedDead, typeof(TestDummyKnockedDeadState)),
+                (TestDummyCharacterStates.DropDown, typeof(TestDummyDropDownState)), (TestDummyCharacterStates.AutoControl, typeof(TestDummyAutoControlState)));
+            AssertRegistered(new LeroyCharacterController(CharacterNames.Leroy, WorldCharacterSpecialProperty.NotSet),
+                (LeroyCharacterStates.WalkAndStance, typeof(LeroyWalkAndStanceState)), (LeroyCharacterStates.Punch, typeof(LeroyPunchState)),
+                (LeroyCharacterStates.KnockBack, typeof(LeroyKnockBackState)), (LeroyCharacterStates.KnockDown, typeof(LeroyKnockDownState)),
+                (LeroyCharacterStates.Grabbed, typeof(LeroyGrabbedState)), (LeroyCharacterStates.Grounded, typeof(LeroyGroundedState)),
+                (LeroyCharacterStates.GetUp, typeof(LeroyGetUpState)), (LeroyCharacterStates.KnockedDead, typeof(LeroyKnockedDeadState)),
+                (LeroyCharacterStates.Kick, typeof(LeroyKickState)), (LeroyCharacterStates.JumpKick, typeof(LeroyJumpKickState)),
+                (LeroyCharacterStates.BystanderDialog1, typeof(LeroyBystanderDialog1State)));
+            // The robot's Jump is asked for only on an AI Jump command, which no AI sends.
+            AssertRegistered(new RobotCharacterController(CharacterNames.RobotLev1),
+                (RobotCharacterStates.WalkAndStance, typeof(RobotWalkAndStanceState)), (RobotCharacterStates.FootStompShort, typeof(RobotFootStompState)),
+                (RobotCharacterStates.TurningFlame, typeof(RobotTurningFlameState)), (RobotCharacterStates.Die, typeof(RobotDeathShakeState)));
         }
     }
 }

@@ -81,3 +81,43 @@ namespace SkinningSample.Tests
         }
     }
 }
+
+namespace SkinningSample.Tests
+{
+    [Collection("Game")]
+    public class CharacterHitTests
+    {
+        readonly GameHarness game;
+
+        public CharacterHitTests(GameHarness game)
+        {
+            this.game = game;
+        }
+
+        [Fact]
+        public void AKnockDownHitFloorsThePlayerAndAPlainHitDoesNot()
+        {
+            // A player built the way the world builds one (its animations need the loaded game),
+            // landed from its drop, then hit once through its collision object.
+            bool FlooredBy(MiscMoveProperty hit)
+            {
+                WorldCharacter player = new WorldCharacter(CharacterNames.Ian, 1, 1f, PickupItemType.NotSet, 100, 1f, WorldCharacterSpecialProperty.NotSet);
+                player.SetHumanPlayerController(new PlayerInput(PlayerIndex.Four), null);
+                for (int frame = 0; frame < 30; frame++)
+                {
+                    player.Update_CharacterController();
+                }
+                Assert.False(player.characterController.IsDroppingDownFromSkyNewLife || player.characterController.IsHumanGrounded);
+                player.GetCharacterCollisionObject().SendMessage_HitDataCheckedWithPreviousHits(50, new CharacterCollisionClipKeyframe(), 0, hit, Microsoft.Xna.Framework.Vector3.Zero, 1f);
+                player.Update_CharacterController();
+                return player.characterController.IsHumanGrounded;
+            }
+
+            game.Run(() =>
+            {
+                Assert.True(FlooredBy(MiscMoveProperty.KnockDown));
+                Assert.False(FlooredBy(MiscMoveProperty.GenericHit_1));
+            });
+        }
+    } // end class
+}

@@ -4,7 +4,9 @@ using SkinningSample;
 using Xunit;
 using GamePad = SkinningSample.GamePad;
 
-public class InputTests
+// In the game's collection: the running game reads the same pads and OrganonInput.
+[Collection("Game")]
+public class InputTests : System.IDisposable
 {
     static GamePadState Pad(Vector2 stick, Buttons buttons = 0)
     {
@@ -22,6 +24,11 @@ public class InputTests
         }
         OrganonInput.Update();
         OrganonInput.Update();
+    }
+
+    public void Dispose()
+    {
+        Rest();
     }
 
     [Fact]
@@ -86,6 +93,5 @@ public class InputTests
         input.SetDrunkenInputState(true);
         input.Update();
         Assert.Equal(-127, input.GetCharacterInput().XAxis);
-        GamePad.SetTestState(PlayerIndex.Three, null);
     }
 }

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using SkinningSample.FrontEnd;
+using SkinningSample.Gamer;
 using Xunit;
 
 namespace SkinningSample.Tests
@@ -29,8 +31,8 @@ namespace SkinningSample.Tests
             {
                 Game = new Game1();
                 Game.IsFixedTimeStep = false; // frames as fast as they come: the game counts frames, not time
-                // Loading runs on its worker thread; the game switches to play speed when it is done.
-                for (int frame = 0; frame < 600 && ScreenManager.finishedLoading == 0; frame++)
+                // Loading runs on its worker thread (wall-clock bound); the game switches to play speed when it is done.
+                for (Stopwatch clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 60 && ScreenManager.finishedLoading == 0; )
                 {
                     Frame();
                 }
@@ -93,6 +95,85 @@ namespace SkinningSample.Tests
         internal bool StepUntilScreen(ScreenNames name, int maxFrames)
         {
             return StepUntil(() => Current == ScreenManager.GetScreen(name) && Current.TransitionState == ScreenTransitionState.Arrived, maxFrames);
+        }
+
+        internal bool Is(ScreenNames name)
+        {
+            return Current == ScreenManager.GetScreen(name);
+        }
+
+        // Backs out to the title the way a player would, from wherever the last test left the game:
+        // Cancel on the front-end screens, pause and "Exit to main menu" in a level, A on the story
+        // and ending screens, "Return To Title Screen" on the buy splash.
+        public void BackToTitle()
+        {
+            for (int tries = 0; tries < 100 && !StepUntilScreen(ScreenNames.TitleScreen, 1); tries++)
+            {
+                StepUntil(() => Current.TransitionState == ScreenTransitionState.Arrived, 300);
+                PlayerIndex[] pads = PadsOfPlayers();
+                if (Is(ScreenNames.PlayLevelScreen))
+                {
+                    Press(pads, Buttons.Start);
+                }
+                else if (Is(ScreenNames.PlayLevelOptionsScreen))
+                {
+                    for (int i = 0; i < 5; i++) Press(pads, Buttons.DPadDown, 3, 10); // to "Exit to main menu", the last item
+                    Press(pads, Buttons.A);
+                }
+                else if (Is(ScreenNames.ConfirmExitToMainMenuScreen))
+                {
+                    Press(pads, Buttons.DPadRight);
+                    Press(pads, Buttons.A);
+                }
+                else if (Is(ScreenNames.BuySplashScreen))
+                {
+                    Step(60); // input is blanked at first
+                    Press(pads, Buttons.DPadDown, 3, 10);
+                    Press(pads, Buttons.A);
+                }
+                else if (Is(ScreenNames.PrimingScreen1) || Is(ScreenNames.EndingStoryScreen))
+                {
+                    Press(pads, Buttons.A);
+                }
+                else if (ScreenManager.HACK_IsDuringAGameplaySession && Is(ScreenNames.HowToPlayScreen))
+                {
+                    Press(pads, Buttons.B);
+                }
+                else if (!Is(ScreenNames.TitleScreen) && !Is(ScreenNames.InitialLoadStartScreen))
+                {
+                    Press(PlayerIndex.One, Buttons.B);
+                }
+                Step(10);
+            }
+            Assert.True(Is(ScreenNames.TitleScreen));
+        }
+
+        // From the title (once it takes Accept, after two seconds) to the main menu, on its first item.
+        public void GoToMainMenu()
+        {
+            BackToTitle();
+            Step(120);
+            Press(PlayerIndex.One, Buttons.A);
+            Assert.True(StepUntilScreen(ScreenNames.MenuScreen, 300));
+        }
+
+        // The pads of the players in a game (pad One when nobody plays).
+        PlayerIndex[] PadsOfPlayers()
+        {
+            var pads = new System.Collections.Generic.List<PlayerIndex>();
+            foreach (GamePlayer player in new[] { GamePlayers.PlayerOne, GamePlayers.PlayerTwo })
+            {
+                if (player != null && player.IsPlayingGame) pads.Add(player.JoyIndex);
+            }
+            return pads.Count > 0 ? pads.ToArray() : new[] { PlayerIndex.One };
+        }
+
+        void Press(PlayerIndex[] pads, Buttons buttons, int holdFrames = 3, int afterFrames = 2)
+        {
+            foreach (PlayerIndex pad in pads) GamePad.SetTestState(pad, new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, buttons));
+            Step(holdFrames);
+            foreach (PlayerIndex pad in pads) GamePad.SetTestState(pad, new GamePadState());
+            Step(afterFrames);
         }
 
         public void Dispose()

@@ -1,8 +1,14 @@
+using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using EddsXNAPatternsV2;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using SkinningSample.FrontEnd;
 using SkinningSample.GameWorld;
+using SkinningSample.GlobalIdentifiers;
 using Xunit;
 
 namespace SkinningSample.Tests
@@ -19,14 +25,173 @@ namespace SkinningSample.Tests
         }
 
         [Fact]
-        public void Explore()
+        public void PlayerMovesWalkPunchComboJumpKickPowerMoveDashUppercut()
         {
             EnterLevel();
-            game.Step(200);
-            Shot("level");
-            CharacterController cc;
-            World.GetHumanPlayerCharacterController(PlayerNumber.PlayerOne, out cc);
-            System.Console.WriteLine("screen " + game.Current + " state " + cc.AIReport_CurrentMovesStateID() + " pos " + World.GetHumanPlayerPosition(PlayerNumber.PlayerOne));
+            Vector3 start = World.GetHumanPlayerPosition(PlayerNumber.PlayerOne);
+            Assert.All(Hold(0, new Vector2(1, 0), 20), id => Assert.Equal((int)TestDummyCharacterStates.WalkAndStance, id));
+            Assert.True(World.GetHumanPlayerPosition(PlayerNumber.PlayerOne).X > start.X + 0.5f); // the stick walks him right
+
+            // X four times into an enemy: punch, then the combo's parts 2-4, each on a hit; each punch lands a hit flash.
+            WorldCharacter enemy = Enemies()[0];
+            WalkTo(enemy, 1.0f);
+            int energy = enemy.Energy_GetEnergyLevel();
+            var states = new List<int>();
+            bool flashed = false;
+            for (int i = 0; i < 4; i++)
+            {
+                states.AddRange(Hold(Buttons.X, Vector2.Zero, 2));
+                states.AddRange(Hold(0, Vector2.Zero, 12));
+                flashed |= HitFlashParticles() > 0;
+                if (i == 1)
+                {
+                    Shot("punch");
+                }
+            }
+            Assert.Equal(new[] { TestDummyCharacterStates.Punch, TestDummyCharacterStates.PunchPart2, TestDummyCharacterStates.PunchPart3, TestDummyCharacterStates.PunchPart4 },
+                Distinct(states).Where(id => id != (int)TestDummyCharacterStates.WalkAndStance).Select(id => (TestDummyCharacterStates)id));
+            Assert.True(enemy.Energy_GetEnergyLevel() < energy);
+            Assert.True(flashed);
+            Hold(0, Vector2.Zero, 40);
+
+            // A, then X in the air: a jump with a kick.
+            states = Hold(Buttons.A, Vector2.Zero, 5);
+            Assert.Contains((int)TestDummyCharacterStates.Jump, states);
+            Hold(Buttons.X, Vector2.Zero, 2);
+            Assert.True((bool)Field(CurrentMoveState(Player), "isJumpKicking"));
+            Hold(0, Vector2.Zero, 40);
+
+            // Y: the special power move, for 50 energy.
+            energy = World.GetHumanPlayerWorldItem(PlayerNumber.PlayerOne).Energy_GetEnergyLevel();
+            Assert.Contains((int)TestDummyCharacterStates.SpecialPowerMove, Hold(Buttons.Y, Vector2.Zero, 2));
+            Assert.Equal(energy - 50, World.GetHumanPlayerWorldItem(PlayerNumber.PlayerOne).Energy_GetEnergyLevel());
+            Hold(0, Vector2.Zero, 60);
+
+            // A double tap of the stick dashes; X in the dash is the dashing uppercut.
+            states = Hold(0, new Vector2(-1, 0), 3);
+            states.AddRange(Hold(0, Vector2.Zero, 3));
+            states.AddRange(Hold(0, new Vector2(-1, 0), 3));
+            Assert.Equal((int)TestDummyCharacterStates.Dash, states[states.Count - 1]);
+            Assert.Contains((int)TestDummyCharacterStates.DashingUppercut, Hold(Buttons.X, Vector2.Zero, 2));
+            Hold(0, Vector2.Zero, 40);
+        }
+
+        [Fact]
+        public void PlayerMovesGrabHeadbuttThrow()
+        {
+            EnterLevel();
+            WorldCharacter enemy = Enemies()[0];
+            WalkTo(enemy, 0.9f);
+            // The stick pushed fully into the enemy grabs him.
+            Assert.Contains((int)TestDummyCharacterStates.Grabbing, Hold(0, Dir(enemy), 10));
+            Assert.Equal((int)LeroyCharacterStates.Grabbed, enemy.characterController.AIReport_CurrentMovesStateID());
+            // X with the stick at rest: a headbutt.
+            int energy = enemy.Energy_GetEnergyLevel();
+            Assert.All(Hold(Buttons.X, Vector2.Zero, 2).Concat(Hold(0, Vector2.Zero, 50)), id => Assert.Equal((int)TestDummyCharacterStates.Grabbing, id));
+            Assert.True(enemy.Energy_GetEnergyLevel() < energy);
+            // X with the stick pushed: the throw, which lets go of him and knocks him down.
+            Hold(Buttons.X, new Vector2(-1, 0), 2);
+            Assert.Equal((int)TestDummyCharacterStates.WalkAndStance, Hold(0, Vector2.Zero, 20).Last());
+            Assert.Equal((int)LeroyCharacterStates.KnockDown, enemy.characterController.AIReport_CurrentMovesStateID());
+            Hold(0, Vector2.Zero, 60);
+        }
+
+        static List<int> Distinct(List<int> states)
+        {
+            var runs = new List<int>();
+            foreach (int id in states)
+            {
+                if (runs.Count == 0 || runs[runs.Count - 1] != id)
+                {
+                    runs.Add(id);
+                }
+            }
+            return runs.Distinct().ToList();
+        }
+
+        static object Field(object obj, string name)
+        {
+            for (System.Type t = obj.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+                if (f != null)
+                {
+                    return f.GetValue(obj);
+                }
+            }
+            throw new MissingFieldException(name);
+        }
+
+        static object CurrentMoveState(CharacterController cc)
+        {
+            return Field(Field(cc, "moveStates"), "currentState");
+        }
+
+        // Hit-flash particles now held by their emitter in the emitter manager.
+        static int HitFlashParticles()
+        {
+            var emitters = (GFLinkedList<Emitter>)typeof(EmitterManager).GetField("emitters", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            return emitters.linkedList.OfType<SkinningSample.Particles.HitFlashParticleProcessorEmitter>().Sum(e => e.particles.Count);
+        }
+
+        static Vector2 Dir(WorldCharacter target)
+        {
+            Vector3 d = target.GetPosition() - World.GetHumanPlayerPosition(PlayerNumber.PlayerOne);
+            Vector2 stick = new Vector2(d.X, -d.Z);
+            stick.Normalize();
+            return stick;
+        }
+
+        // Steers pad One's stick at a character until the player stands within reach of it.
+        void WalkTo(WorldCharacter target, float reach)
+        {
+            for (int i = 0; i < 600 && Vector3.Distance(target.GetPosition(), World.GetHumanPlayerPosition(PlayerNumber.PlayerOne)) > reach; i++)
+            {
+                Hold(0, Dir(target) * 0.8f, 1);
+            }
+        }
+
+        void Log(string what)
+        {
+            System.Console.WriteLine(what + ": state " + Player.AIReport_CurrentMovesStateID() + " pos " + World.GetHumanPlayerPosition(PlayerNumber.PlayerOne) + " dir " + Player.AIReport_GetDirection());
+        }
+
+        static CharacterController Player
+        {
+            get
+            {
+                CharacterController cc;
+                World.GetHumanPlayerCharacterController(PlayerNumber.PlayerOne, out cc);
+                return cc;
+            }
+        }
+
+        static List<WorldCharacter> Enemies()
+        {
+            var list = new List<WorldCharacter>();
+            foreach (WorldItem item in World.worldItemsList)
+            {
+                WorldCharacter wc = item as WorldCharacter;
+                if (wc != null && wc.referenceNumber > (int)CharacterWorldIDs.PlayerTwoSide && !wc.Energy_IsDead())
+                {
+                    list.Add(wc);
+                }
+            }
+            return list;
+        }
+
+        // Holds buttons and stick on pad One for some frames; gives the player's move state id on each frame.
+        List<int> Hold(Buttons buttons, Vector2 stick, int frames)
+        {
+            var states = new List<int>();
+            GamePad.SetTestState(PlayerIndex.One, new GamePadState(stick, Vector2.Zero, 0, 0, buttons));
+            for (int i = 0; i < frames; i++)
+            {
+                game.Step();
+                states.Add(Player.AIReport_CurrentMovesStateID());
+            }
+            GamePad.SetTestState(PlayerIndex.One, new GamePadState());
+            return states;
         }
 
         // Brings the game into a running level from wherever it is: title → Accept → Play → story panel → Start.

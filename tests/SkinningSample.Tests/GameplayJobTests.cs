@@ -7,6 +7,7 @@ using EddsXNAPatternsV2;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using SkinningSample.FrontEnd;
+using SkinningSample.Gamer;
 using SkinningSample.GameWorld;
 using SkinningSample.GlobalIdentifiers;
 using Xunit;
@@ -94,6 +95,50 @@ namespace SkinningSample.Tests
             Assert.Equal((int)TestDummyCharacterStates.WalkAndStance, Hold(0, Vector2.Zero, 20).Last());
             Assert.Equal((int)LeroyCharacterStates.KnockDown, enemy.characterController.AIReport_CurrentMovesStateID());
             Hold(0, Vector2.Zero, 60);
+        }
+
+        [Fact]
+        public void PickupsChickenGoldBarPowerDrunkAndDeathPills()
+        {
+            EnterLevel();
+            WorldCharacter ian = World.GetHumanPlayerWorldItem(PlayerNumber.PlayerOne);
+            CharacterController cc = ian.characterController;
+            Hold(Buttons.Y, Vector2.Zero, 2); // the power move costs energy, for the chicken to give back
+            Hold(0, Vector2.Zero, 60);
+            Assert.True(ian.Energy_GetEnergyLevel() < ian.Energy_GetFullLifeGaugeAmount());
+
+            PickUp(PickupItemType.Chicken);
+            Assert.Equal(ian.Energy_GetFullLifeGaugeAmount(), ian.Energy_GetEnergyLevel()); // +1000, capped at full
+
+            int score = GamePlayers.GetScore(PlayerSide.PlayerOneSide);
+            PickUp(PickupItemType.GoldBar);
+            Assert.Equal(score + 2000, GamePlayers.GetScore(PlayerSide.PlayerOneSide));
+
+            PickUp(PickupItemType.PowerPill);
+            Assert.True(cc.IsRaging);
+            Assert.Contains((int)TestDummyCharacterStates.DashingUppercut, Hold(Buttons.X, Vector2.Zero, 2)); // X is the uppercut while raging
+            Hold(0, Vector2.Zero, 40);
+
+            PickUp(PickupItemType.DrunkPill);
+            Assert.True(cc.IsDrunken && !cc.IsRaging);
+            float x = ian.GetPosition().X;
+            Hold(0, new Vector2(0.8f, 0), 20);
+            Assert.True(ian.GetPosition().X < x); // the stick is turned round
+
+            int energy = ian.Energy_GetEnergyLevel();
+            PickUp(PickupItemType.DeathPill);
+            Assert.Equal(energy - 400, ian.Energy_GetEnergyLevel());
+            Assert.Equal((int)TestDummyCharacterStates.KnockedDead, cc.AIReport_CurrentMovesStateID());
+            Assert.True(game.StepUntil(() => cc.AIReport_CurrentMovesStateID() == (int)TestDummyCharacterStates.WalkAndStance, 600));
+        }
+
+        // Puts a pickup at the player's feet through the game's pickups, then X picks it up.
+        void PickUp(PickupItemType type)
+        {
+            game.Run(() => World.Pickups.AddPickupItem(type, World.GetHumanPlayerPosition(PlayerNumber.PlayerOne)));
+            Assert.Contains((int)TestDummyCharacterStates.Pickup, Hold(Buttons.X, Vector2.Zero, 2));
+            Hold(0, Vector2.Zero, 20);
+            Assert.Empty(World.Pickups.pickupItemsList);
         }
 
         static List<int> Distinct(List<int> states)

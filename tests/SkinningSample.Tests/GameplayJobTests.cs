@@ -8,6 +8,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using SkinningSample.FrontEnd;
 using SkinningSample.Gamer;
+using SkinningSample.HUD;
 using SkinningSample.GameWorld;
 using SkinningSample.GlobalIdentifiers;
 using Xunit;
@@ -141,6 +142,44 @@ namespace SkinningSample.Tests
             Assert.Empty(World.Pickups.pickupItemsList);
         }
 
+        [Fact]
+        public void ScoringDamageDealtCountsAsPoints_AndTheHitEnemyGetsAnEnergyBarOnTheHUD()
+        {
+            EnterLevel();
+            WorldCharacter enemy = Enemies()[0];
+            WalkTo(enemy, 1.0f);
+            int score = GamePlayers.GetScore(PlayerSide.PlayerOneSide);
+            int energy = enemy.Energy_GetEnergyLevel();
+            Hold(Buttons.X, Vector2.Zero, 2);
+            Assert.True(game.StepUntil(() => enemy.Energy_GetEnergyLevel() < energy, 30));
+            Assert.Equal(score + energy - enemy.Energy_GetEnergyLevel(), GamePlayers.GetScore(PlayerSide.PlayerOneSide));
+            // The HUD shows the victim's bar on the attacker's side, with his name and head.
+            object bar = Field(typeof(HUDManager), "playerOneSide_SmallEnergyBar");
+            Assert.True((int)Field(bar, "visibilityCountdown") > 0);
+            Assert.Equal(CharacterIDHelpers.GetNameStringFrom(enemy.characterController.CharactersName), (string)Field(bar, "victimNameStr"));
+            Assert.NotEqual(Rectangle.Empty, (Rectangle)Field(bar, "smallHeadRectangle"));
+            Hold(0, Vector2.Zero, 30);
+        }
+
+        [Fact]
+        public void HUDDialogueBarAndEnergyBarsShowOnTheScreen()
+        {
+            EnterLevel();
+            game.Run(() => HUDManager.WriteToTextBar(HUDElementRectangle.IanHeadBig, "Test line", 120));
+            object bar = Field(typeof(HUDManager), "textBar");
+            game.Step(60);
+            Assert.True((bool)Field(bar, "drawingTextBar"));
+            Shot("hud");
+            // The HUD elements the draws index HUDManager's table with have rectangles of their own in it (the big heads
+            // of the text bar and the round-up pictures have none in the table: their place in the sheet is not known).
+            foreach (HUDElementRectangle element in new[] { HUDElementRectangle.GoSign, HUDElementRectangle.SpeechBubble,
+                HUDElementRectangle.SmallEnergyBarFrame, HUDElementRectangle.EnergyBarSurround, HUDElementRectangle.EnergyBarActual, HUDElementRectangle.TextBarBlack })
+            {
+                Assert.True(HUDManager.GetHUDTextureElementRect(element).Width > 0, element + " has no rectangle");
+            }
+            game.Step(120);
+        }
+
         static List<int> Distinct(List<int> states)
         {
             var runs = new List<int>();
@@ -156,12 +195,12 @@ namespace SkinningSample.Tests
 
         static object Field(object obj, string name)
         {
-            for (System.Type t = obj.GetType(); t != null; t = t.BaseType)
+            for (System.Type t = obj as Type ?? obj.GetType(); t != null; t = t.BaseType)
             {
                 FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
                 if (f != null)
                 {
-                    return f.GetValue(obj);
+                    return f.GetValue(f.IsStatic ? null : obj);
                 }
             }
             throw new MissingFieldException(name);

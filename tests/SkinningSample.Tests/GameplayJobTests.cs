@@ -9,6 +9,7 @@ using Microsoft.Xna.Framework.Input;
 using SkinningSample.FrontEnd;
 using SkinningSample.Gamer;
 using SkinningSample.HUD;
+using SkinningSample.Input;
 using SkinningSample.GameWorld;
 using SkinningSample.GlobalIdentifiers;
 using Xunit;
@@ -178,6 +179,61 @@ namespace SkinningSample.Tests
                 Assert.True(HUDManager.GetHUDTextureElementRect(element).Width > 0, element + " has no rectangle");
             }
             game.Step(120);
+        }
+
+        [Fact]
+        public void CameraFollowsRightOnlyStopsAtTheLockAndShakes()
+        {
+            EnterLevel();
+            // The script's lock holds the camera however far right the player walks.
+            Hold(0, new Vector2(1, 0), 60);
+            float locked = CameraX();
+            Hold(0, new Vector2(1, 0), 30);
+            Assert.Equal(locked, CameraX());
+            Assert.True(locked <= World.BG.cameraPositionDoNotPassBlock + 0.01f);
+            // Once the script raises the lock, the camera follows the player right, up to the new lock.
+            game.Run(() => World.BG.SetCameraNotPastPosition(locked + 3f));
+            Hold(0, new Vector2(1, 0), 200);
+            float right = CameraX();
+            Assert.InRange(right, locked + 1f, locked + 3.04f); // a step can pass the lock by up to one frame's speed
+            Hold(0, new Vector2(-1, 0), 90);
+            Assert.Equal(right, CameraX()); // never back left
+            // The power move shakes the camera; the shake dies away.
+            Hold(Buttons.Y, Vector2.Zero, 2);
+            Assert.True(game.StepUntil(() => World.BG.cameraShakeHeight != 0f, 30));
+            Assert.True(game.StepUntil(() => World.BG.cameraShakeHeight == 0f, 120));
+            Hold(Buttons.Y, Vector2.Zero, 2);
+            Hold(0, new Vector2(-1, 0), 60);
+        }
+
+        [Fact]
+        public void RumbleOnMovesAndOffWhenTheOptionIsOff()
+        {
+            EnterLevel();
+            Assert.Contains(Hold(Buttons.Y, Vector2.Zero, 30).Select(id => Rumble()), speed => speed > 0f); // the power move rumbles pad One
+            Hold(0, Vector2.Zero, 60);
+            game.Run(() => World.UI_SetCanRumble(false));
+            try
+            {
+                Assert.All(Hold(Buttons.Y, Vector2.Zero, 30).Select(id => Rumble()), speed => Assert.Equal(0f, speed));
+                Hold(0, Vector2.Zero, 60);
+            }
+            finally
+            {
+                game.Run(() => World.UI_SetCanRumble(true));
+            }
+        }
+
+        // Pad One's right motor now (the motors are structs: read afresh).
+        static float Rumble()
+        {
+            object motor = ((Array)Field(typeof(Joypads), "joypadMotors")).GetValue(1);
+            return (float)motor.GetType().GetProperty("Speed").GetValue(motor);
+        }
+
+        static float CameraX()
+        {
+            return World.Background.Camera.CameraTrackPosition;
         }
 
         static List<int> Distinct(List<int> states)

@@ -236,6 +236,31 @@ namespace SkinningSample.Tests
             return World.Background.Camera.CameraTrackPosition;
         }
 
+        [Fact]
+        public void MusicAndSoundEffectsEveryCueTheCodePlaysExistsAndPlays()
+        {
+            EnterLevel();
+            game.Run(() =>
+            {
+                Assert.ThrowsAny<Exception>(() => AudioManager.PlaySound("NoSuchCue")); // a missing cue would show
+                foreach (SoundNames name in Enum.GetValues(typeof(SoundNames)))
+                {
+                    AudioManager.PlaySound(name);
+                }
+                var cues = (Dictionary<int, Microsoft.Xna.Framework.Audio.Cue>)Field(typeof(AudioManager), "musicCues");
+                foreach (MusicNames name in Enum.GetValues(typeof(MusicNames)))
+                {
+                    AudioManager.PlayMusic(name);
+                    Assert.True(cues[(int)name].IsPlaying, name + " does not play");
+                    if (name != MusicNames.Slumz)
+                    {
+                        AudioManager.StopMusic(name);
+                    }
+                }
+            });
+            game.Step(10);
+        }
+
         static List<int> Distinct(List<int> states)
         {
             var runs = new List<int>();

@@ -261,6 +261,28 @@ namespace SkinningSample.Tests
             game.Step(10);
         }
 
+        [Fact]
+        public void CoOpSecondPadStartJoinsThenTheCoOpThrowLaunchesThePartner()
+        {
+            EnterLevel();
+            if (!World.IsPlayerAliveAndPlaying(PlayerNumber.PlayerTwo))
+            {
+                int credits = (int)Field(typeof(GamePlayers), "creditsLeft");
+                game.Press(PlayerIndex.Two, Buttons.Start);
+                Assert.True(World.IsPlayerAliveAndPlaying(PlayerNumber.PlayerTwo));
+                Assert.Equal(credits - 1, (int)Field(typeof(GamePlayers), "creditsLeft"));
+            }
+            WorldCharacter zack = World.GetHumanPlayerWorldItem(PlayerNumber.PlayerTwo);
+            Assert.True(game.StepUntil(() => zack.characterController.AIReport_CurrentMovesStateID() == (int)TestDummyCharacterStates.WalkAndStance, 300));
+            // Player One grabs his partner and throws him: the partner goes into the co-op jump.
+            WalkTo(zack, 0.9f);
+            Assert.Contains((int)TestDummyCharacterStates.Grabbing, Hold(0, Dir(zack), 10));
+            Assert.Equal((int)TestDummyCharacterStates.Grabbed, zack.characterController.AIReport_CurrentMovesStateID());
+            Hold(Buttons.X, new Vector2(1, 0), 2);
+            Assert.True(game.StepUntil(() => zack.characterController.AIReport_CurrentMovesStateID() == (int)TestDummyCharacterStates.CoOpJump, 30));
+            Hold(0, Vector2.Zero, 90);
+        }
+
         static List<int> Distinct(List<int> states)
         {
             var runs = new List<int>();

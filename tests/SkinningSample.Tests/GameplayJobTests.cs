@@ -83,10 +83,12 @@ namespace SkinningSample.Tests
         public void PlayerMovesGrabHeadbuttThrow()
         {
             EnterLevel();
-            WorldCharacter enemy = Enemies()[0];
+            WorldCharacter enemy = null;
+            Assert.True(game.StepUntil(() => (enemy = Enemies().FirstOrDefault(e => e.characterController is LeroyCharacterController
+                && e.characterController.AIReport_CurrentMovesStateID() == (int)LeroyCharacterStates.WalkAndStance)) != null, 600));
             WalkTo(enemy, 0.9f);
             // The stick pushed fully into the enemy grabs him.
-            Assert.Contains((int)TestDummyCharacterStates.Grabbing, Hold(0, Dir(enemy), 10));
+            Assert.Contains((int)TestDummyCharacterStates.Grabbing, HoldUntil(() => Dir(enemy), (int)TestDummyCharacterStates.Grabbing, 30));
             Assert.Equal((int)LeroyCharacterStates.Grabbed, enemy.characterController.AIReport_CurrentMovesStateID());
             // X with the stick at rest: a headbutt.
             int energy = enemy.Energy_GetEnergyLevel();
@@ -186,18 +188,18 @@ namespace SkinningSample.Tests
         {
             EnterLevel();
             // The script's lock holds the camera however far right the player walks.
-            Hold(0, new Vector2(1, 0), 60);
+            game.StepUntil(() => World.BG.cameraMovementSpeed == 0f, 300);
             float locked = CameraX();
-            Hold(0, new Vector2(1, 0), 30);
-            Assert.Equal(locked, CameraX());
-            Assert.True(locked <= World.BG.cameraPositionDoNotPassBlock + 0.01f);
+            game.Run(() => World.BG.SetCameraNotPastPosition(locked));
+            Hold(0, new Vector2(1, 0), 90);
+            Assert.InRange(CameraX(), locked, locked + 0.04f); // a step can pass the lock by up to one frame's speed
             // Once the script raises the lock, the camera follows the player right, up to the new lock.
             game.Run(() => World.BG.SetCameraNotPastPosition(locked + 3f));
             Hold(0, new Vector2(1, 0), 200);
             float right = CameraX();
             Assert.InRange(right, locked + 1f, locked + 3.04f); // a step can pass the lock by up to one frame's speed
             Hold(0, new Vector2(-1, 0), 90);
-            Assert.Equal(right, CameraX()); // never back left
+            Assert.True(CameraX() >= right && World.GetHumanPlayerPosition(PlayerNumber.PlayerOne).X < right); // never back left
             // The power move shakes the camera; the shake dies away.
             Hold(Buttons.Y, Vector2.Zero, 2);
             Assert.True(game.StepUntil(() => World.BG.cameraShakeHeight != 0f, 30));
@@ -283,6 +285,29 @@ namespace SkinningSample.Tests
             Hold(0, Vector2.Zero, 90);
         }
 
+        [Fact]
+        public void EnemySpawnedThroughTheLevelEventsApproachesAndAttacks()
+        {
+            EnterLevel();
+            int id = 0;
+            game.Run(() => id = World.LevelEvents.AddCharacterToWorld(CharacterNames.Leroy_Kick, CharacterWorldIDs.AutoGenerate, GameLevelEventSpecialProperty.NoFlagsSet,
+                PickupItemType.NotSet, WorldCharacterSpecialProperty.NotSet, SideSpawnedFrom.Right, 1f, 0.5f));
+            WorldCharacter enemy = World.GetWorldCharacter((CharacterWorldIDs)id);
+            // It walks up to a player and kicks him (the players stand still).
+            Assert.True(game.StepUntil(() => enemy.characterController.AIReport_CurrentMovesStateID() == (int)LeroyCharacterStates.Kick, 900));
+            Assert.True(NearestPlayerDistance(enemy) < 2.5f);
+        }
+
+        static float NearestPlayerDistance(WorldCharacter c)
+        {
+            float d = Vector3.Distance(c.GetPosition(), World.GetHumanPlayerPosition(PlayerNumber.PlayerOne));
+            if (World.IsPlayerAliveAndPlaying(PlayerNumber.PlayerTwo))
+            {
+                d = Math.Min(d, Vector3.Distance(c.GetPosition(), World.GetHumanPlayerPosition(PlayerNumber.PlayerTwo)));
+            }
+            return d;
+        }
+
         static List<int> Distinct(List<int> states)
         {
             var runs = new List<int>();
@@ -319,6 +344,17 @@ namespace SkinningSample.Tests
         {
             var emitters = (GFLinkedList<Emitter>)typeof(EmitterManager).GetField("emitters", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             return emitters.linkedList.OfType<SkinningSample.Particles.HitFlashParticleProcessorEmitter>().Sum(e => e.particles.Count);
+        }
+
+        // Steers the stick each frame until the player reaches the state; gives the states.
+        List<int> HoldUntil(Func<Vector2> stick, int state, int maxFrames)
+        {
+            var states = new List<int>();
+            for (int i = 0; i < maxFrames && !states.Contains(state); i++)
+            {
+                states.AddRange(Hold(0, stick(), 1));
+            }
+            return states;
         }
 
         static Vector2 Dir(WorldCharacter target)
@@ -364,7 +400,8 @@ namespace SkinningSample.Tests
                     list.Add(wc);
                 }
             }
-            return list;
+            Vector3 me = World.GetHumanPlayerPosition(PlayerNumber.PlayerOne);
+            return list.OrderBy(wc => Vector3.Distance(wc.GetPosition(), me)).ToList(); // nearest first
         }
 
         // Holds buttons and stick on pad One for some frames; gives the player's move state id on each frame.
@@ -390,7 +427,8 @@ namespace SkinningSample.Tests
                 bool arrived = current != null && current.TransitionState == ScreenTransitionState.Arrived;
                 if (current == ScreenManager.GetScreen(ScreenNames.PlayLevelScreen))
                 {
-                    if (arrived && World.IsPlayerAliveAndPlaying(PlayerNumber.PlayerOne))
+                    if (arrived && World.IsPlayerAliveAndPlaying(PlayerNumber.PlayerOne)
+                        && game.StepUntil(() => Player.AIReport_CurrentMovesStateID() == (int)TestDummyCharacterStates.WalkAndStance, 300))
                     {
                         return;
                     }

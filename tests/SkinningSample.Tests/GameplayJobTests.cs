@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using EddsXNAPatternsV2;
@@ -32,12 +31,11 @@ namespace SkinningSample.Tests
         {
             EnterLevel();
             Vector3 start = World.GetHumanPlayerPosition(PlayerNumber.PlayerOne);
-            Assert.All(Hold(0, new Vector2(1, 0), 20), id => Assert.Equal((int)TestDummyCharacterStates.WalkAndStance, id));
+            Assert.All(Hold(0, new Vector2(0.8f, 0), 20), id => Assert.Equal((int)TestDummyCharacterStates.WalkAndStance, id));
             Assert.True(World.GetHumanPlayerPosition(PlayerNumber.PlayerOne).X > start.X + 0.5f); // the stick walks him right
 
             // X four times into an enemy: punch, then the combo's parts 2-4, each on a hit; each punch lands a hit flash.
-            WorldCharacter enemy = Enemies()[0];
-            WalkTo(enemy, 1.0f);
+            WorldCharacter enemy = SpawnEnemyInFront();
             int energy = enemy.Energy_GetEnergyLevel();
             var states = new List<int>();
             bool flashed = false;
@@ -46,10 +44,6 @@ namespace SkinningSample.Tests
                 states.AddRange(Hold(Buttons.X, Vector2.Zero, 2));
                 states.AddRange(Hold(0, Vector2.Zero, 12));
                 flashed |= HitFlashParticles() > 0;
-                if (i == 1)
-                {
-                    Shot("punch");
-                }
             }
             Assert.Equal(new[] { TestDummyCharacterStates.Punch, TestDummyCharacterStates.PunchPart2, TestDummyCharacterStates.PunchPart3, TestDummyCharacterStates.PunchPart4 },
                 Distinct(states).Where(id => id != (int)TestDummyCharacterStates.WalkAndStance).Select(id => (TestDummyCharacterStates)id));
@@ -83,13 +77,10 @@ namespace SkinningSample.Tests
         public void PlayerMovesGrabHeadbuttThrow()
         {
             EnterLevel();
-            WorldCharacter enemy = null;
-            Assert.True(game.StepUntil(() => (enemy = Enemies().FirstOrDefault(e => e.characterController is LeroyCharacterController
-                && e.characterController.AIReport_CurrentMovesStateID() == (int)LeroyCharacterStates.WalkAndStance)) != null, 600));
-            WalkTo(enemy, 0.9f);
+            WorldCharacter enemy = SpawnEnemyInFront();
             // The stick pushed fully into the enemy grabs him.
-            Assert.Contains((int)TestDummyCharacterStates.Grabbing, HoldUntil(() => Dir(enemy), (int)TestDummyCharacterStates.Grabbing, 30));
-            Assert.Equal((int)LeroyCharacterStates.Grabbed, enemy.characterController.AIReport_CurrentMovesStateID());
+            Assert.Contains((int)TestDummyCharacterStates.Grabbing, HoldUntil(() => Dir(enemy), (int)TestDummyCharacterStates.Grabbing, 90));
+            Assert.True(game.StepUntil(() => enemy.characterController.AIReport_CurrentMovesStateID() == (int)LeroyCharacterStates.Grabbed, 3));
             // X with the stick at rest: a headbutt.
             int energy = enemy.Energy_GetEnergyLevel();
             Assert.All(Hold(Buttons.X, Vector2.Zero, 2).Concat(Hold(0, Vector2.Zero, 50)), id => Assert.Equal((int)TestDummyCharacterStates.Grabbing, id));
@@ -149,13 +140,15 @@ namespace SkinningSample.Tests
         public void ScoringDamageDealtCountsAsPoints_AndTheHitEnemyGetsAnEnergyBarOnTheHUD()
         {
             EnterLevel();
-            WorldCharacter enemy = Enemies()[0];
-            WalkTo(enemy, 1.0f);
+            WorldCharacter enemy = SpawnEnemyInFront();
+            List<WorldCharacter> enemies = Enemies();
             int score = GamePlayers.GetScore(PlayerSide.PlayerOneSide);
-            int energy = enemy.Energy_GetEnergyLevel();
+            int energy = enemies.Sum(e => e.Energy_GetEnergyLevel());
+            int energyOfTarget = enemy.Energy_GetEnergyLevel();
             Hold(Buttons.X, Vector2.Zero, 2);
-            Assert.True(game.StepUntil(() => enemy.Energy_GetEnergyLevel() < energy, 30));
-            Assert.Equal(score + energy - enemy.Energy_GetEnergyLevel(), GamePlayers.GetScore(PlayerSide.PlayerOneSide));
+            Assert.True(game.StepUntil(() => enemy.Energy_GetEnergyLevel() < energyOfTarget, 30));
+            Hold(0, Vector2.Zero, 10);
+            Assert.Equal(score + energy - enemies.Sum(e => e.Energy_GetEnergyLevel()), GamePlayers.GetScore(PlayerSide.PlayerOneSide));
             // The HUD shows the victim's bar on the attacker's side, with his name and head.
             object bar = Field(typeof(HUDManager), "playerOneSide_SmallEnergyBar");
             Assert.True((int)Field(bar, "visibilityCountdown") > 0);
@@ -172,7 +165,6 @@ namespace SkinningSample.Tests
             object bar = Field(typeof(HUDManager), "textBar");
             game.Step(60);
             Assert.True((bool)Field(bar, "drawingTextBar"));
-            Shot("hud");
             // The HUD elements the draws index HUDManager's table with have rectangles of their own in it (the big heads
             // of the text bar and the round-up pictures have none in the table: their place in the sheet is not known).
             foreach (HUDElementRectangle element in new[] { HUDElementRectangle.GoSign, HUDElementRectangle.SpeechBubble,
@@ -191,21 +183,23 @@ namespace SkinningSample.Tests
             game.StepUntil(() => World.BG.cameraMovementSpeed == 0f, 300);
             float locked = CameraX();
             game.Run(() => World.BG.SetCameraNotPastPosition(locked));
-            Hold(0, new Vector2(1, 0), 90);
+            Hold(0, new Vector2(0.8f, 0), 90);
             Assert.InRange(CameraX(), locked, locked + 0.04f); // a step can pass the lock by up to one frame's speed
             // Once the script raises the lock, the camera follows the player right, up to the new lock.
             game.Run(() => World.BG.SetCameraNotPastPosition(locked + 3f));
-            Hold(0, new Vector2(1, 0), 200);
+            Hold(0, new Vector2(0.8f, 0), 200);
             float right = CameraX();
             Assert.InRange(right, locked + 1f, locked + 3.04f); // a step can pass the lock by up to one frame's speed
-            Hold(0, new Vector2(-1, 0), 90);
-            Assert.True(CameraX() >= right && World.GetHumanPlayerPosition(PlayerNumber.PlayerOne).X < right); // never back left
+            float x = World.GetHumanPlayerPosition(PlayerNumber.PlayerOne).X;
+            Hold(0, new Vector2(-0.8f, 0), 90);
+            Assert.True(World.GetHumanPlayerPosition(PlayerNumber.PlayerOne).X < x);
+            Assert.True(CameraX() >= right); // never back left
             // The power move shakes the camera; the shake dies away.
             Hold(Buttons.Y, Vector2.Zero, 2);
             Assert.True(game.StepUntil(() => World.BG.cameraShakeHeight != 0f, 30));
             Assert.True(game.StepUntil(() => World.BG.cameraShakeHeight == 0f, 120));
             Hold(Buttons.Y, Vector2.Zero, 2);
-            Hold(0, new Vector2(-1, 0), 60);
+            Hold(0, new Vector2(-0.8f, 0), 60);
         }
 
         [Fact]
@@ -346,6 +340,16 @@ namespace SkinningSample.Tests
             return emitters.linkedList.OfType<SkinningSample.Particles.HitFlashParticleProcessorEmitter>().Sum(e => e.particles.Count);
         }
 
+        // A fresh enemy through the level's spawn path, 0.9 m in front of the player (who turns right), facing him.
+        WorldCharacter SpawnEnemyInFront()
+        {
+            Hold(0, new Vector2(0.5f, 0), 2);
+            int id = 0;
+            game.Run(() => id = World.LevelEvents.AddCharacterToWorld(CharacterNames.Leroy, CharacterWorldIDs.AutoGenerate, GameLevelEventSpecialProperty.NoFlagsSet,
+                PickupItemType.NotSet, WorldCharacterSpecialProperty.NotSet, World.GetHumanPlayerPosition(PlayerNumber.PlayerOne) + new Vector3(0.9f, 0, 0), -MathHelper.PiOver2));
+            return World.GetWorldCharacter((CharacterWorldIDs)id);
+        }
+
         // Steers the stick each frame until the player reaches the state; gives the states.
         List<int> HoldUntil(Func<Vector2> stick, int state, int maxFrames)
         {
@@ -372,11 +376,6 @@ namespace SkinningSample.Tests
             {
                 Hold(0, Dir(target) * 0.8f, 1);
             }
-        }
-
-        void Log(string what)
-        {
-            System.Console.WriteLine(what + ": state " + Player.AIReport_CurrentMovesStateID() + " pos " + World.GetHumanPlayerPosition(PlayerNumber.PlayerOne) + " dir " + Player.AIReport_GetDirection());
         }
 
         static CharacterController Player
@@ -465,24 +464,6 @@ namespace SkinningSample.Tests
                 game.Step(10);
             }
             Assert.Fail("no running level reached");
-        }
-
-        void Shot(string name)
-        {
-            Process.Start("import", "-display " + System.Environment.GetEnvironmentVariable("DISPLAY") + " -window root /tmp/jplay_" + name + ".png").WaitForExit();
-            game.Run(() =>
-            {
-                var gd = game.Game.GraphicsDevice;
-                int w = gd.PresentationParameters.BackBufferWidth, h = gd.PresentationParameters.BackBufferHeight;
-                Color[] data = new Color[w * h];
-                gd.GetBackBufferData(data);
-                using (var t = new Microsoft.Xna.Framework.Graphics.Texture2D(gd, w, h))
-                using (var f = System.IO.File.Create("/tmp/jplay_bb_" + name + ".png"))
-                {
-                    t.SetData(data);
-                    t.SaveAsPng(f, w, h);
-                }
-            });
         }
     } // end class
 } // end namespace

@@ -420,6 +420,7 @@ namespace SkinningSample.Tests
         // Brings the game into a running level from wherever it is: title → Accept → Play → story panel → Start.
         void EnterLevel()
         {
+            game.BackToTitle(); // each test starts a new game, free of what the others left in the level
             for (int tries = 0; tries < 40; tries++)
             {
                 Screen current = game.Current;

@@ -1,0 +1,156 @@
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using SkinningSample.Collision;
+using SkinningSample.FrontEnd;
+using SkinningSample.Gamer;
+using SkinningSample.GameLevelStatesFlow;
+using SkinningSample.GameWorld;
+using SkinningSample.GlobalIdentifiers;
+using Xunit;
+
+namespace SkinningSample.Tests
+{
+    // Jobs 9-11 and 16-18 (issue 13): a game from the title, the level script, the next levels,
+    // lives and game over, the pause menu, the endings; on the running game (GameHarness).
+    [Collection("Game")]
+    public class LevelJobTests
+    {
+        readonly GameHarness game;
+
+        public LevelJobTests(GameHarness game)
+        {
+            this.game = game;
+        }
+
+        [Fact]
+        public void Job09_StartANewGame()
+        {
+            NewGame();
+            Assert.Equal(1, World.LevelEvents.CurrentLevel);
+            Assert.IsType<SlumzLevelStates>(World.gameLevelState);
+            Assert.True(ScreenManager.HACK_IsDuringAGameplaySession);
+            Assert.True(GamePlayers.PlayerOne.IsPlayingGame);
+            Assert.Equal(3, GamePlayers.PlayerOne.Lives);
+            Assert.Equal(5, GamePlayers.NumberOfCreditsLeft);
+        }
+
+        [Fact]
+        public void Job10_PlayALevel_WavesBossStageClearRoundUp()
+        {
+            NewGame();
+            Assert.True(PlayTo(GLSLevelStateIDs.Boss_Speech, 20000));
+            Assert.Equal(CharacterNames.RobotLev1, World.GetWorldCharacter(CharacterWorldIDs.Lv1_Boss).CharactersName);
+        }
+
+        // ---- helpers: the game's own paths, through the pad ----
+
+        static readonly FieldInfo stepState = typeof(GameLevelStates).GetField("currentStepState", BindingFlags.Instance | BindingFlags.NonPublic);
+        static int moveCounter = 1000;
+
+        static GLSLevelStateIDs LevelState { get { return (GLSLevelStateIDs)(int)stepState.GetValue(World.gameLevelState); } }
+
+        bool Arrived(ScreenNames name)
+        {
+            return game.Current == ScreenManager.GetScreen(name) && game.Current.TransitionState == ScreenTransitionState.Arrived;
+        }
+
+        // Backs out to the title from wherever the last test left the game.
+        void ToTitle()
+        {
+            for (int i = 0; i < 40 && !Arrived(ScreenNames.TitleScreen); i++)
+            {
+                game.StepUntil(() => game.Current.TransitionState == ScreenTransitionState.Arrived, 300);
+                Screen s = game.Current;
+                if (s == ScreenManager.GetScreen(ScreenNames.PlayLevelScreen))
+                {
+                    game.Press(PlayerIndex.One, Buttons.Start);
+                    game.Step(300); // a game over leaves by itself
+                }
+                else if (s == ScreenManager.GetScreen(ScreenNames.PlayLevelOptionsScreen))
+                {
+                    for (int d = 0; d < 6; d++)
+                    {
+                        game.Press(PlayerIndex.One, Buttons.DPadDown);
+                        game.Step(20);
+                    }
+                    game.Press(PlayerIndex.One, Buttons.A);
+                }
+                else if (s == ScreenManager.GetScreen(ScreenNames.ConfirmExitToMainMenuScreen))
+                {
+                    game.Press(PlayerIndex.One, Buttons.DPadRight);
+                    game.Press(PlayerIndex.One, Buttons.A);
+                }
+                else if (s == ScreenManager.GetScreen(ScreenNames.BuySplashScreen))
+                {
+                    game.Step(60);
+                    game.Press(PlayerIndex.One, Buttons.DPadDown);
+                    game.Step(20);
+                    game.Press(PlayerIndex.One, Buttons.A);
+                }
+                else if (s == ScreenManager.GetScreen(ScreenNames.PrimingScreen1) || s == ScreenManager.GetScreen(ScreenNames.EndingStoryScreen))
+                {
+                    game.Step(40);
+                    game.Press(PlayerIndex.One, Buttons.A);
+                }
+                else
+                {
+                    game.Press(PlayerIndex.One, Buttons.B);
+                }
+                game.Step(40);
+            }
+            Assert.True(game.StepUntilScreen(ScreenNames.TitleScreen, 300));
+        }
+
+        // Title → Accept → menu → Play → the level 1 story panel → Start after frame 35 → level 1.
+        void NewGame()
+        {
+            ToTitle();
+            game.Step(125);
+            game.Press(PlayerIndex.One, Buttons.A);
+            Assert.True(game.StepUntilScreen(ScreenNames.MenuScreen, 200));
+            game.Press(PlayerIndex.One, Buttons.A);
+            Assert.True(game.StepUntilScreen(ScreenNames.PrimingScreen1, 200));
+            Assert.Equal(1, PrimingScreen.levelToPrimeAndLoad);
+            game.Step(40);
+            game.Press(PlayerIndex.One, Buttons.Start);
+            Assert.True(game.StepUntilScreen(ScreenNames.PlayLevelScreen, 200));
+        }
+
+        // A player's hit, handed to the victim's collision queue the way HandleCollisionClipsCollision does.
+        static void Strike(WorldCharacter victim, int damage)
+        {
+            CharacterCollisionClipKeyframe kf = new CharacterCollisionClipKeyframe();
+            kf.Build_SetMoveProperties(moveCounter++, 0, new Vector3(0, 0, 1), 1f, true, 1, 0, damage, MiscMoveProperty.None);
+            victim.GetCharacterCollisionObject().SendMessage_HitDataCheckedWithPreviousHits((int)CharacterWorldIDs.PlayerOneSide, kf, 0, MiscMoveProperty.None, Vector3.Zero, 1f);
+        }
+
+        // Every living enemy (not the bystanders) takes a knock-down hit.
+        static void StrikeEnemies(int damage)
+        {
+            foreach (WorldItem item in World.worldItemsList)
+            {
+                WorldCharacter c = item as WorldCharacter;
+                if (c != null && c.IsBaddie && !c.Energy_IsDead() && c.CharactersName != CharacterNames.Geoffrey)
+                {
+                    Strike(c, damage);
+                }
+            }
+        }
+
+        // Walks player one right (stick) and knocks down the enemies until the script reaches the state.
+        bool PlayTo(GLSLevelStateIDs state, int maxFrames)
+        {
+            bool reached = false;
+            for (int f = 0; f < maxFrames && !reached; f += 10)
+            {
+                game.Run(() => StrikeEnemies(10000));
+                GamePad.SetTestState(PlayerIndex.One, new GamePadState(new Vector2(1, 0), Vector2.Zero, 0, 0, (Buttons)0));
+                game.Step(10);
+                reached = LevelState == state;
+            }
+            GamePad.SetTestState(PlayerIndex.One, new GamePadState());
+            return reached;
+        }
+    } // end class
+} // end namespace

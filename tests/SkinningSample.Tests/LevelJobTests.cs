@@ -7,6 +7,7 @@ using SkinningSample.Gamer;
 using SkinningSample.GameLevelStatesFlow;
 using SkinningSample.GameWorld;
 using SkinningSample.GlobalIdentifiers;
+using Microsoft.Xna.Framework.GamerServices;
 using Xunit;
 
 namespace SkinningSample.Tests
@@ -38,9 +39,56 @@ namespace SkinningSample.Tests
         [Fact]
         public void Job10_PlayALevel_WavesBossStageClearRoundUp()
         {
+            Guide.SimulateTrialMode = false; // the paid game: the boss fight runs to its end
+            try
+            {
+                NewGame();
+                int goSign = 0;
+                Assert.True(PlayTo(GLSLevelStateIDs.Boss_Arrive, 2000, () => goSign = System.Math.Max(goSign, World.BG.goSignTimer)));
+                Assert.True(goSign > 60); // the camera was let go and lagged: GO
+                Assert.True(PlayTo(GLSLevelStateIDs.Boss_Speech, 2000));
+                game.Step(2);
+                Assert.Equal(CharacterNames.RobotLev1, World.GetWorldCharacter(CharacterWorldIDs.Lv1_Boss).CharactersName);
+                Assert.Equal(51.15f, World.BG.cameraPositionDoNotPassBlock, 3);
+                Assert.True(World.PausedCharacterUpdate);
+                Assert.True(PlayTo(GLSLevelStateIDs.Boss_Fight, 1300, null, false)); // the speech: 18.5 s
+                Assert.True(PlayTo(GLSLevelStateIDs.EndLevelState_Begin, 600));
+                Assert.True(PlayTo(GLSLevelStateIDs.EndLevelState_FadeAndScoring, 400)); // STAGE CLEAR, 5 s
+                Assert.False(PlayTo(GLSLevelStateIDs.EndLevelState_FinisedScoring_OnToNextLevel, 230)); // the round-up waits for a press
+                Assert.True(game.StepUntil(() =>
+                {
+                    game.Press(PlayerIndex.One, Buttons.A);
+                    return LevelState == GLSLevelStateIDs.EndLevelState_FinisedScoring_OnToNextLevel;
+                }, 400));
+                Assert.True(game.StepUntilScreen(ScreenNames.PrimingScreen1, 200));
+                Assert.Equal(2, PrimingScreen.levelToPrimeAndLoad);
+                Assert.True(GamePlayers.PlayerOne.Score > 0);
+            }
+            finally
+            {
+                Guide.SimulateTrialMode = true;
+            }
+        }
+
+        [Fact]
+        public void Job10_TrialBossBelowThirtyPercentBringsTheBuyScreen()
+        {
             NewGame();
-            Assert.True(PlayTo(GLSLevelStateIDs.Boss_Speech, 20000));
-            Assert.Equal(CharacterNames.RobotLev1, World.GetWorldCharacter(CharacterWorldIDs.Lv1_Boss).CharactersName);
+            Assert.True(PlayTo(GLSLevelStateIDs.Boss_Speech, 4000));
+            Assert.True(PlayTo(GLSLevelStateIDs.Boss_Fight, 1300, null, false));
+            WorldCharacter boss = World.GetWorldCharacter(CharacterWorldIDs.Lv1_Boss);
+            game.Run(() => Strike(boss, boss.Energy_GetFullLifeGaugeAmount() * 3 / 4));
+            Assert.True(game.StepUntilScreen(ScreenNames.BuySplashScreen, 300));
+            Assert.True(World.PausedWholeGame);
+            game.Step(60);
+            game.Press(PlayerIndex.One, Buttons.A); // Buy Now: the marketplace sells nothing here
+            game.Step(30);
+            Assert.True(Guide.IsTrialMode);
+            Assert.Same(ScreenManager.GetScreen(ScreenNames.BuySplashScreen), game.Current);
+            game.Press(PlayerIndex.One, Buttons.DPadDown);
+            game.Step(20);
+            game.Press(PlayerIndex.One, Buttons.A); // Return To Title Screen
+            Assert.True(game.StepUntilScreen(ScreenNames.TitleScreen, 200));
         }
 
         // ---- helpers: the game's own paths, through the pad ----
@@ -121,7 +169,7 @@ namespace SkinningSample.Tests
         static void Strike(WorldCharacter victim, int damage)
         {
             CharacterCollisionClipKeyframe kf = new CharacterCollisionClipKeyframe();
-            kf.Build_SetMoveProperties(moveCounter++, 0, new Vector3(0, 0, 1), 1f, true, 1, 0, damage, MiscMoveProperty.None);
+            kf.Build_SetMoveProperties(moveCounter++, 0, new Vector3(0, 0, 1), 1f, true, 1, 0, damage, MiscMoveProperty.KnockDown);
             victim.GetCharacterCollisionObject().SendMessage_HitDataCheckedWithPreviousHits((int)CharacterWorldIDs.PlayerOneSide, kf, 0, MiscMoveProperty.None, Vector3.Zero, 1f);
         }
 
@@ -138,16 +186,35 @@ namespace SkinningSample.Tests
             }
         }
 
+        static string Names()
+        {
+            string r = "";
+            foreach (WorldItem item in World.worldItemsList)
+            {
+                WorldCharacter c = item as WorldCharacter;
+                if (c != null) r += c.CharactersName + "(" + c.Energy_GetEnergyLevel() + "," + c.GetCharacterCollisionObject().GetCollisionMessagesQueue().GetNumberOfMessagesOnQueue() + ")" + "@" + World.GetWorldCharacterPosition(item.referenceNumber).X.ToString("0.0") + " ";
+            }
+            return r;
+        }
+
         // Walks player one right (stick) and knocks down the enemies until the script reaches the state.
-        bool PlayTo(GLSLevelStateIDs state, int maxFrames)
+        bool PlayTo(GLSLevelStateIDs state, int maxFrames, System.Action everyStep = null, bool strike = true)
         {
             bool reached = false;
             for (int f = 0; f < maxFrames && !reached; f += 10)
             {
-                game.Run(() => StrikeEnemies(10000));
+                if (strike)
+                {
+                    game.Run(() => StrikeEnemies(10000));
+                }
+                if (everyStep != null)
+                {
+                    game.Run(everyStep);
+                }
                 GamePad.SetTestState(PlayerIndex.One, new GamePadState(new Vector2(1, 0), Vector2.Zero, 0, 0, (Buttons)0));
                 game.Step(10);
                 reached = LevelState == state;
+                if (f % 200 == 0) game.Run(() => System.IO.File.AppendAllText("/tmp/jl_diag.txt", f + " " + LevelState + " cam " + World.Background.Camera.CameraTrackPosition + " block " + World.BG.cameraPositionDoNotPassBlock + " p1 " + World.GetHumanPlayerPosition(PlayerNumber.PlayerOne) + " items " + World.worldItemsList.Count + " " + Names() + "\n"));
             }
             GamePad.SetTestState(PlayerIndex.One, new GamePadState());
             return reached;

@@ -91,6 +91,61 @@ namespace SkinningSample.Tests
             Assert.True(game.StepUntilScreen(ScreenNames.TitleScreen, 200));
         }
 
+        [Fact]
+        public void Job17_PauseInALevel()
+        {
+            NewGame();
+            game.Press(PlayerIndex.One, Buttons.Start);
+            Assert.True(game.StepUntilScreen(ScreenNames.PlayLevelOptionsScreen, 200));
+            Assert.True(World.PausedWholeGame);
+            game.Press(PlayerIndex.One, Buttons.B); // Resume Game
+            Assert.True(game.StepUntilScreen(ScreenNames.PlayLevelScreen, 200));
+            game.Step(2);
+            Assert.False(World.PausedWholeGame);
+
+            game.Press(PlayerIndex.One, Buttons.Start);
+            Assert.True(game.StepUntilScreen(ScreenNames.PlayLevelOptionsScreen, 200));
+            MenuDown(1);
+            game.Press(PlayerIndex.One, Buttons.A); // Controls + Moves, and back to the pause menu
+            Assert.True(game.StepUntilScreen(ScreenNames.HowToPlayScreen, 200));
+            game.Press(PlayerIndex.One, Buttons.B);
+            Assert.True(game.StepUntilScreen(ScreenNames.PlayLevelOptionsScreen, 200));
+            float music = World.UI_GetMusicVolume();
+            float sfx = World.UI_GetSFXVolume();
+            MenuDown(2); // the cursor is back on the first item
+            game.Press(PlayerIndex.One, Buttons.DPadLeft);
+            Assert.True(World.UI_GetMusicVolume() < music);
+            MenuDown(1);
+            game.Press(PlayerIndex.One, Buttons.DPadLeft);
+            Assert.True(World.UI_GetSFXVolume() < sfx);
+            bool rumble = World.UI_GetCanRumble();
+            MenuDown(1);
+            game.Press(PlayerIndex.One, rumble ? Buttons.DPadRight : Buttons.DPadLeft);
+            Assert.NotEqual(rumble, World.UI_GetCanRumble());
+            game.Press(PlayerIndex.One, rumble ? Buttons.DPadLeft : Buttons.DPadRight);
+            MenuDown(1);
+            game.Press(PlayerIndex.One, Buttons.A); // Exit to main menu: No goes back
+            Assert.True(game.StepUntilScreen(ScreenNames.ConfirmExitToMainMenuScreen, 200));
+            game.Press(PlayerIndex.One, Buttons.A);
+            Assert.True(game.StepUntilScreen(ScreenNames.PlayLevelOptionsScreen, 200));
+            MenuDown(5);
+            game.Press(PlayerIndex.One, Buttons.A);
+            Assert.True(game.StepUntilScreen(ScreenNames.ConfirmExitToMainMenuScreen, 200));
+            game.Press(PlayerIndex.One, Buttons.DPadRight);
+            game.Press(PlayerIndex.One, Buttons.A); // Yes
+            Assert.True(game.StepUntilScreen(ScreenNames.TitleScreen, 200));
+            Assert.False(ScreenManager.HACK_IsDuringAGameplaySession);
+        }
+
+        void MenuDown(int n)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                game.Press(PlayerIndex.One, Buttons.DPadDown);
+                game.Step(20);
+            }
+        }
+
         // ---- helpers: the game's own paths, through the pad ----
 
         static readonly FieldInfo stepState = typeof(GameLevelStates).GetField("currentStepState", BindingFlags.Instance | BindingFlags.NonPublic);

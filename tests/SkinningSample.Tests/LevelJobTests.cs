@@ -137,6 +137,51 @@ namespace SkinningSample.Tests
             Assert.False(ScreenManager.HACK_IsDuringAGameplaySession);
         }
 
+        [Fact]
+        public void Job16_LivesRespawnContinueAndGameOver()
+        {
+            NewGame();
+            for (int lives = 2; lives >= 1; lives--)
+            {
+                Assert.True(KillPlayerOne(lives)); // a life lost, then the player drops in again
+                Assert.True(game.StepUntil(() => GamePlayers.PlayerOne.IsCharacterOnScreen && World.IsPlayerAliveAndPlaying(PlayerNumber.PlayerOne), 300));
+            }
+            Assert.True(KillPlayerOne(0));
+            Assert.False(GamePlayers.PlayerOne.IsPlayingGame);
+            Assert.True(game.StepUntil(() => !GamePlayers.AllowPausingInGameLevel, 100)); // the continue countdown
+            game.Step(120);
+            game.Press(PlayerIndex.One, Buttons.Start); // continue: a credit for 3 more lives
+            Assert.True(GamePlayers.PlayerOne.IsPlayingGame);
+            Assert.Equal(4, GamePlayers.NumberOfCreditsLeft);
+            Assert.Equal(3, GamePlayers.PlayerOne.Lives);
+            Assert.True(game.StepUntil(() => GamePlayers.AllowPausingInGameLevel, 100));
+            for (int lives = 2; lives >= 0; lives--)
+            {
+                game.StepUntil(() => GamePlayers.PlayerOne.IsCharacterOnScreen && World.IsPlayerAliveAndPlaying(PlayerNumber.PlayerOne), 300);
+                Assert.True(KillPlayerOne(lives));
+            }
+            Assert.False(game.StepUntilScreen(ScreenNames.TitleScreen, 600)); // the countdown runs 10 s
+            Assert.True(game.StepUntilScreen(ScreenNames.TitleScreen, 600)); // GAME OVER, then the title
+        }
+
+        // Player one takes knock-down hits until a life is lost.
+        bool KillPlayerOne(int livesLeft)
+        {
+            return game.StepUntil(() =>
+            {
+                game.Run(() =>
+                {
+                    WorldCharacter ian = World.GetHumanPlayerWorldItem(PlayerNumber.PlayerOne);
+                    if (ian != null && !ian.Energy_IsDead())
+                    {
+                        Strike(ian, 10000);
+                    }
+                });
+                game.Step(5);
+                return GamePlayers.PlayerOne.Lives == livesLeft;
+            }, 200);
+        }
+
         void MenuDown(int n)
         {
             for (int i = 0; i < n; i++)

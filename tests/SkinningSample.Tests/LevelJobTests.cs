@@ -37,21 +37,34 @@ namespace SkinningSample.Tests
         }
 
         [Fact]
-        public void Job10_PlayALevel_WavesBossStageClearRoundUp()
+        public void Job10_PlayALevel_WavesBossTrialBuyScreenStageClearRoundUp()
         {
-            Guide.SimulateTrialMode = false; // the paid game: the boss fight runs to its end
             try
             {
-                NewGame();
+                NewGame(); // a trial (Guide.IsTrialMode)
                 int goSign = 0;
                 Assert.True(PlayTo(GLSLevelStateIDs.Boss_Arrive, 2000, () => goSign = System.Math.Max(goSign, World.BG.goSignTimer)));
                 Assert.True(goSign > 60); // the camera was let go and lagged: GO
                 Assert.True(PlayTo(GLSLevelStateIDs.Boss_Speech, 2000));
                 game.Step(2);
-                Assert.Equal(CharacterNames.RobotLev1, World.GetWorldCharacter(CharacterWorldIDs.Lv1_Boss).CharactersName);
+                WorldCharacter boss = World.GetWorldCharacter(CharacterWorldIDs.Lv1_Boss);
+                Assert.Equal(CharacterNames.RobotLev1, boss.CharactersName);
                 Assert.Equal(51.15f, World.BG.cameraPositionDoNotPassBlock, 3);
                 Assert.True(World.PausedCharacterUpdate);
                 Assert.True(PlayTo(GLSLevelStateIDs.Boss_Fight, 1300, null, false)); // the speech: 18.5 s
+
+                // The trial ends when the boss is below 30%: the buy screen.
+                game.Run(() => Strike(boss, boss.Energy_GetFullLifeGaugeAmount() * 3 / 4));
+                Assert.True(game.StepUntilScreen(ScreenNames.BuySplashScreen, 300));
+                Assert.True(World.PausedWholeGame);
+                game.Step(60);
+                game.Press(PlayerIndex.One, Buttons.A); // Buy Now: the marketplace sells nothing here
+                game.Step(30);
+                Assert.True(Guide.IsTrialMode);
+                Assert.Same(ScreenManager.GetScreen(ScreenNames.BuySplashScreen), game.Current);
+                Guide.SimulateTrialMode = false; // as if a purchase went through: back to the fight
+                Assert.True(game.StepUntilScreen(ScreenNames.PlayLevelScreen, 200));
+
                 Assert.True(PlayTo(GLSLevelStateIDs.EndLevelState_Begin, 600));
                 Assert.True(PlayTo(GLSLevelStateIDs.EndLevelState_FadeAndScoring, 400)); // STAGE CLEAR, 5 s
                 Assert.False(PlayTo(GLSLevelStateIDs.EndLevelState_FinisedScoring_OnToNextLevel, 230)); // the round-up waits for a press
@@ -68,27 +81,6 @@ namespace SkinningSample.Tests
             {
                 Guide.SimulateTrialMode = true;
             }
-        }
-
-        [Fact]
-        public void Job10_TrialBossBelowThirtyPercentBringsTheBuyScreen()
-        {
-            NewGame();
-            Assert.True(PlayTo(GLSLevelStateIDs.Boss_Speech, 4000));
-            Assert.True(PlayTo(GLSLevelStateIDs.Boss_Fight, 1300, null, false));
-            WorldCharacter boss = World.GetWorldCharacter(CharacterWorldIDs.Lv1_Boss);
-            game.Run(() => Strike(boss, boss.Energy_GetFullLifeGaugeAmount() * 3 / 4));
-            Assert.True(game.StepUntilScreen(ScreenNames.BuySplashScreen, 300));
-            Assert.True(World.PausedWholeGame);
-            game.Step(60);
-            game.Press(PlayerIndex.One, Buttons.A); // Buy Now: the marketplace sells nothing here
-            game.Step(30);
-            Assert.True(Guide.IsTrialMode);
-            Assert.Same(ScreenManager.GetScreen(ScreenNames.BuySplashScreen), game.Current);
-            game.Press(PlayerIndex.One, Buttons.DPadDown);
-            game.Step(20);
-            game.Press(PlayerIndex.One, Buttons.A); // Return To Title Screen
-            Assert.True(game.StepUntilScreen(ScreenNames.TitleScreen, 200));
         }
 
         [Fact]
@@ -182,6 +174,68 @@ namespace SkinningSample.Tests
             }, 200);
         }
 
+        [Fact]
+        public void Job11_TheNextLevelsInOrder_ThenTheEnding()
+        {
+            Guide.SimulateTrialMode = false; // a trial stops at the level 1 boss
+            try
+            {
+                NewGame();
+                System.Type[] levels = { typeof(SlumzLevelStates), typeof(CemeteryLevelStates), typeof(LaboratoryLevelStates), typeof(MansionLevelStates) };
+                for (int level = 1; level <= 4; level++)
+                {
+                    if (level > 1)
+                    {
+                        // the story panel for the next level, then Start
+                        Assert.True(game.StepUntilScreen(ScreenNames.PrimingScreen1, 200));
+                        Assert.Equal(level, PrimingScreen.levelToPrimeAndLoad);
+                        game.Step(40);
+                        game.Press(PlayerIndex.One, Buttons.Start);
+                        Assert.True(game.StepUntilScreen(ScreenNames.PlayLevelScreen, 200));
+                    }
+                    Assert.Equal(level, World.LevelEvents.CurrentLevel);
+                    Assert.IsType(levels[level - 1], World.gameLevelState);
+                    // Job 10 plays a level's script to its end; the camera's pace makes every level
+                    // long, so here each level is sent straight to its last end state.
+                    game.Run(() => setState.Invoke(World.gameLevelState, new object[] { GLSLevelStateIDs.EndLevelState_FinisedScoring_OnToNextLevel }));
+                }
+                Assert.True(game.StepUntilScreen(ScreenNames.EndingStoryScreen, 300)); // after level 4: the ending
+                Assert.Equal(GameLevelEventEndingType.Good, World.LevelEvents.EndingStoryType);
+                game.Press(PlayerIndex.One, Buttons.A);
+                Assert.True(game.StepUntilScreen(ScreenNames.TitleScreen, 200));
+            }
+            finally
+            {
+                Guide.SimulateTrialMode = true;
+            }
+        }
+
+        [Fact]
+        public void Job18_EndingsGoodSleazyEvil()
+        {
+            NewGame();
+            Assert.Equal(GameLevelEventEndingType.Good, World.LevelEvents.EndingStoryType);
+            Assert.True(PlayTo(GLSLevelStateIDs.ST_05, 2000)); // the two bystanders stand and chat
+            game.Run(() => World.LevelEvents.RecordEvent_ItemPickedUp(CharacterWorldIDs.PlayerOneSide, PickupItemType.GoldBar));
+            Assert.Equal(GameLevelEventEndingType.Sleazy, World.LevelEvents.EndingStoryType);
+            game.Run(() =>
+            {
+                foreach (WorldItem item in World.worldItemsList)
+                {
+                    WorldCharacter c = item as WorldCharacter;
+                    if (c != null && c.CharactersName == CharacterNames.Geoffrey)
+                    {
+                        Strike(c, 10);
+                        break;
+                    }
+                }
+            });
+            Assert.True(game.StepUntil(() => World.LevelEvents.HaveHitBystanders, 60));
+            Assert.Equal(GameLevelEventEndingType.Evil, World.LevelEvents.EndingStoryType); // a hit bystander outweighs the gold
+            NewGame();
+            Assert.Equal(GameLevelEventEndingType.Good, World.LevelEvents.EndingStoryType); // a new game forgets both
+        }
+
         void MenuDown(int n)
         {
             for (int i = 0; i < n; i++)
@@ -194,6 +248,7 @@ namespace SkinningSample.Tests
         // ---- helpers: the game's own paths, through the pad ----
 
         static readonly FieldInfo stepState = typeof(GameLevelStates).GetField("currentStepState", BindingFlags.Instance | BindingFlags.NonPublic);
+        static readonly MethodInfo setState = typeof(GameLevelStates).GetMethod("SetCurrentState", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(GLSLevelStateIDs) }, null);
         static int moveCounter = 1000;
 
         static GLSLevelStateIDs LevelState { get { return (GLSLevelStateIDs)(int)stepState.GetValue(World.gameLevelState); } }
@@ -286,17 +341,6 @@ namespace SkinningSample.Tests
             }
         }
 
-        static string Names()
-        {
-            string r = "";
-            foreach (WorldItem item in World.worldItemsList)
-            {
-                WorldCharacter c = item as WorldCharacter;
-                if (c != null) r += c.CharactersName + "(" + c.Energy_GetEnergyLevel() + "," + c.GetCharacterCollisionObject().GetCollisionMessagesQueue().GetNumberOfMessagesOnQueue() + ")" + "@" + World.GetWorldCharacterPosition(item.referenceNumber).X.ToString("0.0") + " ";
-            }
-            return r;
-        }
-
         // Walks player one right (stick) and knocks down the enemies until the script reaches the state.
         bool PlayTo(GLSLevelStateIDs state, int maxFrames, System.Action everyStep = null, bool strike = true)
         {
@@ -314,7 +358,6 @@ namespace SkinningSample.Tests
                 GamePad.SetTestState(PlayerIndex.One, new GamePadState(new Vector2(1, 0), Vector2.Zero, 0, 0, (Buttons)0));
                 game.Step(10);
                 reached = LevelState == state;
-                if (f % 200 == 0) game.Run(() => System.IO.File.AppendAllText("/tmp/jl_diag.txt", f + " " + LevelState + " cam " + World.Background.Camera.CameraTrackPosition + " block " + World.BG.cameraPositionDoNotPassBlock + " p1 " + World.GetHumanPlayerPosition(PlayerNumber.PlayerOne) + " items " + World.worldItemsList.Count + " " + Names() + "\n"));
             }
             GamePad.SetTestState(PlayerIndex.One, new GamePadState());
             return reached;

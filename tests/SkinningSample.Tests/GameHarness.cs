@@ -18,6 +18,7 @@ namespace SkinningSample.Tests
     public sealed class GameHarness : IDisposable
     {
         public Game1 Game;
+        internal Screen ScreenAfterLoading;
         readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
         // Game.Run's loop also runs the GL work other threads queued (the loader's); RunOneFrame doesn't.
         static readonly Action runQueuedGLWork = (Action)typeof(Microsoft.Xna.Framework.Game).Assembly
@@ -35,6 +36,15 @@ namespace SkinningSample.Tests
                 for (Stopwatch clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 60 && ScreenManager.finishedLoading == 0; )
                 {
                     Frame();
+                }
+                // What the loading screen hands on to once loading is done.
+                for (int i = 0; i < 300 && ScreenAfterLoading == null; i++)
+                {
+                    Frame();
+                    if (ScreenManager.CurrentGameScreen != ScreenManager.GetScreen(ScreenNames.InitialLoadStartScreen))
+                    {
+                        ScreenAfterLoading = ScreenManager.CurrentGameScreen;
+                    }
                 }
             });
             Assert.NotEqual(0, ScreenManager.finishedLoading);

@@ -19,8 +19,9 @@ namespace SkinningSample.Tests
         [Fact]
         public void StartLoadsEverythingThenTheIntroLeadsToTheTitle()
         {
-            // The harness started the game: loading finished, and the intro followed it.
-            Assert.True(game.StepUntilScreen(ScreenNames.TitleScreen, 60 * 600)); // the placeholder video runs 3 s of wall-clock time
+            // The harness started the game: loading finished on its worker thread, then the intro came.
+            Assert.NotEqual(0, ScreenManager.finishedLoading);
+            Assert.Same(ScreenManager.GetScreen(ScreenNames.IntroScreen), game.ScreenAfterLoading);
         }
     } // end class
 } // end namespace

@@ -177,10 +177,10 @@ namespace SkinningSample.Tests
         [Fact]
         public void Job11_TheNextLevelsInOrder_ThenTheEnding()
         {
+            NewGame(); // in trial mode, so the menu keeps its Unlock item for the other tests
             Guide.SimulateTrialMode = false; // a trial stops at the level 1 boss
             try
             {
-                NewGame();
                 System.Type[] levels = { typeof(SlumzLevelStates), typeof(CemeteryLevelStates), typeof(LaboratoryLevelStates), typeof(MansionLevelStates) };
                 for (int level = 1; level <= 4; level++)
                 {

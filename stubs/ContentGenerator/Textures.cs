@@ -1,5 +1,5 @@
 // Stands in for the paint program: writes every texture the game loads as a blank PNG (flat white
-// for sprite sheets and particles, flat grey for pictures; model paint white so characters stand out on the grey stage), big enough for every
+// for sprite sheets and particles, flat grey for pictures; model paint light grey so characters stand out on the grey stage and white hit flashes on them), big enough for every
 // source rectangle the code cuts. Names loaded with a literal that the table lacks (the title logo)
 // are taken from the game's own Load<Texture2D> calls. ModelTexture, which the static models name
 // as an external reference (loaded as Texture, so no PNG fallback), is written as a Texture2D .xnb.
@@ -15,7 +15,7 @@ namespace ContentGenerator
 {
     static class Textures
     {
-        const byte White = 255, Grey = 128;
+        const byte White = 255, Grey = 128, LightGrey = 192;
 
         static readonly (string Name, int Width, int Height, byte Shade)[] Table =
         {
@@ -42,7 +42,7 @@ namespace ContentGenerator
         public static void WriteAll(string dir, string src)
         {
             var all = Table.ToList();
-            all.AddRange(Paint.Select(n => (n, 64, 64, White)));
+            all.AddRange(Paint.Select(n => (n, 64, 64, LightGrey)));
             var loaded = Directory.GetFiles(src, "*.cs", SearchOption.AllDirectories)
                 .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"Load<Texture2D>\(\s*""([^""]+)""\s*\)"))
                 .Select(m => m.Groups[1].Value).Distinct();

@@ -353,9 +353,19 @@ void main()
                 w.Write(0);
                 w.Write(t.Vs);
                 w.Write(t.Ps);
-                w.Write(false);         // no blend, depth-stencil or rasterizer state
-                w.Write(false);
-                w.Write(false);
+                w.Write(false);         // no blend state
+                // The 3D techniques test and write depth, as an .fx pass's ZEnable and ZWriteEnable do;
+                // the sprite ones keep SpriteBatch's states.
+                w.Write(t.Vs >= 0);
+                if (t.Vs >= 0)
+                {
+                    w.Write(new byte[] { 0, 0, 0, 0 });                     // counter-clockwise stencil: keep, keep, always, keep
+                    w.Write(true); w.Write((byte)3); w.Write(true);         // depth on, LessEqual, written
+                    w.Write(0); w.Write((byte)0); w.Write(false);           // stencil reference, depth-fail keep, stencil off
+                    w.Write((byte)0); w.Write((byte)0); w.Write(int.MaxValue); // fail keep, always, mask
+                    w.Write((byte)0); w.Write(int.MaxValue); w.Write(false);   // pass keep, write mask, one-sided
+                }
+                w.Write(false);         // no rasterizer state
             }
             w.Flush();
 

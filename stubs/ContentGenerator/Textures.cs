@@ -1,5 +1,6 @@
 // Stands in for the paint program: writes every texture the game loads as a blank PNG (flat white
-// for sprite sheets and particles, flat grey for pictures; model paint light grey so characters stand out on the grey stage and white hit flashes on them), big enough for every
+// for sprite sheets and particles, flat grey for pictures, light grey for model paint, so characters
+// stand out on the grey stage and white hit flashes on them), big enough for every
 // source rectangle the code cuts. Names loaded with a literal that the table lacks (the title logo)
 // are taken from the game's own Load<Texture2D> calls. ModelTexture, which the static models name
 // as an external reference (loaded as Texture, so no PNG fallback), is written as a Texture2D .xnb.
@@ -51,12 +52,13 @@ namespace ContentGenerator
                 File.WriteAllBytes(Path.Combine(dir, t.Name + ".png"), Png(t.Width, t.Height, t.Shade));
 
             // ModelTexture: SurfaceFormat.Color, 64x64, one level of RGBA.
-            var ms = new MemoryStream();
-            var w = new BinaryWriter(ms);
-            w.Write(0); w.Write(64); w.Write(64); w.Write(1);
-            w.Write(64 * 64 * 4);
-            for (int i = 0; i < 64 * 64; i++) w.Write(new byte[] { Grey, Grey, Grey, 255 });
-            Program.WriteXnb(Path.Combine(dir, "ModelTexture.xnb"), "Microsoft.Xna.Framework.Content.Texture2DReader", ms.ToArray());
+            Xnb.Write(Path.Combine(dir, "ModelTexture.xnb"), new[] { "Microsoft.Xna.Framework.Content.Texture2DReader" }, 0, w =>
+            {
+                Xnb.WriteObjectStart(w, 0);
+                w.Write(0); w.Write(64); w.Write(64); w.Write(1);
+                w.Write(64 * 64 * 4);
+                for (int i = 0; i < 64 * 64; i++) w.Write(new byte[] { Grey, Grey, Grey, 255 });
+            });
         }
 
         /// <summary>

@@ -14,12 +14,13 @@ namespace ContentGenerator
 
         static void Write(string dir, string name, int durationMs)
         {
-            var ms = new MemoryStream();
-            var w = new BinaryWriter(ms);
-            w.Write(durationMs);
-            w.Write(1280);
-            w.Write(720);
-            Program.WriteXnb(Path.Combine(dir, name + ".xnb"), "SkinningSample.VideoReader, SkinningSample", ms.ToArray());
+            Xnb.Write(Path.Combine(dir, name + ".xnb"), new[] { "SkinningSample.VideoReader, SkinningSample" }, 0, w =>
+            {
+                Xnb.WriteObjectStart(w, 0);
+                w.Write(durationMs);
+                w.Write(1280);
+                w.Write(720);
+            });
         }
     } // end class
 }

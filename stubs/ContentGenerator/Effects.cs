@@ -78,12 +78,7 @@ void main()
             int multiplier = fx.Scalar("ColourMultiplier"), addition = fx.Scalar("ColourAddition");
             int alpha = fx.Scalar("AlphaValue");
 
-            int vs = fx.VertexShader(TexturedVertex + @"
-void vs()
-{
-    gl_Position = Position * World * View * Projection;
-    vTex = TexCoord;
-}", new[] { world, view, projection }, PositionTexCoord);
+            int vs = fx.VertexShader(WorldViewProjectionVertex, new[] { world, view, projection }, PositionTexCoord);
             int ps = fx.PixelShader(@"varying vec4 vTex;
 void main()
 {
@@ -103,12 +98,7 @@ void main()
             int world = fx.Matrix("World"), view = fx.Matrix("View"), projection = fx.Matrix("Projection");
             int lightViewProj = fx.Matrix("LightViewProj");
 
-            int vs = fx.VertexShader(TexturedVertex + @"
-void vs()
-{
-    gl_Position = Position * World * View * Projection;
-    vTex = TexCoord;
-}", new[] { world, view, projection }, PositionTexCoord);
+            int vs = fx.VertexShader(WorldViewProjectionVertex, new[] { world, view, projection }, PositionTexCoord);
             int ps = fx.PixelShader(@"varying vec4 vTex;
 void main()
 {
@@ -182,6 +172,12 @@ void vs()
 
         static readonly (string, byte, byte)[] PositionTexCoord = { ("Position", 0, 0), ("TexCoord", 2, 0) };
         const string TexturedVertex = "varying vec4 vTex;\n";
+        const string WorldViewProjectionVertex = TexturedVertex + @"
+void vs()
+{
+    gl_Position = Position * World * View * Projection;
+    vTex = TexCoord;
+}";
         const string DepthVertex = "varying vec2 vDepth;\n";
         const string DepthPixel = "varying vec2 vDepth;\nvoid main() { ";
     } // end class

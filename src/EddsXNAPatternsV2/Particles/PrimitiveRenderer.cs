@@ -25,7 +25,6 @@ namespace EddsXNAPatternsV2
     {
         public bool IsTextured;
         public Texture2D texture2D;
-        public PrimitiveRendererType type;
         public BlendState blendState;
         public VertexPositionColorTexture[] vertices = new VertexPositionColorTexture[600];
         public int vertexCount;
@@ -46,9 +45,8 @@ namespace EddsXNAPatternsV2
             blendState = BlendState.Additive;
         }
 
-        internal void Reset(PrimitiveRendererType batchType)
+        internal void Reset()
         {
-            type = batchType;
             IsTextured = false;
             texture2D = null;
             blendState = BlendState.NonPremultiplied;
@@ -110,7 +108,7 @@ namespace EddsXNAPatternsV2
                 batches.Add(new PrimitiveBatch());
             }
             CurrentPrimitiveBatch = batches[batchesInUse++];
-            CurrentPrimitiveBatch.Reset(type);
+            CurrentPrimitiveBatch.Reset();
         }
 
         /// <summary>

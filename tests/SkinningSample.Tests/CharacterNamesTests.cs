@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
-using System.Reflection;
 using EddsXNAPatternsV2.FiniteStateMachines;
 using Microsoft.Xna.Framework;
 using SkinningSample.Collision;
@@ -41,8 +40,8 @@ namespace SkinningSample.Tests
         // The machine changes state with states[id], so an id no state is registered under throws.
         static void AssertRegistered(CharacterController character, params (Enum id, Type state)[] requested)
         {
-            object machine = typeof(CharacterController).GetField("moveStates", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(character);
-            var states = (Dictionary<int, FSMState>)typeof(FSMFiniteStateMachine).GetField("states", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(machine);
+            object machine = GameHarness.Field(character, "moveStates");
+            var states = (Dictionary<int, FSMState>)GameHarness.Field(machine, "states");
             Assert.All(requested, r =>
             {
                 Assert.True(states.ContainsKey(Convert.ToInt32(r.id)), r.id + " is requested but not registered");

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
@@ -10,6 +9,7 @@ using Microsoft.Xna.Framework.Input;
 using SkinningSample.FrontEnd;
 using SkinningSample.GameWorld;
 using Xunit;
+using static SkinningSample.Tests.GameHarness;
 
 namespace SkinningSample.Tests
 {
@@ -28,15 +28,15 @@ namespace SkinningSample.Tests
         public void IntroVideosPlayInTurnAndAcceptCancelOrTheEndReturnToTheTitle()
         {
             IntroScreen intro = (IntroScreen)ScreenManager.GetScreen(ScreenNames.IntroScreen);
-            Video[] both = { Field<Video>(intro, "video_StroryIntro"), Field<Video>(intro, "video_GameLevels") };
+            Video[] both = { (Video)Field(intro, "video_StroryIntro"), (Video)Field(intro, "video_GameLevels") };
             Video last = null;
             foreach (Buttons? leave in new Buttons?[] { Buttons.A, Buttons.B, null })
             {
                 IdleOnTheTitleUntil(ScreenNames.IntroScreen);
-                Video playing = Field<Video>(intro, "currentVideo");
+                Video playing = (Video)Field(intro, "currentVideo");
                 Assert.Contains(playing, both);
                 Assert.NotSame(last, playing); // the other video than on the last visit
-                Assert.Equal(MediaStatePlaying, Field<VideoPlayer>(intro, "player").State);
+                Assert.Equal(MediaStatePlaying, ((VideoPlayer)Field(intro, "player")).State);
                 last = playing;
                 if (leave.HasValue)
                 {
@@ -113,11 +113,11 @@ namespace SkinningSample.Tests
 
             Tap(Buttons.DPadLeft);
             Assert.Equal(music - 0.1f, World.UI_GetMusicVolume(), 3);
-            Assert.Equal(music - 0.1f, StaticField<float>(typeof(AudioManager), "musicCategoryVolume"), 3);
+            Assert.Equal(music - 0.1f, (float)Field(typeof(AudioManager), "musicCategoryVolume"), 3);
             Tap(Buttons.DPadDown);
             Tap(Buttons.DPadLeft);
             Assert.Equal(sfx - 0.1f, World.UI_GetSFXVolume(), 3);
-            Assert.Equal(sfx - 0.1f, StaticField<float>(typeof(AudioManager), "sfxCategoryVolume"), 3);
+            Assert.Equal(sfx - 0.1f, (float)Field(typeof(AudioManager), "sfxCategoryVolume"), 3);
             Tap(Buttons.DPadDown);
             Tap(Buttons.DPadRight);
             Assert.False(World.UI_GetCanRumble());
@@ -152,9 +152,9 @@ namespace SkinningSample.Tests
             {
                 Tap(Buttons.A);
                 Assert.True(game.StepUntilScreen(ScreenNames.HowToPlayScreen, 60));
-                Assert.Equal(0, Field<int>(howToPlay, "screenPictureIndex")); // Controls, even after Moves last time
+                Assert.Equal(0, (int)Field(howToPlay, "screenPictureIndex")); // Controls, even after Moves last time
                 Tap(Buttons.DPadRight);
-                Assert.Equal(1, Field<int>(howToPlay, "screenPictureIndex"));
+                Assert.Equal(1, (int)Field(howToPlay, "screenPictureIndex"));
                 Tap(Buttons.B);
                 Assert.True(game.StepUntilScreen(ScreenNames.MenuScreen, 60));
             }
@@ -279,19 +279,9 @@ namespace SkinningSample.Tests
 
         static string[] MenuTexts(Screen screen)
         {
-            object gui = Field<object>(screen, "gui");
-            GUIMenu menu = (GUIMenu)gui.GetType().GetField("menu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(gui);
-            return menu.menuItems.Select(item => Field<string>(item, "Text")).ToArray();
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
-        static T StaticField<T>(Type owner, string name)
-        {
-            return (T)owner.GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            object gui = Field(screen, "gui");
+            GUIMenu menu = (GUIMenu)Field(gui, "menu");
+            return menu.menuItems.Select(item => (string)Field(item, "Text")).ToArray();
         }
     } // end class
 } // end namespace

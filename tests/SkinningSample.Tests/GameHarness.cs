@@ -167,6 +167,33 @@ namespace SkinningSample.Tests
             Assert.True(StepUntilScreen(ScreenNames.MenuScreen, 300));
         }
 
+        // From the title through the menu's Play and the level 1 story panel (Start, once it takes it) into level 1.
+        public void NewGame()
+        {
+            GoToMainMenu();
+            Press(PlayerIndex.One, Buttons.A);
+            Assert.True(StepUntilScreen(ScreenNames.PrimingScreen1, 200));
+            Assert.Equal(1, PrimingScreen.levelToPrimeAndLoad);
+            Step(40);
+            Press(PlayerIndex.One, Buttons.Start);
+            Assert.True(StepUntilScreen(ScreenNames.PlayLevelScreen, 200));
+        }
+
+        // A field the game keeps to itself: an instance field of obj (or of a base class), or a static
+        // one when obj is a Type.
+        internal static object Field(object obj, string name)
+        {
+            for (Type t = obj as Type ?? obj.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+                if (f != null)
+                {
+                    return f.GetValue(f.IsStatic ? null : obj);
+                }
+            }
+            throw new MissingFieldException(name);
+        }
+
         // The pads of the players in a game (pad One when nobody plays).
         PlayerIndex[] PadsOfPlayers()
         {

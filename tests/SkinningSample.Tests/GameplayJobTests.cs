@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using EddsXNAPatternsV2;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -12,6 +11,7 @@ using SkinningSample.Input;
 using SkinningSample.GameWorld;
 using SkinningSample.GlobalIdentifiers;
 using Xunit;
+using static SkinningSample.Tests.GameHarness;
 
 namespace SkinningSample.Tests
 {
@@ -315,19 +315,6 @@ namespace SkinningSample.Tests
             return runs.Distinct().ToList();
         }
 
-        static object Field(object obj, string name)
-        {
-            for (System.Type t = obj as Type ?? obj.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
-                if (f != null)
-                {
-                    return f.GetValue(f.IsStatic ? null : obj);
-                }
-            }
-            throw new MissingFieldException(name);
-        }
-
         static object CurrentMoveState(CharacterController cc)
         {
             return Field(Field(cc, "moveStates"), "currentState");
@@ -336,7 +323,7 @@ namespace SkinningSample.Tests
         // Hit-flash particles now held by their emitter in the emitter manager.
         static int HitFlashParticles()
         {
-            var emitters = (GFLinkedList<Emitter>)typeof(EmitterManager).GetField("emitters", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            var emitters = (GFLinkedList<Emitter>)Field(typeof(EmitterManager), "emitters");
             return emitters.linkedList.OfType<SkinningSample.Particles.HitFlashParticleProcessorEmitter>().Sum(e => e.particles.Count);
         }
 
@@ -417,54 +404,12 @@ namespace SkinningSample.Tests
             return states;
         }
 
-        // Brings the game into a running level from wherever it is: title → Accept → Play → story panel → Start.
+        // A new game, free of what the other tests left in a level, with player one ready to move.
         void EnterLevel()
         {
-            game.BackToTitle(); // each test starts a new game, free of what the others left in the level
-            for (int tries = 0; tries < 40; tries++)
-            {
-                Screen current = game.Current;
-                bool arrived = current != null && current.TransitionState == ScreenTransitionState.Arrived;
-                if (current == ScreenManager.GetScreen(ScreenNames.PlayLevelScreen))
-                {
-                    if (arrived && World.IsPlayerAliveAndPlaying(PlayerNumber.PlayerOne)
-                        && game.StepUntil(() => Player.AIReport_CurrentMovesStateID() == (int)TestDummyCharacterStates.WalkAndStance, 300))
-                    {
-                        return;
-                    }
-                    game.Step(10);
-                    continue;
-                }
-                if (!arrived)
-                {
-                    game.Step(10);
-                    continue;
-                }
-                if (current == ScreenManager.GetScreen(ScreenNames.TitleScreen))
-                {
-                    game.Step(120); // the title takes Accept after 120 frames
-                    game.Press(PlayerIndex.One, Buttons.A);
-                }
-                else if (current == ScreenManager.GetScreen(ScreenNames.MenuScreen))
-                {
-                    game.Press(PlayerIndex.One, Buttons.A); // the cursor rests on Play on the way in from the title
-                }
-                else if (current == ScreenManager.GetScreen(ScreenNames.PrimingScreen1))
-                {
-                    game.Step(40);
-                    game.Press(PlayerIndex.One, Buttons.Start);
-                }
-                else if (current == ScreenManager.GetScreen(ScreenNames.IntroScreen) || current == ScreenManager.GetScreen(ScreenNames.CharacterProfileScreen))
-                {
-                    game.Press(PlayerIndex.One, Buttons.A);
-                }
-                else
-                {
-                    game.Press(PlayerIndex.One, Buttons.B);
-                }
-                game.Step(10);
-            }
-            Assert.Fail("no running level reached");
+            game.NewGame();
+            Assert.True(game.StepUntil(() => World.IsPlayerAliveAndPlaying(PlayerNumber.PlayerOne)
+                && Player.AIReport_CurrentMovesStateID() == (int)TestDummyCharacterStates.WalkAndStance, 300));
         }
     } // end class
 } // end namespace

@@ -27,7 +27,7 @@ namespace SkinningSample.Tests
         [Fact]
         public void Job09_StartANewGame()
         {
-            NewGame();
+            game.NewGame();
             Assert.Equal(1, World.LevelEvents.CurrentLevel);
             Assert.IsType<SlumzLevelStates>(World.gameLevelState);
             Assert.True(ScreenManager.HACK_IsDuringAGameplaySession);
@@ -41,7 +41,7 @@ namespace SkinningSample.Tests
         {
             try
             {
-                NewGame(); // a trial (Guide.IsTrialMode)
+                game.NewGame(); // a trial (Guide.IsTrialMode)
                 int goSign = 0;
                 Assert.True(PlayTo(GLSLevelStateIDs.Boss_Arrive, 2000, () => goSign = System.Math.Max(goSign, World.BG.goSignTimer)));
                 Assert.True(goSign > 60); // the camera was let go and lagged: GO
@@ -86,7 +86,7 @@ namespace SkinningSample.Tests
         [Fact]
         public void Job17_PauseInALevel()
         {
-            NewGame();
+            game.NewGame();
             game.Press(PlayerIndex.One, Buttons.Start);
             Assert.True(game.StepUntilScreen(ScreenNames.PlayLevelOptionsScreen, 200));
             Assert.True(World.PausedWholeGame);
@@ -132,7 +132,7 @@ namespace SkinningSample.Tests
         [Fact]
         public void Job16_LivesRespawnContinueAndGameOver()
         {
-            NewGame();
+            game.NewGame();
             for (int lives = 2; lives >= 1; lives--)
             {
                 Assert.True(KillPlayerOne(lives)); // a life lost, then the player drops in again
@@ -177,7 +177,7 @@ namespace SkinningSample.Tests
         [Fact]
         public void Job11_TheNextLevelsInOrder_ThenTheEnding()
         {
-            NewGame(); // in trial mode, so the menu keeps its Unlock item for the other tests
+            game.NewGame(); // in trial mode, so the menu keeps its Unlock item for the other tests
             Guide.SimulateTrialMode = false; // a trial stops at the level 1 boss
             try
             {
@@ -213,7 +213,7 @@ namespace SkinningSample.Tests
         [Fact]
         public void Job18_EndingsGoodSleazyEvil()
         {
-            NewGame();
+            game.NewGame();
             Assert.Equal(GameLevelEventEndingType.Good, World.LevelEvents.EndingStoryType);
             Assert.True(PlayTo(GLSLevelStateIDs.ST_05, 2000)); // the two bystanders stand and chat
             game.Run(() => World.LevelEvents.RecordEvent_ItemPickedUp(CharacterWorldIDs.PlayerOneSide, PickupItemType.GoldBar));
@@ -232,7 +232,7 @@ namespace SkinningSample.Tests
             });
             Assert.True(game.StepUntil(() => World.LevelEvents.HaveHitBystanders, 60));
             Assert.Equal(GameLevelEventEndingType.Evil, World.LevelEvents.EndingStoryType); // a hit bystander outweighs the gold
-            NewGame();
+            game.NewGame();
             Assert.Equal(GameLevelEventEndingType.Good, World.LevelEvents.EndingStoryType); // a new game forgets both
         }
 
@@ -252,73 +252,6 @@ namespace SkinningSample.Tests
         static int moveCounter = 1000;
 
         static GLSLevelStateIDs LevelState { get { return (GLSLevelStateIDs)(int)stepState.GetValue(World.gameLevelState); } }
-
-        bool Arrived(ScreenNames name)
-        {
-            return game.Current == ScreenManager.GetScreen(name) && game.Current.TransitionState == ScreenTransitionState.Arrived;
-        }
-
-        // Backs out to the title from wherever the last test left the game.
-        void ToTitle()
-        {
-            for (int i = 0; i < 40 && !Arrived(ScreenNames.TitleScreen); i++)
-            {
-                game.StepUntil(() => game.Current.TransitionState == ScreenTransitionState.Arrived, 300);
-                Screen s = game.Current;
-                if (s == ScreenManager.GetScreen(ScreenNames.PlayLevelScreen))
-                {
-                    game.Press(PlayerIndex.One, Buttons.Start);
-                    game.Step(300); // a game over leaves by itself
-                }
-                else if (s == ScreenManager.GetScreen(ScreenNames.PlayLevelOptionsScreen))
-                {
-                    for (int d = 0; d < 6; d++)
-                    {
-                        game.Press(PlayerIndex.One, Buttons.DPadDown);
-                        game.Step(20);
-                    }
-                    game.Press(PlayerIndex.One, Buttons.A);
-                }
-                else if (s == ScreenManager.GetScreen(ScreenNames.ConfirmExitToMainMenuScreen))
-                {
-                    game.Press(PlayerIndex.One, Buttons.DPadRight);
-                    game.Press(PlayerIndex.One, Buttons.A);
-                }
-                else if (s == ScreenManager.GetScreen(ScreenNames.BuySplashScreen))
-                {
-                    game.Step(60);
-                    game.Press(PlayerIndex.One, Buttons.DPadDown);
-                    game.Step(20);
-                    game.Press(PlayerIndex.One, Buttons.A);
-                }
-                else if (s == ScreenManager.GetScreen(ScreenNames.PrimingScreen1) || s == ScreenManager.GetScreen(ScreenNames.EndingStoryScreen))
-                {
-                    game.Step(40);
-                    game.Press(PlayerIndex.One, Buttons.A);
-                }
-                else
-                {
-                    game.Press(PlayerIndex.One, Buttons.B);
-                }
-                game.Step(40);
-            }
-            Assert.True(game.StepUntilScreen(ScreenNames.TitleScreen, 300));
-        }
-
-        // Title → Accept → menu → Play → the level 1 story panel → Start after frame 35 → level 1.
-        void NewGame()
-        {
-            ToTitle();
-            game.Step(125);
-            game.Press(PlayerIndex.One, Buttons.A);
-            Assert.True(game.StepUntilScreen(ScreenNames.MenuScreen, 200));
-            game.Press(PlayerIndex.One, Buttons.A);
-            Assert.True(game.StepUntilScreen(ScreenNames.PrimingScreen1, 200));
-            Assert.Equal(1, PrimingScreen.levelToPrimeAndLoad);
-            game.Step(40);
-            game.Press(PlayerIndex.One, Buttons.Start);
-            Assert.True(game.StepUntilScreen(ScreenNames.PlayLevelScreen, 200));
-        }
 
         // A player's hit, handed to the victim's collision queue the way HandleCollisionClipsCollision does.
         static void Strike(WorldCharacter victim, int damage)

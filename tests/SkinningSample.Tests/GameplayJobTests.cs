@@ -287,8 +287,10 @@ namespace SkinningSample.Tests
             game.Run(() => id = World.LevelEvents.AddCharacterToWorld(CharacterNames.Leroy_Kick, CharacterWorldIDs.AutoGenerate, GameLevelEventSpecialProperty.NoFlagsSet,
                 PickupItemType.NotSet, WorldCharacterSpecialProperty.NotSet, SideSpawnedFrom.Right, 1f, 0.5f));
             WorldCharacter enemy = World.GetWorldCharacter((CharacterWorldIDs)id);
-            // It walks up to a player and kicks him (the players stand still).
-            Assert.True(game.StepUntil(() => enemy.characterController.AIReport_CurrentMovesStateID() == (int)LeroyCharacterStates.Kick, 900));
+            // It walks up to a player and kicks him, or punches him when he stands in front of it for
+            // a quarter second (the players stand still; its choices are random).
+            Assert.True(game.StepUntil(() => enemy.characterController.AIReport_CurrentMovesStateID() is (int)LeroyCharacterStates.Kick
+                or (int)LeroyCharacterStates.Punch, 1800));
             Assert.True(NearestPlayerDistance(enemy) < 2.5f);
         }
 

@@ -13,7 +13,7 @@ using static SkinningSample.Tests.GameHarness;
 
 namespace SkinningSample.Tests
 {
-    // The front-end jobs (issue 13, jobs 2-8), through the running game with pad One.
+    // The front-end screens, through the running game with pad One.
     [Collection("Game")]
     public class FrontEndJobTests
     {

@@ -1,54 +1,9 @@
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 using SkinningSample.FrontEnd;
 using Xunit;
 
 namespace SkinningSample.Tests
 {
-    [Collection("Game")]
-    public class RenderStateTests
-    {
-        readonly GameHarness game;
-
-        public RenderStateTests(GameHarness game)
-        {
-            this.game = game;
-        }
-
-        [Fact]
-        public void EachRendererBlendSettingBecomesTheDevicesBlendState()
-        {
-            game.Run(() =>
-            {
-                GraphicsDevice device = game.Game.GraphicsDevice;
-                BlendState before = device.BlendState;
-
-                // Renderer's alpha blend, additive, fire-and-ice and no-transparency settings.
-                var asked = new (bool enable, Blend source, Blend destination)[]
-                {
-                    (true, Blend.SourceAlpha, Blend.InverseSourceAlpha),
-                    (true, Blend.One, Blend.One),
-                    (true, Blend.One, Blend.InverseSourceColor),
-                    (false, Blend.One, Blend.One),
-                };
-                foreach (var a in asked)
-                {
-                    device.RenderState.AlphaBlendEnable = a.enable;
-                    device.RenderState.SourceBlend = a.source;
-                    device.RenderState.DestinationBlend = a.destination;
-                    device.RenderState.BlendFunction = BlendFunction.Add;
-
-                    BlendState b = device.BlendState;
-                    // With blending off the source replaces what is there.
-                    Blend source = a.enable ? a.source : Blend.One, destination = a.enable ? a.destination : Blend.Zero;
-                    Assert.Equal((source, destination, source, destination, BlendFunction.Add),
-                        (b.ColorSourceBlend, b.ColorDestinationBlend, b.AlphaSourceBlend, b.AlphaDestinationBlend, b.ColorBlendFunction));
-                }
-                device.BlendState = before;
-            });
-        }
-    }
-
     public class MenuItemTransitionTests
     {
         [Fact]

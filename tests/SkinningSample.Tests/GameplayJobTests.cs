@@ -15,7 +15,8 @@ using static SkinningSample.Tests.GameHarness;
 
 namespace SkinningSample.Tests
 {
-    // Gameplay jobs (issue 13: 12-15, 19-23), each from a running level reached through the game's own front end.
+    // Play in a level: moves, pickups, scoring, HUD, camera, rumble, sound, co-op and enemies, each from a running
+    // level reached through the game's own front end.
     [Collection("Game")]
     public class GameplayJobTests
     {

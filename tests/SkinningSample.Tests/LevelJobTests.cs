@@ -12,7 +12,7 @@ using Xunit;
 
 namespace SkinningSample.Tests
 {
-    // Jobs 9-11 and 16-18 (issue 13): a game from the title, the level script, the next levels,
+    // The levels: a game from the title, the level script, the next levels,
     // lives and game over, the pause menu, the endings; on the running game (GameHarness).
     [Collection("Game")]
     public class LevelJobTests
@@ -25,7 +25,7 @@ namespace SkinningSample.Tests
         }
 
         [Fact]
-        public void Job09_StartANewGame()
+        public void StartANewGame()
         {
             game.NewGame();
             Assert.Equal(1, World.LevelEvents.CurrentLevel);
@@ -37,7 +37,7 @@ namespace SkinningSample.Tests
         }
 
         [Fact]
-        public void Job10_PlayALevel_WavesBossTrialBuyScreenStageClearRoundUp()
+        public void PlayALevel_WavesBossTrialBuyScreenStageClearRoundUp()
         {
             try
             {
@@ -84,7 +84,7 @@ namespace SkinningSample.Tests
         }
 
         [Fact]
-        public void Job17_PauseInALevel()
+        public void PauseInALevel()
         {
             game.NewGame();
             game.Press(PlayerIndex.One, Buttons.Start);
@@ -130,7 +130,7 @@ namespace SkinningSample.Tests
         }
 
         [Fact]
-        public void Job16_LivesRespawnContinueAndGameOver()
+        public void LivesRespawnContinueAndGameOver()
         {
             game.NewGame();
             for (int lives = 2; lives >= 1; lives--)
@@ -175,7 +175,7 @@ namespace SkinningSample.Tests
         }
 
         [Fact]
-        public void Job11_TheNextLevelsInOrder_ThenTheEnding()
+        public void TheNextLevelsInOrder_ThenTheEnding()
         {
             game.NewGame(); // in trial mode, so the menu keeps its Unlock item for the other tests
             Guide.SimulateTrialMode = false; // a trial stops at the level 1 boss
@@ -195,7 +195,7 @@ namespace SkinningSample.Tests
                     }
                     Assert.Equal(level, World.LevelEvents.CurrentLevel);
                     Assert.IsType(levels[level - 1], World.gameLevelState);
-                    // Job 10 plays a level's script to its end; the camera's pace makes every level
+                    // PlayALevel_WavesBossTrialBuyScreenStageClearRoundUp plays a level's script to its end; the camera's pace makes every level
                     // long, so here each level is sent straight to its last end state.
                     game.Run(() => setState.Invoke(World.gameLevelState, new object[] { GLSLevelStateIDs.EndLevelState_FinisedScoring_OnToNextLevel }));
                 }
@@ -211,7 +211,7 @@ namespace SkinningSample.Tests
         }
 
         [Fact]
-        public void Job18_EndingsGoodSleazyEvil()
+        public void EndingsGoodSleazyEvil()
         {
             game.NewGame();
             Assert.Equal(GameLevelEventEndingType.Good, World.LevelEvents.EndingStoryType);

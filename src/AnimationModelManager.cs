@@ -357,12 +357,12 @@ namespace SkinningSample
             AnimationData animData = GetAnimationData(AnimModelID.Barger);
             if (animData != null)
             {
-                animData.BuildAnimClip(AnimClipID.Barger_Run, 1095f, 1135f);
+                animData.BuildAnimClip(AnimClipID.Barger_Run, 1095, 1135f);
                 animData.BuildAnimClip(AnimClipID.Barger_Stance, 1857f, 1917f);
                 animData.BuildAnimClip(AnimClipID.Barger_KnockBack, 489f, 518f);
                 animData.BuildAnimClip(AnimClipID.Barger_KnockDown, 519f, 550f);
                 animData.BuildAnimClip(AnimClipID.Barger_FlipBackUp, 549f, 578f);
-                animData.BuildAnimClip(AnimClipID.Barger_RunningBarge, 1188f, 1228f);
+                animData.BuildAnimClip(AnimClipID.Barger_RunningBarge, 1188, 1228f);
                 animData.BuildAnimClip(AnimClipID.Barger_Punch, 208f, 227f);
                 animData.BuildAnimClip(AnimClipID.Barger_WalkSideways_Left, 1735f, 1795f);
             }

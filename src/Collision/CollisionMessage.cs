@@ -197,11 +197,15 @@ namespace SkinningSample.Collision
             
             misc_pos_or_dir = pos_or_dir;
             miscProperty = hitKF.GetMiscMoveProperty();
-            // A caller override replaces the keyframe property entirely rather than being combined
-            // with it.
-            if (override_MiscMoveProperty != MiscMoveProperty.None)
+            // A caller's property replaces the keyframe's when it forces that (MakeSureWeOveride, or
+            // KnockDown, which implies it); otherwise it is added to the keyframe's.
+            if ((override_MiscMoveProperty & (MiscMoveProperty.MakeSureWeOveride | MiscMoveProperty.KnockDown)) != 0)
             {
                 miscProperty = override_MiscMoveProperty;
+            }
+            else
+            {
+                miscProperty |= override_MiscMoveProperty;
             }
         }
 

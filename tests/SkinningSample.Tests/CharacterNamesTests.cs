@@ -94,11 +94,12 @@ namespace SkinningSample.Tests
         }
 
         [Fact]
-        public void AKnockDownHitFloorsThePlayerAndAPlainHitDoesNot()
+        public void AKnockDownHitFloorsThePlayerAndAPlainHitDoesNot_ACallersPropertyAddsToTheKeyframesUnlessItForcesItsOwn()
         {
             // A player built the way the world builds one (its animations need the loaded game),
-            // landed from its drop, then hit once through its collision object.
-            bool FlooredBy(MiscMoveProperty hit)
+            // landed from its drop, then hit once through its collision object by a keyframe with the
+            // given property and the attacker's own.
+            bool FlooredBy(MiscMoveProperty keyframe, MiscMoveProperty hit)
             {
                 WorldCharacter player = new WorldCharacter(CharacterNames.Ian, 1, 1f, PickupItemType.NotSet, 100, 1f, WorldCharacterSpecialProperty.NotSet);
                 player.SetHumanPlayerController(new PlayerInput(PlayerIndex.Four), null);
@@ -107,15 +108,19 @@ namespace SkinningSample.Tests
                     player.Update_CharacterController();
                 }
                 Assert.False(player.characterController.IsDroppingDownFromSkyNewLife || player.characterController.IsHumanGrounded);
-                player.GetCharacterCollisionObject().SendMessage_HitDataCheckedWithPreviousHits(50, new CharacterCollisionClipKeyframe(), 0, hit, Microsoft.Xna.Framework.Vector3.Zero, 1f);
+                CharacterCollisionClipKeyframe kf = new CharacterCollisionClipKeyframe();
+                kf.Build_SetMoveProperties(0, 0, Microsoft.Xna.Framework.Vector3.UnitZ, 0, false, 0, 0, 0, keyframe);
+                player.GetCharacterCollisionObject().SendMessage_HitDataCheckedWithPreviousHits(50, kf, 0, hit, Microsoft.Xna.Framework.Vector3.Zero, 1f);
                 player.Update_CharacterController();
                 return player.characterController.IsHumanGrounded;
             }
 
             game.Run(() =>
             {
-                Assert.True(FlooredBy(MiscMoveProperty.KnockDown));
-                Assert.False(FlooredBy(MiscMoveProperty.GenericHit_1));
+                Assert.True(FlooredBy(MiscMoveProperty.None, MiscMoveProperty.KnockDown));
+                Assert.False(FlooredBy(MiscMoveProperty.None, MiscMoveProperty.GenericHit_1));
+                Assert.True(FlooredBy(MiscMoveProperty.KnockDown, MiscMoveProperty.IsInvincible));
+                Assert.False(FlooredBy(MiscMoveProperty.KnockDown, MiscMoveProperty.MakeSureWeOveride | MiscMoveProperty.KnockBack));
             });
         }
     } // end class

@@ -287,12 +287,47 @@ namespace SkinningSample.Tests
             int id = 0;
             game.Run(() => id = World.LevelEvents.AddCharacterToWorld(CharacterNames.Leroy_Kick, CharacterWorldIDs.AutoGenerate, GameLevelEventSpecialProperty.NoFlagsSet,
                 PickupItemType.NotSet, WorldCharacterSpecialProperty.NotSet, SideSpawnedFrom.Right, 1f, 0.5f));
-            WorldCharacter enemy = World.GetWorldCharacter((CharacterWorldIDs)id);
+            WorldCharacter enemy = World.GetWorldCharacter((CharacterWorldIDs)id), player = World.GetHumanPlayerWorldItem(PlayerNumber.PlayerOne);
             // It walks up to a player and kicks him, or punches him when he stands in front of it for
             // a quarter second (the players stand still; its choices are random).
-            Assert.True(game.StepUntil(() => enemy.characterController.AIReport_CurrentMovesStateID() is (int)LeroyCharacterStates.Kick
-                or (int)LeroyCharacterStates.Punch, 1800));
+            int energy = 0;
+            Assert.True(game.StepUntil(() =>
+            {
+                energy = player.Energy_GetEnergyLevel();
+                return enemy.characterController.AIReport_CurrentMovesStateID() is (int)LeroyCharacterStates.Kick or (int)LeroyCharacterStates.Punch;
+            }, 1800));
             Assert.True(NearestPlayerDistance(enemy) < 2.5f);
+            // The attack lands and costs the player energy.
+            Assert.True(game.StepUntil(() => player.Energy_GetEnergyLevel() < energy, 90));
+        }
+
+        [Fact]
+        public void BargerRunningAtAPlayerHitsHimOncePerRunCycle()
+        {
+            EnterLevel();
+            WorldCharacter player = World.GetHumanPlayerWorldItem(PlayerNumber.PlayerOne), barger = null;
+            game.Run(() => barger = World.GetWorldCharacter((CharacterWorldIDs)World.LevelEvents.AddCharacterToWorld(CharacterNames.Barger, CharacterWorldIDs.AutoGenerate,
+                GameLevelEventSpecialProperty.NoFlagsSet, PickupItemType.NotSet, WorldCharacterSpecialProperty.NotSet, player.GetPosition() + new Vector3(3, 0, 0), -MathHelper.PiOver2)));
+            // The frames on which the player loses energy, while the Barger is the only enemy near him.
+            var hits = new List<int>();
+            int last = player.Energy_GetEnergyLevel();
+            for (int frame = 0; frame < 600 && Enemies().All(e => e == barger || Vector3.Distance(e.GetPosition(), player.GetPosition()) > 3); frame++)
+            {
+                game.Step();
+                int now = player.Energy_GetEnergyLevel();
+                if (now < last)
+                {
+                    Assert.InRange(last - now, 1, 100);
+                    hits.Add(frame);
+                }
+                last = now;
+            }
+            // One hit a run cycle (40 frames of the run clip): no three hits within 40 frames.
+            Assert.True(hits.Count >= 3, string.Join(", ", hits));
+            for (int i = 2; i < hits.Count; i++)
+            {
+                Assert.True(hits[i] - hits[i - 2] >= 40, string.Join(", ", hits));
+            }
         }
 
         static float NearestPlayerDistance(WorldCharacter c)

@@ -139,7 +139,7 @@ namespace SkinningSample.CharacterSpecific
 			const float firstAnimPartThreshold_NoCollision = 0.4f;		// No Hit possible before this position
 
 			// Below 0.4 of the animation the body carries no hit. After that it carries KnockDown
-			// plus "no further" plus "transfer" flags.
+			// plus "no further" plus "transfer" flags, and the fire and ice clash for its partner.
 			if (modelAnimPosition < firstAnimPartThreshold_NoCollision)
 			{
 				cc.SetCurrentCollisionClip_ToNull();
@@ -147,7 +147,7 @@ namespace SkinningSample.CharacterSpecific
 			}
 
 			this.knockDownPropertiesToTransferToPossibleFurtherCollisions =
-				(MiscMoveProperty)(  MiscMoveProperty.KnockDown | MiscMoveProperty.KDFlag_NoFurtherOffensiveCollisions | MiscMoveProperty.KDFlag_TransferKnockDownAbility ) ;
+				(MiscMoveProperty)(  MiscMoveProperty.KnockDown | MiscMoveProperty.KDFlag_NoFurtherOffensiveCollisions | MiscMoveProperty.KDFlag_TransferKnockDownAbility | MiscMoveProperty.FireAndIce ) ;
 			cc.KnockDownCollisionClip.timeline.MoveToFrame(currentKnockDownFrame);
 			cc.SetCurrentCollisionClip((int)this.individualMoveCounter, this.knockDownPropertiesToTransferToPossibleFurtherCollisions, this.ifThrownThrowerID, cc.KnockDownCollisionClip);
 		}

@@ -329,7 +329,8 @@ namespace SkinningSample.Collision
         {
             CharacterCollisionClipData result = new CharacterCollisionClipData(6);
 
-            MiscMoveProperty miscFlags = MiscMoveProperty.KnockBack | MiscMoveProperty.Ignore_CollisionMove_AffectsAttacker_Response | MiscMoveProperty.TwoHandedAttack | MiscMoveProperty.IgnoreKnockWith_Downcuts;
+            // The body carries the fire and ice clash, so the partner that touches it splits apart.
+            MiscMoveProperty miscFlags = MiscMoveProperty.KnockBack | MiscMoveProperty.Ignore_CollisionMove_AffectsAttacker_Response | MiscMoveProperty.TwoHandedAttack | MiscMoveProperty.IgnoreKnockWith_Downcuts | MiscMoveProperty.FireAndIce;
 
             result.Build_SetMoveProperties(0, 5, GlobalIdentifiers.MoveIDs.FireAndIce_BodyCollisionOffensive, HitResponseDescription.Light, HitDamageDescription.Light,
                 miscFlags

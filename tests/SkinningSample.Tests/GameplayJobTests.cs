@@ -330,6 +330,49 @@ namespace SkinningSample.Tests
             }
         }
 
+        [Fact]
+        public void FireAndIceKnockedIntoEachOtherSplitApartAndBothLoseEnergyCreditedToThePlayer()
+        {
+            EnterLevel();
+            Vector3 at = World.GetHumanPlayerPosition(PlayerNumber.PlayerOne);
+            WorldCharacter fire = null, ice = null;
+            game.Run(() =>
+            {
+                World.LevelEvents.AddCharacterToWorld(CharacterNames.FireAndIce_Fire, CharacterWorldIDs.FireAndIce_Fire, GameLevelEventSpecialProperty.NoFlagsSet,
+                    PickupItemType.NotSet, WorldCharacterSpecialProperty.NotSet, at + new Vector3(1, 0, 0), -MathHelper.PiOver2);
+                World.LevelEvents.AddCharacterToWorld(CharacterNames.FireAndIce_Ice, CharacterWorldIDs.FireAndIce_Ice, GameLevelEventSpecialProperty.NoFlagsSet,
+                    PickupItemType.NotSet, WorldCharacterSpecialProperty.NotSet, at + new Vector3(2.6f, 0, 0), MathHelper.PiOver2);
+                fire = World.GetWorldCharacter(CharacterWorldIDs.FireAndIce_Fire);
+                ice = World.GetWorldCharacter(CharacterWorldIDs.FireAndIce_Ice);
+            });
+            game.Step();
+            int score = GamePlayers.GetScore(PlayerSide.PlayerOneSide), fireEnergy = fire.Energy_GetEnergyLevel(), iceEnergy = ice.Energy_GetEnergyLevel();
+
+            // Player one's knock-down hit sends Fire away from him, into Ice.
+            game.Run(() =>
+            {
+                var hit = new SkinningSample.Collision.CharacterCollisionClipKeyframe();
+                hit.Build_SetMoveProperties(0, 0, Vector3.UnitZ, 9.5f, true, 5, 0, 50,
+                    SkinningSample.Collision.MiscMoveProperty.KnockDown | SkinningSample.Collision.MiscMoveProperty.KDFlag_DirectionAwayFromSource);
+                fire.GetCharacterCollisionObject().SendMessage_HitDataCheckedWithPreviousHits((int)CharacterWorldIDs.PlayerOneSide, hit, 0,
+                    SkinningSample.Collision.MiscMoveProperty.None, Vector3.Zero, 1f);
+            });
+            var fireStates = new List<int>();
+            var iceStates = new List<int>();
+            for (int i = 0; i < 60; i++)
+            {
+                game.Step();
+                fireStates.Add(fire.characterController.AIReport_CurrentMovesStateID());
+                iceStates.Add(ice.characterController.AIReport_CurrentMovesStateID());
+            }
+            // Both split apart and lose energy; the player is credited with what his hit made Fire lose.
+            const int splashApart = (int)SkinningSample.CharacterSpecific.FireAndIceCharacterStates.SplashApart;
+            Assert.Contains(splashApart, fireStates);
+            Assert.Contains(splashApart, iceStates);
+            Assert.True(fire.Energy_GetEnergyLevel() < fireEnergy && ice.Energy_GetEnergyLevel() < iceEnergy);
+            Assert.InRange(GamePlayers.GetScore(PlayerSide.PlayerOneSide) - score, 1, fireEnergy - fire.Energy_GetEnergyLevel());
+        }
+
         static float NearestPlayerDistance(WorldCharacter c)
         {
             float d = Vector3.Distance(c.GetPosition(), World.GetHumanPlayerPosition(PlayerNumber.PlayerOne));

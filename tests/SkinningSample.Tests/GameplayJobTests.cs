@@ -195,9 +195,15 @@ namespace SkinningSample.Tests
             Hold(0, new Vector2(-0.8f, 0), 90);
             Assert.True(World.GetHumanPlayerPosition(PlayerNumber.PlayerOne).X < x);
             Assert.True(CameraX() >= right); // never back left
-            // The power move shakes the camera; the shake dies away.
-            Hold(Buttons.Y, Vector2.Zero, 2);
-            Assert.True(game.StepUntil(() => World.BG.cameraShakeHeight != 0f, 30));
+            // The power move, pressed when no enemy's hit holds the player, shakes the camera; the shake dies away.
+            Assert.True(game.StepUntil(() =>
+            {
+                if (Player.AIReport_CurrentMovesStateID() == (int)TestDummyCharacterStates.WalkAndStance)
+                {
+                    Hold(Buttons.Y, Vector2.Zero, 2);
+                }
+                return World.BG.cameraShakeHeight != 0f;
+            }, 300));
             Assert.True(game.StepUntil(() => World.BG.cameraShakeHeight == 0f, 120));
             Hold(Buttons.Y, Vector2.Zero, 2);
             Hold(0, new Vector2(-0.8f, 0), 60);

@@ -194,6 +194,18 @@ namespace SkinningSample.Tests
             throw new MissingFieldException(name);
         }
 
+        static int moveCounter = 1000;
+
+        // A player's hit, handed to the victim's collision queue the way HandleCollisionClipsCollision does.
+        public static void Strike(SkinningSample.GameWorld.WorldCharacter victim, int damage,
+            SkinningSample.Collision.MiscMoveProperty property = SkinningSample.Collision.MiscMoveProperty.KnockDown, float knockAmount = 1f)
+        {
+            var kf = new SkinningSample.Collision.CharacterCollisionClipKeyframe();
+            kf.Build_SetMoveProperties(moveCounter++, 0, new Vector3(0, 0, 1), knockAmount, true, 1, 0, damage, property);
+            victim.GetCharacterCollisionObject().SendMessage_HitDataCheckedWithPreviousHits((int)SkinningSample.GlobalIdentifiers.CharacterWorldIDs.PlayerOneSide, kf, 0,
+                SkinningSample.Collision.MiscMoveProperty.None, Vector3.Zero, 1f);
+        }
+
         // The pads of the players in a game (pad One when nobody plays).
         PlayerIndex[] PadsOfPlayers()
         {

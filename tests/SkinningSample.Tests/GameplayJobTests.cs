@@ -355,14 +355,7 @@ namespace SkinningSample.Tests
             int score = GamePlayers.GetScore(PlayerSide.PlayerOneSide), fireEnergy = fire.Energy_GetEnergyLevel(), iceEnergy = ice.Energy_GetEnergyLevel();
 
             // Player one's knock-down hit sends Fire away from him, into Ice.
-            game.Run(() =>
-            {
-                var hit = new SkinningSample.Collision.CharacterCollisionClipKeyframe();
-                hit.Build_SetMoveProperties(0, 0, Vector3.UnitZ, 9.5f, true, 5, 0, 50,
-                    SkinningSample.Collision.MiscMoveProperty.KnockDown | SkinningSample.Collision.MiscMoveProperty.KDFlag_DirectionAwayFromSource);
-                fire.GetCharacterCollisionObject().SendMessage_HitDataCheckedWithPreviousHits((int)CharacterWorldIDs.PlayerOneSide, hit, 0,
-                    SkinningSample.Collision.MiscMoveProperty.None, Vector3.Zero, 1f);
-            });
+            game.Run(() => Strike(fire, 50, SkinningSample.Collision.MiscMoveProperty.KnockDown | SkinningSample.Collision.MiscMoveProperty.KDFlag_DirectionAwayFromSource, 9.5f));
             var fireStates = new List<int>();
             var iceStates = new List<int>();
             for (int i = 0; i < 60; i++)

@@ -9,6 +9,7 @@ using SkinningSample.GameWorld;
 using SkinningSample.GlobalIdentifiers;
 using Microsoft.Xna.Framework.GamerServices;
 using Xunit;
+using static SkinningSample.Tests.GameHarness;
 
 namespace SkinningSample.Tests
 {
@@ -249,17 +250,8 @@ namespace SkinningSample.Tests
 
         static readonly FieldInfo stepState = typeof(GameLevelStates).GetField("currentStepState", BindingFlags.Instance | BindingFlags.NonPublic);
         static readonly MethodInfo setState = typeof(GameLevelStates).GetMethod("SetCurrentState", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(GLSLevelStateIDs) }, null);
-        static int moveCounter = 1000;
 
         static GLSLevelStateIDs LevelState { get { return (GLSLevelStateIDs)(int)stepState.GetValue(World.gameLevelState); } }
-
-        // A player's hit, handed to the victim's collision queue the way HandleCollisionClipsCollision does.
-        static void Strike(WorldCharacter victim, int damage)
-        {
-            CharacterCollisionClipKeyframe kf = new CharacterCollisionClipKeyframe();
-            kf.Build_SetMoveProperties(moveCounter++, 0, new Vector3(0, 0, 1), 1f, true, 1, 0, damage, MiscMoveProperty.KnockDown);
-            victim.GetCharacterCollisionObject().SendMessage_HitDataCheckedWithPreviousHits((int)CharacterWorldIDs.PlayerOneSide, kf, 0, MiscMoveProperty.None, Vector3.Zero, 1f);
-        }
 
         // Every living enemy (not the bystanders) takes a knock-down hit.
         static void StrikeEnemies(int damage)

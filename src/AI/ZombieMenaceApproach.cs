@@ -115,8 +115,8 @@ namespace SkinningSample.AI
                 }
             }
 
-            // Taking a hit adds 16 to both counters, bringing an attack closer.
-            if(AI_Hit_AnyHitTaken())
+            // Taking a hit adds 16 to both counters once per frame, after both are checked, bringing an attack closer.
+            if(pl == PlayerNumber.PlayerTwo && AI_Hit_AnyHitTaken())
             {
                 int hitValue = 16;
                 player1_WithinRangeCounter += hitValue;

@@ -90,8 +90,8 @@ namespace SkinningSample
 
         private void BuildAnimClips(List<AnimationDataClip> clips)
         {
-            // With a null or empty list, animClips stays null, and GetAnimClip would then
-            // dereference null.
+            // With a null or empty list, animClips stays null, and GetAnimClip then
+            // returns null.
             if (clips == null)
                 return;
 
@@ -221,6 +221,8 @@ namespace SkinningSample
         {
             AnimClip animClip = null;
             // Returns null when the clip ID has not been loaded for this model.
+            if (animClips == null)
+                return null;
             animClips.TryGetValue((int)clipID, out animClip);
             return animClip;
         }

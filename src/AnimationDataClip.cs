@@ -117,9 +117,8 @@ namespace SkinningSample
                     
                 }
             }
-            // Must run after all lists exist. It writes each list to the slot equal to its bone
-            // index, so it relies on bone indexes being 0 to Count-1; a larger index throws out of
-            // range. The map still points at the original insert positions afterwards.
+            // Must run after all lists exist. It orders the lists by ascending bone index and
+            // points the map at the new positions.
             RemapBonesListAndDictionary();
             // User may have specified a shorter animation
             duration = (time_seconds_highest_time - time_seconds_lowest_time);
@@ -191,16 +190,18 @@ namespace SkinningSample
             // Copies the keys so the list is not tied to the dictionary afterwards.
             Dictionary<int, int>.KeyCollection bone_indexes_used = mapBoneIndexToListOfBonesKeyframes.Keys;
             List<int> bone_indexes_used_list = new List<int>(bone_indexes_used);
+            bone_indexes_used_list.Sort();
 
             // Could be rewritten to use the bones_used_indexes above but as that's sorted its easy to debug and looks recognisable when in the editor debugger
-            List<BoneKeyframes> new_listBoneKeyframes = new List<BoneKeyframes>(listBoneKeyframes);
-            int old_bone_index;
-            foreach (BoneKeyframes boneKeyFrames in listBoneKeyframes)
+            List<BoneKeyframes> new_listBoneKeyframes = new List<BoneKeyframes>(listBoneKeyframes.Count);
+            Dictionary<int, int> new_map = new Dictionary<int, int>();
+            foreach (int bone_index in bone_indexes_used_list)
             {
-                old_bone_index = boneKeyFrames.BoneIndex;
-                new_listBoneKeyframes[old_bone_index] = boneKeyFrames;
+                new_map[bone_index] = new_listBoneKeyframes.Count;
+                new_listBoneKeyframes.Add(listBoneKeyframes[mapBoneIndexToListOfBonesKeyframes[bone_index]]);
             }
             listBoneKeyframes = new_listBoneKeyframes;
+            mapBoneIndexToListOfBonesKeyframes = new_map;
         }
 
         public int DebugHackGetBoneIndeFromDictionary(int i)

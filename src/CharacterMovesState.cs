@@ -54,7 +54,7 @@ namespace SkinningSample
             {
                 if (mes.messageType == CollisionMessageTypeEnum.ThrownInitiation)
                 {
-                    Energy_TakeDamage(mes);
+                    if (allowDamage) Energy_TakeDamage(mes);
                     if_Thrown_ThrowerID = mes.AttackerID;
                     // 13 m/s for a thrown character and 10 m/s for a headbutt throw. Both are
                     // turned into a per-frame velocity by SetVelocityVector.
@@ -64,7 +64,7 @@ namespace SkinningSample
                 }
                 else if (mes.messageType == CollisionMessageTypeEnum.HeadbuttKnockDownThrowInitiation)
                 {
-                    Energy_TakeDamage(mes);
+                    if (allowDamage) Energy_TakeDamage(mes);
                     if_Thrown_ThrowerID = mes.AttackerID;
                     SetVelocityVector(ref mes.knockDirection, 10f);
                     ChangeKnockDownPropertiesToAvoidDominoEffect(mes, allowChangeMoveProperties, ref changeMoveProperties);
@@ -73,8 +73,16 @@ namespace SkinningSample
                 }
                 else if (mes.messageType == CollisionMessageTypeEnum.Hit)
                 {
-                    Energy_TakeDamage(mes);
-                    return_val = UP_Handle_MessageType_Hit(mes, ref changeMoveProperties, allowChangeMoveProperties);
+                    if (allowDamage) Energy_TakeDamage(mes);
+                    if (processKnockDownAsKnockBack && EnumHelper.IsFlagSet(mes.miscProperty, MiscMoveProperty.KnockDown))
+                    {
+                        AudioManager.PlaySound(SoundNames.Hit1);
+                        return_val = UP_Handle_MessageType_Hit_KnockBack(mes);
+                    }
+                    else
+                    {
+                        return_val = UP_Handle_MessageType_Hit(mes, ref changeMoveProperties, allowChangeMoveProperties);
+                    }
                     return return_val;
                 }
                 else

@@ -13,6 +13,7 @@ namespace SkinningSample.CharacterSpecific
     {
         FrameTimeline moveTimeline;
         FrameTimeline headbuttBackTimeline;
+        bool performingHeadbuttLocked;
 
         public BargerGrabbedState()
         {
@@ -27,6 +28,7 @@ namespace SkinningSample.CharacterSpecific
         void Reset()
         {
             moveTimeline.Reset(FrameTimelineState.Playing);
+            performingHeadbuttLocked = false;
         }
 
         public override void Enter()
@@ -42,7 +44,6 @@ namespace SkinningSample.CharacterSpecific
         public override void Update()
         {
             bool animFinished = false;
-            bool performingHeadbuttLocked = false;
 
             BargerCharacterController cc = GetCharacterController();
 
@@ -85,8 +86,8 @@ namespace SkinningSample.CharacterSpecific
                 }
             }
 
-            // This flag is set only by messages in the current frame, so the recoil anim shows
-            // only on the frame a headbutt arrives; on other frames the held pose is used.
+            // This flag is set by a headbutt message and stays set until the recoil timeline
+            // reaches its end; otherwise the held pose is used.
             if (performingHeadbuttLocked == true)
             {
                 float backupAnimPosition = headbuttBackTimeline.PositionInPercentage0To1;

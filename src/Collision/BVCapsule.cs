@@ -98,9 +98,8 @@ namespace SkinningSample.Collision
 
         public bool IsColliding(BoundingVolumeGroup bvGroup)
         {
-            // The group is tested against itself, so this capsule's own shape plays no part in the
-            // result.
-            bool ret = bvGroup.IsColliding(bvGroup);
+            // The group is tested against this capsule.
+            bool ret = bvGroup.IsColliding(this);
 
             return ret;
         }

@@ -21,10 +21,10 @@ namespace SkinningSample.Collision
         static CharacterCollisionClipData ClipData_Punch()
         {
             CharacterCollisionClipData result = new CharacterCollisionClipData(30);
-            // Move properties span frames 0 to 30 here, while every other 30-frame track stops at
-            // 29. The move ID is NotSet because Clip_PunchClip replaces it for the whole clip
+            // Move properties span frames 0 to 29 here, like every other 30-frame track.
+            // The move ID is NotSet because Clip_PunchClip replaces it for the whole clip
             // afterwards.
-            result.Build_SetMoveProperties(0, 30, GlobalIdentifiers.MoveIDs.NotSet, HitResponseDescription.Light, HitDamageDescription.Light,
+            result.Build_SetMoveProperties(0, 29, GlobalIdentifiers.MoveIDs.NotSet, HitResponseDescription.Light, HitDamageDescription.Light,
                 MiscMoveProperty.KnockBack
             );
 

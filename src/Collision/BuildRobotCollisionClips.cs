@@ -31,7 +31,7 @@ namespace SkinningSample.Collision
 			// 30 frames to match the 30-frame robot clip it is built into in Clip_StampShort.
 			newClip = new CharacterCollisionClipData( 30);
 			 newClip.Build_SetMoveProperties (0,
-                 30,
+                 29,
 				 MoveIDs.Robot_OneFootStamp,
 				 HitResponseDescription.Uppercut,
 				 HitDamageDescription.Hard,

@@ -75,7 +75,7 @@ namespace SkinningSample.Collision
             if (magSq > maxSpeedSq)
             {
                 // scales the vector down when its squared magnitude is over the maximum
-                return inputVel * (maxSpeedSq / magSq);
+                return inputVel * (float)Math.Sqrt(maxSpeedSq / magSq);
             }
             else
             {

@@ -208,7 +208,7 @@ namespace SkinningSample.FrontEnd
 		
 		internal int GetTransitionCounter()
 		{
-			return numberTransitionInFrames;
+			return transitionCounter;
 		}
 		
 		/// <summary>

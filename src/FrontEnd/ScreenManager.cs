@@ -467,7 +467,7 @@ namespace SkinningSample.FrontEnd
             
 
             // gfx candy
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
 
             BlendTransitionsAndLogos.Begin(SaveStateMode.None);
             BlendTransitionsAndLogos.CurrentTechnique.Passes[0].Begin();

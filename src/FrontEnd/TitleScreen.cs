@@ -305,7 +305,7 @@ namespace SkinningSample.FrontEnd
 
                     // Begin Shader Program----------------------------------------
 
-                    spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+                    spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
                     ScreenManager.BlendTransitionsAndLogos.Begin(SaveStateMode.None);
                     ScreenManager.BlendTransitionsAndLogos.CurrentTechnique.Passes[0].Begin();
 
@@ -318,8 +318,8 @@ namespace SkinningSample.FrontEnd
                                      Color.White);
 
                     spriteBatch.End();
-                    // The pass and effect end only after the batch has flushed, so the queued logo
-                    // is drawn with the shader.
+                    // The pass and effect end only after the batch has ended, so the logo is
+                    // drawn with the shader.
                     ScreenManager.BlendTransitionsAndLogos.CurrentTechnique.Passes[0].End();
                     ScreenManager.BlendTransitionsAndLogos.End();
                     // End Shader Program------------------------------------------
@@ -336,7 +336,7 @@ namespace SkinningSample.FrontEnd
                     const int y = 493;
                     width = (int)((float)PressAToStart.Width * sz);
                     height = (int)((float)PressAToStart.Height * sz);
-                    spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+                    spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
 
 
                     // The clamped glow is multiplied by the fade curve, so the prompt stays hidden
@@ -352,7 +352,7 @@ namespace SkinningSample.FrontEnd
                     ScreenManager.BlendTransitionsAndLogos.Parameters["AddBrightness"].SetValue(0.0f);
                     ScreenManager.BlendTransitionsAndLogos.Parameters["AddAlpha"].SetValue(0.0f);
                     // Same ordering as for the logo: the effect pass brackets spriteBatch.End so
-                    // that the deferred draw goes through the shader.
+                    // that the sprite draw goes through the shader.
                     ScreenManager.BlendTransitionsAndLogos.Begin(SaveStateMode.None);
                     ScreenManager.BlendTransitionsAndLogos.CurrentTechnique.Passes[0].Begin();
 

@@ -6,14 +6,14 @@ namespace SkinningSample.HUD
     /// </summary>
     public static class HUDScreenMetrics
     {
-        public const int Border5PX = 32;
-        public const int Border5PY = 18;
+        public const int Border5PX = 64;
+        public const int Border5PY = 36;
 
-        public const int Border10PX = 64;
-        public const int Border10PY = 36;
+        public const int Border10PX = 128;
+        public const int Border10PY = 72;
 
-        public const int Border15PX = 96;
-        public const int Border15PY = 54;
+        public const int Border15PX = 192;
+        public const int Border15PY = 108;
 
         public const int ScreenWidth = 1280;
         public const int ScreenHeight = 720;

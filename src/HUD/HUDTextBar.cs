@@ -1200,7 +1200,7 @@ namespace SkinningSample.HUD
 
             Vector2 pos = centre_pos;
             float pixelSpacing = 10.0f;
-            float widthToUse = bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.TheMayorsMansion].Width * 0.5f;
+            float widthToUse = bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Continue].Width * 0.5f;
             
             DrawBigTextElement(BigTextElementRectangle.Continue, pos, scale, alpha);
             // Places the digit after half of the stored width plus 10 pixels, scaled, to the right

@@ -216,6 +216,7 @@ namespace SkinningSample
 
             // This method expects a BasicEffect, but loaded models have had theirs replaced, so as
             // holds null here for those models.
+            if (be == null) { DrawMiscModel(modId, ref pos, sc); return; }
             SetPickupItemLighting(be);     //relies on fading in and out...
 
             be.World = Matrix.CreateRotationY(sc) * Matrix.CreateTranslation(pos);

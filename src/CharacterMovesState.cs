@@ -1,3 +1,4 @@
+using System;
 using SkinningSample.CharacterSpecific;
 using EddsXNAPatternsV2.FiniteStateMachines;
 using SkinningSample.Collision;
@@ -201,13 +202,12 @@ namespace SkinningSample
             float amount_per_60th_second = speed_metre_sec * 0.016683334f;
             temp_velocity += dir * amount_per_60th_second;
 
-            // This compares the squared length against 0.02511961. The scale uses 0.02511961 /
-            // lengthSquared, not a square root, so the result is not an exact length clamp. The
-            // setter then applies RestrictVelocityVector as well.
+            // This compares the squared length against 0.02511961 and scales the vector down to
+            // that length. The setter then applies RestrictVelocityVector as well.
             float speed = temp_velocity.LengthSquared();
             if (speed > 0.02511961f)
             {
-                temp_velocity = 0.02511961f / speed * temp_velocity;
+                temp_velocity = (float)Math.Sqrt(0.02511961f / speed) * temp_velocity;
             }
             globalHitVelocityVector = temp_velocity;
         }

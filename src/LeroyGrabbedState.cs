@@ -15,6 +15,7 @@ namespace SkinningSample
     {
         private FrameTimeline moveTimeline;
         private FrameTimeline headbuttBackTimeline;
+        private bool playerHakcHitByHeadbutt;
 
         public LeroyGrabbedState()
         {
@@ -32,6 +33,7 @@ namespace SkinningSample
         private void Reset()
         {
             moveTimeline.Reset(FrameTimelineState.Playing);
+            playerHakcHitByHeadbutt = false;
         }
 
         public override void Enter()
@@ -53,10 +55,8 @@ namespace SkinningSample
 
         public override void Update()
         {
-            // Both flags are locals, so headbutt recoil is driven only in the frame the headbutt
-            // message arrives.
+            // The headbutt flag is a field, so the recoil plays on until its timeline ends.
             bool tossPlayer = false;
-            bool playerHakcHitByHeadbutt = false;
 
             LeroyCharacterController cont = GetLeroyCharacterController();
             Collision.GrabCouplingMessage girlMesssage = cont.grabCoupling.GetMessage();

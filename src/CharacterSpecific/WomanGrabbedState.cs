@@ -19,6 +19,7 @@ namespace SkinningSample.CharacterSpecific
         FrameTimeline moveTimeline;
 
         FrameTimeline headbuttBackTimeline;
+        bool isBeingHit;
 
         public WomanGrabbedState()
         {
@@ -34,6 +35,7 @@ namespace SkinningSample.CharacterSpecific
         private void Reset()
         {
             moveTimeline.Reset(FrameTimelineState.Playing);
+            isBeingHit = false;
         }
         //--------------------------------------------------
         //--------------------------------------------------
@@ -51,7 +53,6 @@ namespace SkinningSample.CharacterSpecific
         public override void Update()
         {
             bool exitGrab = false;
-            bool isBeingHit = false;
 
             WomanCharacterController charact = this.GetCharacterController();
 
@@ -104,9 +105,9 @@ namespace SkinningSample.CharacterSpecific
                 }
             }
 
-            // isBeingHit is set only on the frame a headbutt message arrives. So the recoil clip
-            // is placed by the headbutt timeline on that frame, and on other frames the clip runs
-            // at half rate.
+            // isBeingHit is set by a headbutt message and stays set until the recoil timeline
+            // ends; while it is set the recoil clip is placed by the headbutt timeline, and
+            // otherwise the clip runs at half rate.
             if (isBeingHit == true)
             {
                 var posPerc = this.headbuttBackTimeline.PositionInPercentage0To1;

@@ -90,8 +90,15 @@ namespace SkinningSample.Tests
             Assert.Equal(new[] { "Play", "Options", "Controls + Moves", "Exit Game", "Unlock Game" },
                          MenuTexts(ScreenManager.GetScreen(ScreenNames.MenuScreen)));
 
+            // A second press the same way while the bar still slides moves on again, down and up.
+            game.Press(PlayerIndex.One, Buttons.DPadDown);
             Tap(Buttons.DPadDown);
+            Tap(Buttons.A);
+            Assert.True(game.StepUntilScreen(ScreenNames.HowToPlayScreen, 60));
+            Tap(Buttons.B);
+            Assert.True(game.StepUntilScreen(ScreenNames.MenuScreen, 60));
             Tap(Buttons.DPadDown);
+            game.Press(PlayerIndex.One, Buttons.DPadUp);
             Tap(Buttons.DPadUp);
             Tap(Buttons.A);
             Assert.True(game.StepUntilScreen(ScreenNames.OptionsScreen, 60));

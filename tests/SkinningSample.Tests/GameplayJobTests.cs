@@ -372,6 +372,24 @@ namespace SkinningSample.Tests
             Assert.InRange(GamePlayers.GetScore(PlayerSide.PlayerOneSide) - score, 1, fireEnergy - fire.Energy_GetEnergyLevel());
         }
 
+        [Fact]
+        public void AHitFasterThanTheLimitSendsTheEnemyOffAtTheLimit()
+        {
+            // Hit at 30 m/s (0.5 m a frame), a knock-down flies at its 0.2252 m a frame and a knock-back
+            // slides at its 0.1585: slowed down to the limit, not below it.
+            EnterLevel();
+            float SpeedAfter(SkinningSample.Collision.MiscMoveProperty property)
+            {
+                WorldCharacter enemy = SpawnEnemyInFront();
+                game.Step();
+                game.Run(() => Strike(enemy, 1, property, 30f));
+                game.Step();
+                return enemy.characterController.globalHitVelocityVector.Length();
+            }
+            Assert.Equal(0.2252f, SpeedAfter(SkinningSample.Collision.MiscMoveProperty.KnockDown), 0.002f);
+            Assert.Equal(0.1585f, SpeedAfter(SkinningSample.Collision.MiscMoveProperty.KnockBack), 0.002f);
+        }
+
         static float NearestPlayerDistance(WorldCharacter c)
         {
             float d = Vector3.Distance(c.GetPosition(), World.GetHumanPlayerPosition(PlayerNumber.PlayerOne));

@@ -118,8 +118,7 @@ namespace SkinningSample
             for (int shuffle = InputBufferSize - 2; shuffle >= 0; shuffle--)
             {
                 // CharacterInput is copied by value here, so the shift allocates nothing.
-                ref CharacterInput inputBufferShuffleOnePlus = ref inputBuffer[shuffle + 1];
-                inputBufferShuffleOnePlus = inputBuffer[shuffle];
+                inputBuffer[shuffle + 1] = inputBuffer[shuffle];
             }
         }
 
@@ -129,11 +128,8 @@ namespace SkinningSample
             // first held button counts as a fresh press.
             if (GameWorld.World.PausedCharacterUpdate == false)
             {
-                //create a callable reference of the input buffer
-                ref CharacterInput inputBufferZeroRef = ref inputBuffer[0];
-
                 // decode the joypad state, which will place all the analouge and button values into the first buffer item
-                inputBufferZeroRef = DecodeJoypadState();
+                inputBuffer[0] = DecodeJoypadState();
 
                 // check for special functional CharacterInput states (dash, doubletap, buttonrelease, ... !!! including stuff for "asking questions" about configurations of special states)
                 CheckForSpecialCommandsAndAddThem();

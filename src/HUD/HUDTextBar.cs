@@ -1089,49 +1089,28 @@ namespace SkinningSample.HUD
         public static void InitialiseAndDefineBigTextElementGraphicsRectangles()
         {
             bigTextElementGraphicsRectangles = new Rectangle[20];
-            // Writes into the array slot through the ref, so each rectangle is stored by its enum
-            // index.
-            ref Rectangle rEmpty = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.EmptySpace];
-            rEmpty = new Rectangle(990, 2, 2 * 16, 2 * 16);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.EmptySpace] = new Rectangle(990, 2, 2 * 16, 2 * 16);
 
-            ref Rectangle r0 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Continue];
-            r0 = new Rectangle(0, 0, 353, 56);
-            ref Rectangle r1 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.GameOver];
-            r1 = new Rectangle(0, 60, 466, 55);
-            ref Rectangle r2 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.StageClear];
-            r2 = new Rectangle(500, 0, 412, 111);
-            ref Rectangle r3 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.ThankYouForPlaying];
-            r3 = new Rectangle(0, 120, 406, 112);
-            ref Rectangle r4 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.PressContinueToCreateAGloomBoomCloudsMan];
-            r4 = new Rectangle(419, 120, 606, 163);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Continue] = new Rectangle(0, 0, 353, 56);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.GameOver] = new Rectangle(0, 60, 466, 55);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.StageClear] = new Rectangle(500, 0, 412, 111);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.ThankYouForPlaying] = new Rectangle(0, 120, 406, 112);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.PressContinueToCreateAGloomBoomCloudsMan] = new Rectangle(419, 120, 606, 163);
 
-            ref Rectangle r5 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.TheSlums];
-            r5 = new Rectangle(0, 380, 708, 99);
-            ref Rectangle r6 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.TheCemetery];
-            r6 = new Rectangle(0, 480, 871, 99);
-            ref Rectangle r7 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.TheMayorsMansion];
-            r7 = new Rectangle(0, 580, 708, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.TheSlums] = new Rectangle(0, 380, 708, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.TheCemetery] = new Rectangle(0, 480, 871, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.TheMayorsMansion] = new Rectangle(0, 580, 708, 99);
 
-            ref Rectangle r9 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_0];
-            r9 = new Rectangle(0, 280, 60, 99);
-            ref Rectangle r10 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_1];
-            r10 = new Rectangle(100, 280, 99, 99);
-            ref Rectangle r11 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_2];
-            r11 = new Rectangle(200, 280, 93, 99);
-            ref Rectangle r12 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_3];
-            r12 = new Rectangle(300, 280, 100, 99);
-            ref Rectangle r13 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_4];
-            r13 = new Rectangle(400, 280, 98, 99);
-            ref Rectangle r14 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_5];
-            r14 = new Rectangle(500, 280, 93, 99);
-            ref Rectangle r15 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_6];
-            r15 = new Rectangle(600, 280, 91, 99);
-            ref Rectangle r16 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_7];
-            r16 = new Rectangle(700, 280, 95, 99);
-            ref Rectangle r17 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_8];
-            r17 = new Rectangle(800, 280, 92, 99);
-            ref Rectangle r18 = ref bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_9];
-            r18 = new Rectangle(900, 280, 94, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_0] = new Rectangle(0, 280, 60, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_1] = new Rectangle(100, 280, 99, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_2] = new Rectangle(200, 280, 93, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_3] = new Rectangle(300, 280, 100, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_4] = new Rectangle(400, 280, 98, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_5] = new Rectangle(500, 280, 93, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_6] = new Rectangle(600, 280, 91, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_7] = new Rectangle(700, 280, 95, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_8] = new Rectangle(800, 280, 92, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_9] = new Rectangle(900, 280, 94, 99);
         }
 
         /// <summary>

@@ -172,11 +172,11 @@ namespace SkinningSample
                 CharacterController cc = GetCharacterControllerWeAreInChargeOf();
 
                 //update wander target
-                float distanceToTargetSquared;
+                float directionToTarget;
                 cc.AIReport_GetDirectionTowards(
                     ref wanderTarget,
                     0.3f,
-                    out distanceToTargetSquared);
+                    out directionToTarget);
 
                 //update angle to target
                 float angleToTarget = AI_GetAngleToHumanTargetFromUs();
@@ -187,9 +187,9 @@ namespace SkinningSample
                 {
                     float dir_speed = 0.9f;
 
-                    // The second float is read as the walk speed by the walk state; the first, a
-                    // squared distance here, is read as the walk direction.
-                    SendAICommandMessage(AICharacterCommands.WalkAnyDirectionAtAGivenUrgency, distanceToTargetSquared, dir_speed);
+                    // The second float is read as the walk speed by the walk state; the first, the
+                    // direction towards the wander target, is read as the walk direction.
+                    SendAICommandMessage(AICharacterCommands.WalkAnyDirectionAtAGivenUrgency, directionToTarget, dir_speed);
                 }
             }
 

@@ -196,9 +196,9 @@ namespace SkinningSample
 
                 CharacterController c = GetCharacterControllerWeAreInChargeOf();
 
-                float distToTarget;
-                // The direction is discarded; only the distance is used for the walk.
-                c.AIReport_GetDirectionTowards(ref wanderTarget, 0.3f, out distToTarget);
+                float directionToTarget;
+                // The direction towards the wander point is the walk direction; the result is unused.
+                c.AIReport_GetDirectionTowards(ref wanderTarget, 0.3f, out directionToTarget);
 
                 // The thug faces the human while it walks toward a separate wander point.
                 float angle = AI_GetAngleToHumanTargetFromUs();
@@ -208,7 +208,7 @@ namespace SkinningSample
                 {
                     float urgency = 0.8f;
                     SendAICommandMessage(AICharacterCommands.WalkAnyDirectionAtAGivenUrgency, 
-                        distToTarget, urgency);
+                        directionToTarget, urgency);
                 }
                 return;
             }

@@ -254,8 +254,8 @@ namespace SkinningSample.AI
             charc.AIReport_GetPosition();
 
             float ourDirection = charc.AIReport_GetDirection();
-            float xn = charc.AIReport_GetDirectionTowards(ref enemyPos);
-            float angleAsPlusMinusPi = AIHelpers.CalculateAngleToPlusOrMinusPi(ourDirection, xn);
+            float angle = charc.AIReport_GetDirectionTowards(ref enemyPos);
+            float angleAsPlusMinusPi = AIHelpers.CalculateAngleToPlusOrMinusPi(ourDirection, angle);
             float fabsAngleAsPlusMinusPi = Math.Abs(angleAsPlusMinusPi);
 
             // Strict comparison, so a point exactly at the angle limit counts as outside.
@@ -270,8 +270,8 @@ namespace SkinningSample.AI
             Vector3 humanPos = AIQuery.GetHumanPlayerPosition(HumanTarget);
             humanPos.Y = 0;
 
-            float xn = AIHelpers.CalculateAngle(pos, humanPos); 
-            return xn;
+            float angle = AIHelpers.CalculateAngle(pos, humanPos); 
+            return angle;
         }
 
         protected float AI_GetAngleToHumanTargetFromUs(float distanceTolerance)
@@ -282,12 +282,12 @@ namespace SkinningSample.AI
             Vector3 humanPos = AIQuery.GetHumanPlayerPosition(HumanTarget);
             humanPos.Y = 0;
 
-            float xn = 0;
+            float angle = 0;
             // Falls back to the current facing when the two points are within the tolerance
             // distance.
-            if (AIHelpers.CalculateAngle(pos, humanPos, distanceTolerance, ref xn))
+            if (AIHelpers.CalculateAngle(pos, humanPos, distanceTolerance, ref angle))
             {
-                return xn;
+                return angle;
             }
             return charc.directionFacing;
         }
@@ -300,16 +300,16 @@ namespace SkinningSample.AI
             Vector3 humanPos = AIQuery.GetHumanPlayerPosition(HumanTarget);
             humanPos.Y = 0;
 
-            float xn = AIHelpers.CalculateAngle(humanPos, pos);
-            return xn;
+            float angle = AIHelpers.CalculateAngle(humanPos, pos);
+            return angle;
         }
 
         protected float AI_GetAngleToPoint(Vector3 point)
         {
             CharacterController charc = GetCharacterControllerWeAreInChargeOf();
             Vector3 pos = charc.AIReport_GetPosition();
-            float xn = AIHelpers.CalculateAngle(pos, point);
-            return xn;
+            float angle = AIHelpers.CalculateAngle(pos, point);
+            return angle;
         }
 
         protected float AI_GetAngleToPoint(Vector3 point, float distanceTolerance)
@@ -319,10 +319,10 @@ namespace SkinningSample.AI
             Vector3 pos = charc.AIReport_GetPosition();
             point.Y = 0;
 
-            float xn = 0;
-            if (AIHelpers.CalculateAngle(pos, point, distanceTolerance, ref xn))
+            float angle = 0;
+            if (AIHelpers.CalculateAngle(pos, point, distanceTolerance, ref angle))
             {
-                return xn;
+                return angle;
             }
             return charc.directionFacing;
         }
@@ -333,10 +333,10 @@ namespace SkinningSample.AI
             charc.AIReport_GetPosition();
 
             float ourDirection = charc.AIReport_GetDirection();
-            float xn;
-            charc.AIReport_GetDirectionTowards(ref point, distanceTolerance, out xn);
+            float angle;
+            charc.AIReport_GetDirectionTowards(ref point, distanceTolerance, out angle);
 
-            float angleAsPlusMinusPi = AIHelpers.CalculateAngleToPlusOrMinusPi(ourDirection, xn);
+            float angleAsPlusMinusPi = AIHelpers.CalculateAngleToPlusOrMinusPi(ourDirection, angle);
             return angleAsPlusMinusPi;
         }
         
@@ -357,10 +357,10 @@ namespace SkinningSample.AI
             Vector3 humanPos = AIQuery.GetHumanPlayerPosition(HumanTarget);
             humanPos.Y = 0;
 
-            float xn;
+            float distance;
             // Uses true distance, with a square root, on the flattened positions.
-            Vector3.Distance(ref pos, ref humanPos, out xn);
-            return xn;
+            Vector3.Distance(ref pos, ref humanPos, out distance);
+            return distance;
         }
 
         protected float AI_DistanceToPoint(Vector3 point)
@@ -370,11 +370,11 @@ namespace SkinningSample.AI
             Vector3 pos = charc.AIReport_GetPosition();
             pos.Y = 0;
 
-            float xn;
+            float distance;
             // Only our own Y is cleared. The Y of point is left as it is and still affects the
             // distance.
-            Vector3.Distance(ref pos, ref point, out xn);
-            return xn;
+            Vector3.Distance(ref pos, ref point, out distance);
+            return distance;
         }
 
         protected void AI_TurnTowardsAttacker()
@@ -383,11 +383,11 @@ namespace SkinningSample.AI
 
             Vector3 pos = charc.AIReport_GetPosition();            
             Vector3 humanPos = AIQuery.GetHumanPlayerPosition(HumanTarget);
-            float xn = charc.directionFacing;
-            // The return value is ignored. If the target is within 0.25, xn keeps the current
+            float angle = charc.directionFacing;
+            // The return value is ignored. If the target is within 0.25, angle keeps the current
             // facing, so the command keeps us turned the same way.
-            AIHelpers.CalculateAngle(pos, humanPos, 0.25f, ref xn);
-            SendAICommandMessage(AICharacterCommands.TurnToDirection, xn);
+            AIHelpers.CalculateAngle(pos, humanPos, 0.25f, ref angle);
+            SendAICommandMessage(AICharacterCommands.TurnToDirection, angle);
         }
 
         protected void AI_TurnTowardsAttackerWithTolerance(float distTolerance)
@@ -396,9 +396,9 @@ namespace SkinningSample.AI
 
             Vector3 pos = charc.AIReport_GetPosition();
             Vector3 humanPos = AIQuery.GetHumanPlayerPosition(HumanTarget);
-            float xn = charc.directionFacing;
-            AIHelpers.CalculateAngle(pos, humanPos, distTolerance, ref xn);
-            SendAICommandMessage(AICharacterCommands.TurnToDirection, xn);
+            float angle = charc.directionFacing;
+            AIHelpers.CalculateAngle(pos, humanPos, distTolerance, ref angle);
+            SendAICommandMessage(AICharacterCommands.TurnToDirection, angle);
         }
        
         protected void AI_TurnTowardsAttacker(float maximumTurnAmountDegreesPerSecond)

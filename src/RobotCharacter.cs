@@ -209,10 +209,10 @@ namespace SkinningSample
         }
         private void DrawFlamePuff(Vector3 st_pos, Vector3 st_dir)
         {
-            float scale = 0.60F;
-            float alpha = -0.5f;
+            float startAlpha = 0.60F;
+            float sizePercentage = -0.5f;
 
-            ParticleManager.AddRobotFlameParticle(st_pos,scale, alpha);
+            ParticleManager.AddRobotFlameParticle(st_pos,startAlpha, sizePercentage);
         }
         private void DrawCollisionFlames(Vector3 st_pos, Vector3 st_dir)
         {

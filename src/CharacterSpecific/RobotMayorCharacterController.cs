@@ -291,10 +291,10 @@ namespace SkinningSample.CharacterSpecific
         void DrawFlamePuff(Vector3 st_pos, Vector3 st_dir)
         {
             float startAlpha = 0.6f;
-            // Passed as the third argument, in the slot that DrawFlames2 uses for scale.
-            float upVel = -0.5f;
+            // Below zero, so the puff grows from nothing as its size rises each frame.
+            float sizePercentage = -0.5f;
 
-            Particles.ParticleManager.AddRobotFlameParticle(st_pos, startAlpha, upVel);
+            Particles.ParticleManager.AddRobotFlameParticle(st_pos, startAlpha, sizePercentage);
 
           
 

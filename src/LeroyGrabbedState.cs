@@ -15,7 +15,7 @@ namespace SkinningSample
     {
         private FrameTimeline moveTimeline;
         private FrameTimeline headbuttBackTimeline;
-        private bool playerHakcHitByHeadbutt;
+        private bool hitByHeadbutt;
 
         public LeroyGrabbedState()
         {
@@ -33,7 +33,7 @@ namespace SkinningSample
         private void Reset()
         {
             moveTimeline.Reset(FrameTimelineState.Playing);
-            playerHakcHitByHeadbutt = false;
+            hitByHeadbutt = false;
         }
 
         public override void Enter()
@@ -80,7 +80,7 @@ namespace SkinningSample
             }
             else if (girlMesssage == Collision.GrabCouplingMessage.HeadButtNormal)
             {
-                playerHakcHitByHeadbutt = true;
+                hitByHeadbutt = true;
                 headbuttBackTimeline.Reset(FrameTimelineState.Playing);
             }
             else if (girlMesssage == Collision.GrabCouplingMessage.HeadbuttKnockdown)
@@ -88,7 +88,7 @@ namespace SkinningSample
                 UniversalProcessThrows_ShoulderThrow_HeadbuttThrow_FromGrabCoupling_2(cont.grabCoupling,
                     true, GlobalIdentifiers.MoveIDs.Ian_HeadbuttThrow, (int)LeroyCharacterStates.KnockDown);
 
-                playerHakcHitByHeadbutt = true;
+                hitByHeadbutt = true;
                 tossPlayer = true;
 
                 headbuttBackTimeline.Reset(FrameTimelineState.Playing);
@@ -110,7 +110,7 @@ namespace SkinningSample
             }
 
 
-            if (playerHakcHitByHeadbutt)
+            if (hitByHeadbutt)
             {
                 float knockbackPercent = headbuttBackTimeline.PositionInPercentage0To1;
                 // This maps 0..1 onto 0..1, so the recoil position is used unchanged.
@@ -123,7 +123,7 @@ namespace SkinningSample
 
                 if (headbuttBackTimeline.IsAtEnd())
                 {
-                    playerHakcHitByHeadbutt = false;
+                    hitByHeadbutt = false;
                 }
             }
             else

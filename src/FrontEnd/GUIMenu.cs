@@ -104,8 +104,8 @@ namespace SkinningSample.FrontEnd
             // While the bar is still sliding, a further press is allowed only in the same
             // direction as the move already under way; a press the other way is dropped until the
             // bar settles.
-            bool indicatorHasBeenAssigned = (lastMenuItem == currentMenuItem - 1);
-            if (!menuSelectBarFinishedMoving && !indicatorHasBeenAssigned)
+            bool lastMoveWasThisWay = (lastMenuItem == currentMenuItem - 1);
+            if (!menuSelectBarFinishedMoving && !lastMoveWasThisWay)
                 return; //do not move as the user tried to move in the opposite direction to which the menu selection is going
 
             int menuItemsCount = menuItems.Count;
@@ -129,8 +129,8 @@ namespace SkinningSample.FrontEnd
 
         void MoveUp()
         {
-            bool indicatorHasBeenAssigned = (lastMenuItem == currentMenuItem + 1);
-            if (!menuSelectBarFinishedMoving && !indicatorHasBeenAssigned)
+            bool lastMoveWasThisWay = (lastMenuItem == currentMenuItem + 1);
+            if (!menuSelectBarFinishedMoving && !lastMoveWasThisWay)
                 return; //do not move as the user tried to move in the opposite direction to which the menu selection is going
 
             int menuItemsCount = menuItems.Count;

@@ -176,7 +176,7 @@ namespace SkinningSample
         /// </summary>
         protected void SetVelocityVector(ref Vector3 dir, float speed_metre_sec)
         {
-            float amount_per_60th_second = speed_metre_sec * 0.016683334f;
+            float amount_per_60th_second = speed_metre_sec * GameWorldMetrics.WorldMetrics.MetresPerSecond_to_MPF;
             globalHitVelocityVector = dir * amount_per_60th_second;
         }
 
@@ -191,7 +191,7 @@ namespace SkinningSample
         /// </summary>
         protected void SetVelocityVector(ref Vector4 dirXYZ_and_speedW_MPS)
         {
-            float amount_per_60th_second = 0.016683334f;
+            float amount_per_60th_second = GameWorldMetrics.WorldMetrics.MetresPerSecond_to_MPF;
             float speed = dirXYZ_and_speedW_MPS.W * amount_per_60th_second;           
             globalHitVelocityVector = new Vector3(dirXYZ_and_speedW_MPS.X * speed, dirXYZ_and_speedW_MPS.Y * speed, dirXYZ_and_speedW_MPS.Z * speed);
         }
@@ -199,7 +199,7 @@ namespace SkinningSample
         protected void AddToVelocityVector(ref Vector3 dir, float speed_metre_sec)
         {
             Vector3 temp_velocity = globalHitVelocityVector;
-            float amount_per_60th_second = speed_metre_sec * 0.016683334f;
+            float amount_per_60th_second = speed_metre_sec * GameWorldMetrics.WorldMetrics.MetresPerSecond_to_MPF;
             temp_velocity += dir * amount_per_60th_second;
 
             // This compares the squared length against 0.02511961 and scales the vector down to

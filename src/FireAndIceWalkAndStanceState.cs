@@ -116,13 +116,13 @@ namespace SkinningSample
                     //walk in any direction you want/not where player is facing
                     Vector3 walk_vector = AIHelpers.CalculateDirectionVector(character.independentWalkDirection);
                     // Step per frame is 4 × 0.007458118 × move_speed, about 0.0298 at full speed.
-                    walk_vector *= MOVE_SPEED * 0.007458118f * move_speed;
+                    walk_vector *= MOVE_SPEED * GameWorldMetrics.WorldMetrics.MilesPerHour_to_MPF * move_speed;
                     character.axes.MoveInWorldAxes(walk_vector.X, 0, walk_vector.Z);
                 }
                 else
                 {
                     //walk forwards (as in pressing up/down would)
-                    character.axes.MoveInLocalAxes(0, 0, MOVE_SPEED * 0.007458118f * move_speed);
+                    character.axes.MoveInLocalAxes(0, 0, MOVE_SPEED * GameWorldMetrics.WorldMetrics.MilesPerHour_to_MPF * move_speed);
                 }
             }
 

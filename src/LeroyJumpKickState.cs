@@ -101,7 +101,7 @@ namespace SkinningSample
             // per frame.
             float TotalWidthMoving = PartCovered * 5f;
 
-            float distancePerFrame = TotalWidthMoving * 0.016683334f;
+            float distancePerFrame = TotalWidthMoving * GameWorldMetrics.WorldMetrics.MetresPerSecond_to_MPF;
 
             // For the first 5 frames gravity is light (0.003 per frame), which gives a softer
             // lift-off. After that it is 0.01 per frame.

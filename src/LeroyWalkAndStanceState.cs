@@ -154,7 +154,7 @@ namespace SkinningSample
                 // independent move independent of the direction we are facing
 
                 Vector3 movementVector = (AIHelpers.CalculateDirectionVector(controller.independentWalkDirection)) 
-                    * (fAnimModifier * 0.007458118f * fSpeedModifier);
+                    * (fAnimModifier * GameWorldMetrics.WorldMetrics.MilesPerHour_to_MPF * fSpeedModifier);
                 // World-axis movement ignores facing; Y is passed as 0 to keep the character on
                 // the ground plane.
                 controller.axes.MoveInWorldAxes(movementVector.X, 0f, movementVector.Z);
@@ -165,7 +165,7 @@ namespace SkinningSample
                 // move forwards in the direction you're facing
                 controller.axes.MoveInLocalAxes(0,
                     0,
-                    fAnimModifier * 0.007458118f * fSpeedModifier);
+                    fAnimModifier * GameWorldMetrics.WorldMetrics.MilesPerHour_to_MPF * fSpeedModifier);
             }
         }
 

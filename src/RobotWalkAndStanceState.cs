@@ -196,7 +196,7 @@ namespace SkinningSample
 
             character.axes.MoveInLocalAxes(
                 0.0f, 0.0f,
-                    fSpeed * 0.007458118f * theSpeed
+                    fSpeed * GameWorldMetrics.WorldMetrics.MilesPerHour_to_MPF * theSpeed
                 );
             del_move_id++;
         }

@@ -49,7 +49,7 @@ namespace SkinningSample
             // else continue..
             TestDummyCharacterController tc = GetTestDummyCharacterController();
             // move him along local z direction - e.g. the way he is facing
-            float speed = tc.directionSpeed * 0.007458118f * 15.0f;
+            float speed = tc.directionSpeed * GameWorldMetrics.WorldMetrics.MilesPerHour_to_MPF * 15.0f;
             // The speed multiplier starts at 1 and falls to 0 by the end of the move: at a quarter
             // of the way through 1 - 0.25^0.4 gives about 0.43.
             speed *= SlowdownCurve(moveTimeline.PositionInPercentage0To1);

@@ -71,7 +71,7 @@ namespace SkinningSample.CharacterSpecific
             smoothFactor = 1 - smoothFactor;
 
             // Largest step is 0.007458118 × 6.6, about 0.049 per frame, reached at the start.
-            throwerController.axes.MoveInLocalAxes(0, 0, smoothFactor * 0.007458118f * 6.6f);
+            throwerController.axes.MoveInLocalAxes(0, 0, smoothFactor * GameWorldMetrics.WorldMetrics.MilesPerHour_to_MPF * 6.6f);
             moveTimeline.Update();
         }
 

@@ -189,7 +189,7 @@ namespace SkinningSample.CharacterSpecific
                 con.axes.SetPosition_YtoZero();
 
                 //  RotateAroundLocalYAxis  +  MoveInLocalAxes
-                con.axes.MoveInLocalAxes(0, 0, basicWalkSpeed * 0.007458118f * forwardsSpeed);
+                con.axes.MoveInLocalAxes(0, 0, basicWalkSpeed * GameWorldMetrics.WorldMetrics.MilesPerHour_to_MPF * forwardsSpeed);
             }
             else
             {
@@ -204,7 +204,7 @@ namespace SkinningSample.CharacterSpecific
 
                 // Movement per frame is 4 * 0.007458118 * speed, for example about 0.0298 at full
                 // speed.
-                dir *= basicWalkSpeed * 0.007458118f * forwardsSpeed;
+                dir *= basicWalkSpeed * GameWorldMetrics.WorldMetrics.MilesPerHour_to_MPF * forwardsSpeed;
 
                 // Y is dropped so free-direction walking stays on the ground plane.
                 con.axes.MoveInWorldAxes(dir.X, 0, dir.Z);

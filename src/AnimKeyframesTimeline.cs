@@ -35,7 +35,7 @@ namespace SkinningSample
         }
         public float CurrentTimeMilliseconds
         {
-            get { return (float)((float)currentTimeHundrethsOfAMillisecond * ConvertToMilliseconds); }
+            get { return (float)(currentTimeHundrethsOfAMillisecond * ConvertToMilliseconds); }
         }
         public float DurationSeconds
         {
@@ -62,7 +62,7 @@ namespace SkinningSample
                     return 0.0F;
                 if (currentTimeHundrethsOfAMillisecond >= durationHundrethsOfAMillisecond)
                     return 1.0F;
-                return ((float)currentTimeHundrethsOfAMillisecond / (float)durationHundrethsOfAMillisecond) * 1.0F;
+                return ((float)currentTimeHundrethsOfAMillisecond / durationHundrethsOfAMillisecond) * 1.0F;
             }
         }
 
@@ -127,7 +127,7 @@ namespace SkinningSample
         public void MoveToFrame(int frame)
         {
             // No bounds check: frames past the end are stored as given.
-            currentTimeHundrethsOfAMillisecond = (int)(OneFrameInHundrethsOfAMillisecond * frame);
+            currentTimeHundrethsOfAMillisecond = (OneFrameInHundrethsOfAMillisecond * frame);
         }
 
         public void MoveToPosition(float t)
@@ -136,7 +136,7 @@ namespace SkinningSample
                 t=0f;
             if (t > 1.0F)
                 t = 1f;
-            currentTimeHundrethsOfAMillisecond = (int)((float)durationHundrethsOfAMillisecond * t);
+            currentTimeHundrethsOfAMillisecond = (int)(durationHundrethsOfAMillisecond * t);
         }
 
 
@@ -206,7 +206,7 @@ namespace SkinningSample
             else if (notPastPercentage0_1 > 1.0F)
                 notPastPercentage0_1 = 1.0F;
 
-            int notPastTimeHundrethsOfAMillisecond = (int)((float)durationHundrethsOfAMillisecond * notPastPercentage0_1);
+            int notPastTimeHundrethsOfAMillisecond = (int)(durationHundrethsOfAMillisecond * notPastPercentage0_1);
 
             if (state == AnimKeyframesTimelineState.Playing)
             {

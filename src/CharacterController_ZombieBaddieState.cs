@@ -390,7 +390,7 @@ namespace SkinningSample
             }
 
             cc.KnockDownCollisionClip.timeline.MoveToFrame(frameNumber);
-            cc.SetCurrentCollisionClip((ushort)this.individualMoveCounter,
+            cc.SetCurrentCollisionClip(this.individualMoveCounter,
                 knockDownPropertiesToTransferToPossibleFurtherCollisions,  
                 ifThrownThrowerID, 
                 cc.KnockDownCollisionClip);

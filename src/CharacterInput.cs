@@ -72,7 +72,7 @@ namespace SkinningSample
             get {
                 // Dividing by 127 maps an sbyte to about -1 to 1. For example, 64 gives 0.504, and
                 // -128 gives -1.008, just past -1.
-                float f = (float)xAxis / 127f;
+                float f = xAxis / 127f;
                 return f;
             }
         }
@@ -82,7 +82,7 @@ namespace SkinningSample
         {
             get
             {
-                return (float)yAxis / 127f;
+                return yAxis / 127f;
             }
         }
         public bool Jump

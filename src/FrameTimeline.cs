@@ -28,7 +28,7 @@ namespace SkinningSample
                 if (frame <= 0) return 0.0f;
                 if (frame >= duration) return 1.0f;
 
-                return (float)frame / (float)duration;
+                return (float)frame / duration;
             }
         }
 
@@ -100,7 +100,7 @@ namespace SkinningSample
         public void MoveToPosition(float percentage_0_to_1)
         {
             // Truncates toward zero, e.g. 0.5 of a 25-frame duration gives frame 12.
-            frame = (int)((float)percentage_0_to_1 * (float)duration);
+            frame = (int)((float)percentage_0_to_1 * duration);
             RestrictTimeToBoundaries();
         }
 
@@ -114,7 +114,7 @@ namespace SkinningSample
         {
             // Same truncation as MoveToPosition, so IsAtPosition matches the frame that
             // MoveToPosition would pick.
-            int t = (int)((float)duration * percentage_0_to_1);
+            int t = (int)(duration * percentage_0_to_1);
 
             //restrict within 0 and duration.
             if (t > duration) t = duration;

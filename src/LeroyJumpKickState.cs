@@ -168,7 +168,7 @@ namespace SkinningSample
                 // walk collision is used instead.
                 if (this.jHeight > 0.3f)
                 {
-                    characterController.SetCurrentCollisionClip((int)this.individualMoveNumber,
+                    characterController.SetCurrentCollisionClip(this.individualMoveNumber,
                                             ((MiscMoveProperty.Immobile | MiscMoveProperty.IgnoreCollisionHitResponse)),
                                             characterController.JumpKickCollisionClip);
                 }

@@ -68,7 +68,7 @@ namespace SkinningSample
 
             // The move number is passed to the collision clip, so the same kick can be told apart
             // across frames.
-            characterController.SetCurrentCollisionClip((int)this.individualMoveNumber,
+            characterController.SetCurrentCollisionClip(this.individualMoveNumber,
                                 ((MiscMoveProperty.Immobile | MiscMoveProperty.IgnoreCollisionHitResponse)),
                                 characterController.KickCollisionClip);
 

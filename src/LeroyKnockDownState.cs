@@ -133,7 +133,7 @@ namespace SkinningSample
             }
 
             cc.KnockDownCollisionClip.timeline.MoveToFrame(KnockDownClipFrameNumber);
-            cc.SetCurrentCollisionClip((int)individualMoveCounter, knockDownPropertiesToTransferToPossibleFurtherCollisions, ifThrownThrowerID, (cc.KnockDownCollisionClip));
+            cc.SetCurrentCollisionClip(individualMoveCounter, knockDownPropertiesToTransferToPossibleFurtherCollisions, ifThrownThrowerID, (cc.KnockDownCollisionClip));
         }
 
         /// <summary>

@@ -54,7 +54,7 @@ namespace SkinningSample
 
             // to collision clip
             controller.PunchCollisionClip.timeline.MoveToPosition(moveTimeline.PositionInPercentage0To1);
-            controller.SetCurrentCollisionClip((int)individualMoveNumber, MiscMoveProperty.IsInvincible, controller.PunchCollisionClip);
+            controller.SetCurrentCollisionClip(individualMoveNumber, MiscMoveProperty.IsInvincible, controller.PunchCollisionClip);
 
             // The timeline advances after being sampled, so the first frame shows position 0.
             moveTimeline.Update();

@@ -71,7 +71,7 @@ namespace SkinningSample
 
             // to collision clip
             controller.StampShortCollisionClip.timeline.MoveToPosition(moveTimeline.PositionInPercentage0To1);
-            controller.SetCurrentCollisionClip((int)individualMoveCounter, controller.StampShortCollisionClip);
+            controller.SetCurrentCollisionClip(individualMoveCounter, controller.StampShortCollisionClip);
 
             // sounds
             if (moveTimeline.CurrentFrame == 29)

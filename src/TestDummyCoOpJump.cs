@@ -251,7 +251,7 @@ namespace SkinningSample
 
 
 
-                tc.SetCurrentCollisionClip((int)individualMoveNumber, tc.JumpKickCollisionClip);
+                tc.SetCurrentCollisionClip(individualMoveNumber, tc.JumpKickCollisionClip);
 
             }
             else if (isPunchingGround)
@@ -337,7 +337,7 @@ namespace SkinningSample
 
                 tc.GroundPunchCollisionClip.timeline.MoveToPosition(t);
 
-                tc.SetCurrentCollisionClip((int)individualMoveNumber, tc.GroundPunchCollisionClip);
+                tc.SetCurrentCollisionClip(individualMoveNumber, tc.GroundPunchCollisionClip);
 
                 Add_HitGroundParticles();
 

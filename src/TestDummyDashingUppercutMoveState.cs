@@ -63,7 +63,7 @@ namespace SkinningSample
             tc.animModelController.BlendAnimClipsOverwrite(tc.UppercutClip);
             tc.DashingUppercutCollisionClip.timeline.MoveToPosition(moveTimeline.PositionInPercentage0To1);
 
-            tc.SetCurrentCollisionClip((int)individualMoveNumber, tc.DashingUppercutCollisionClip);
+            tc.SetCurrentCollisionClip(individualMoveNumber, tc.DashingUppercutCollisionClip);
             AddBurningFistParticles();
             // The timeline advances last, so this frame drew and collided at the position read
             // above and frame 0 is used once.

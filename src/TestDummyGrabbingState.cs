@@ -324,7 +324,7 @@ namespace SkinningSample
                 c.animModelController.BlendAnimClipsOverwrite(c.HeadbuttClip);
                 
                 c.HeadButtHitCollisionClip.timeline.MoveToPosition(pos);
-                c.SetCurrentCollisionClip((int)this.individualMoveCounter, c.HeadButtHitCollisionClip);
+                c.SetCurrentCollisionClip(this.individualMoveCounter, c.HeadButtHitCollisionClip);
         
             }
             else if (this.stepState == GrabbingStepsStates.Throwing_Init || this.stepState == GrabbingStepsStates.Throwing_Part2)

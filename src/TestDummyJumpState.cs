@@ -419,7 +419,7 @@ namespace SkinningSample
                     testDummy_CC.JumpKickCollisionClip.timeline.MoveToPosition(t);
                     // Passing the move number marks this kick's hits as one move for the collision
                     // code.
-                    testDummy_CC.SetCurrentCollisionClip((int)individualMoveNumber, testDummy_CC.JumpKickCollisionClip);
+                    testDummy_CC.SetCurrentCollisionClip(individualMoveNumber, testDummy_CC.JumpKickCollisionClip);
 
                     bool h = jumpKickTimeline.IsAtEnd();
                 }

@@ -63,7 +63,7 @@ namespace SkinningSample
 				con.animModelController.BlendAnimClipsOverwrite(con.StomachPunchClip);
 				
 				con.PunchCollisionClip.timeline.MoveToPosition(moveTimeline.PositionInPercentage0To1);
-				con.SetCurrentCollisionClip((int)this.individualMoveCounter, con.PunchCollisionClip);
+				con.SetCurrentCollisionClip(this.individualMoveCounter, con.PunchCollisionClip);
 				
 
 

@@ -53,7 +53,7 @@ namespace SkinningSample
 				// The identifier is built from this entry's move number and this character's world
 				// id, so hit confirms from earlier uppercuts are not matched.
 				moveIdentifierToCheckForHitConfirm = 
-					new MoveIndentifier((int)individualMoveCounter, worldCharacterIDInteger, con.DashingUppercutCollisionClip);
+					new MoveIndentifier(individualMoveCounter, worldCharacterIDInteger, con.DashingUppercutCollisionClip);
 			}
 	
 			public override void Update()
@@ -76,7 +76,7 @@ namespace SkinningSample
 				con.animModelController.BlendAnimClipsOverwrite(con.UppercutClip);
 				
 				con.DashingUppercutCollisionClip.timeline.MoveToPosition(moveTimeline.PositionInPercentage0To1);
-				con.SetCurrentCollisionClip((int)individualMoveCounter, con.DashingUppercutCollisionClip);
+				con.SetCurrentCollisionClip(individualMoveCounter, con.DashingUppercutCollisionClip);
 
 				
 				CharacterInput con_input = this.GetPlayerCharacterInput();

@@ -81,7 +81,7 @@ namespace SkinningSample
             charController.animModelController.BlendAnimClipsOverwrite( charController.SpecialPowerMoveClip );
 
             charController.SpecialPowerCollisionClip.timeline.MoveToPosition( posPer01 );
-            charController.SetCurrentCollisionClip( (int)this.individualMoveNumber, charController.SpecialPowerCollisionClip );
+            charController.SetCurrentCollisionClip( this.individualMoveNumber, charController.SpecialPowerCollisionClip );
 
             // While the dash is taken, the timeline is not advanced and the end-of-move check is
             // skipped for this frame.

@@ -164,11 +164,11 @@ namespace SkinningSample
             TestDummyCharacterController cc)
         {
             // Unlike the woman's state, collision is live from the first frame of the fall.
-            int currentFrame = (int)DoNotKnockDown;
+            int currentFrame = DoNotKnockDown;
 
             if (EnumHelper.IsFlagSet(knockDownPropertiesToTransferToPossibleFurtherCollisions, MiscMoveProperty.KnockDown))
             {
-                currentFrame = (int)DoKnockDown;
+                currentFrame = DoKnockDown;
             }
             cc.KnockDownCollisionClip.timeline.MoveToFrame(currentFrame);
             cc.SetCurrentCollisionClip(

@@ -15,7 +15,7 @@ namespace SkinningSample.AI
         protected override void DerivedUpdate()
         {
             // The state machine may be unset, so the update is skipped rather than failing.
-            if ((Object)this.aiStateMachine != null)
+            if (this.aiStateMachine != null)
             {
                 this.aiStateMachine.Update_Version2_ForAIMachine();
             }

@@ -120,7 +120,7 @@ namespace SkinningSample.CharacterSpecific
             }
 
             cc.KnockDownCollisionClip.timeline.MoveToFrame(KnockDownClipFrameNumber);
-            cc.SetCurrentCollisionClip((int)individualMoveCounter, knockDownPropertiesToTransferToPossibleFurtherCollisions, ifThrownThrowerID, (cc.KnockDownCollisionClip));
+            cc.SetCurrentCollisionClip(individualMoveCounter, knockDownPropertiesToTransferToPossibleFurtherCollisions, ifThrownThrowerID, (cc.KnockDownCollisionClip));
         }
 
         /// <summary>

@@ -84,7 +84,7 @@ namespace SkinningSample.CharacterSpecific
 
             // DO COLLISION STUFF HERE
             charController.PunchCollisionClip.timeline.MoveToPosition( posPer01 );
-            charController.SetCurrentCollisionClip( (int)this.individualMoveNumber, MiscMoveProperty.Attack_Light_Good, charController.PunchCollisionClip );
+            charController.SetCurrentCollisionClip( this.individualMoveNumber, MiscMoveProperty.Attack_Light_Good, charController.PunchCollisionClip );
 
             // Forward step per frame, scaled down by SlowdownCurve as the punch goes on.
             float charVel = 0.111871764f;

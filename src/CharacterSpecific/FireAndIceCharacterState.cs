@@ -85,7 +85,7 @@ namespace SkinningSample.CharacterSpecific
 		public bool FI_UniversalCollisionMessagesDispatcher_KnockDownOnly(FireAndIceCharacterStates knockDown_StateId)
 		{
 			// Knockback ids are zero here, so knockback messages are scanned but never acted on.
-			return this.FireAndIce_CollisionMessagesDispatcher_General((int)knockDown_StateId, (int)0);
+			return this.FireAndIce_CollisionMessagesDispatcher_General((int)knockDown_StateId, 0);
 		}
 
 		/// <summary>
@@ -137,13 +137,13 @@ namespace SkinningSample.CharacterSpecific
 			}
 			else
 			{
-				if ((messageKnockDownFound) && (knockDown_StateId != (int)0))
+				if ((messageKnockDownFound) && (knockDown_StateId != 0))
 				{
 					// Knock Down Me State, eats all other (Hit, KnockBack) states that may be present.
 					this.RequestStateChange(knockDown_StateId,true);
 					messageFound = true;
 				}
-				else if ((messageKnockBackFound) && (knockBack_StateId != (int)0))
+				else if ((messageKnockBackFound) && (knockBack_StateId != 0))
 				{
 					this.RequestStateChange(knockBack_StateId,true);
 					messageFound = true;

@@ -145,7 +145,7 @@ namespace SkinningSample.CharacterSpecific
             c.animModelController.BlendAnimClipsOverwrite(c.DashingUppercutClip);
 
             c.DashingUppercutCollisionClip.timeline.MoveToPosition(moveTimeline.PositionInPercentage0To1);
-            c.SetCurrentCollisionClip((int)individualMoveNumber, c.DashingUppercutCollisionClip);
+            c.SetCurrentCollisionClip(individualMoveNumber, c.DashingUppercutCollisionClip);
 
             moveTimeline.Update();
         }

@@ -78,8 +78,8 @@ namespace SkinningSample.CharacterSpecific
 			else
 			{
 				UPHandleHitPriority hitPriority = this.FireAndIce_HandleHitMessages(
-					(int)0, (float)1.0f,
-					(int)0, (float)1.0f,
+					0, (float)1.0f,
+					0, (float)1.0f,
 					true, false );
 
 				if (hitPriority == UPHandleHitPriority.HitBack)

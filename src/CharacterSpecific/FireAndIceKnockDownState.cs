@@ -147,9 +147,9 @@ namespace SkinningSample.CharacterSpecific
 			}
 
 			this.knockDownPropertiesToTransferToPossibleFurtherCollisions =
-				(MiscMoveProperty)(  MiscMoveProperty.KnockDown | MiscMoveProperty.KDFlag_NoFurtherOffensiveCollisions | MiscMoveProperty.KDFlag_TransferKnockDownAbility | MiscMoveProperty.FireAndIce ) ;
+				(  MiscMoveProperty.KnockDown | MiscMoveProperty.KDFlag_NoFurtherOffensiveCollisions | MiscMoveProperty.KDFlag_TransferKnockDownAbility | MiscMoveProperty.FireAndIce ) ;
 			cc.KnockDownCollisionClip.timeline.MoveToFrame(currentKnockDownFrame);
-			cc.SetCurrentCollisionClip((int)this.individualMoveCounter, this.knockDownPropertiesToTransferToPossibleFurtherCollisions, this.ifThrownThrowerID, cc.KnockDownCollisionClip);
+			cc.SetCurrentCollisionClip(this.individualMoveCounter, this.knockDownPropertiesToTransferToPossibleFurtherCollisions, this.ifThrownThrowerID, cc.KnockDownCollisionClip);
 		}
 
 		protected void ChangeKnockDownPropertiesForOurCollisions(MiscMoveProperty moveProperty)
@@ -179,8 +179,8 @@ namespace SkinningSample.CharacterSpecific
 		private bool HandleHitMessagesAndDispatchIfNecessary()
 		{
 			UPHandleHitPriority hit_Response_Priority = this.FireAndIce_HandleHitMessages(
-				(int)0, (float)1.0f,
-				(int)0, (float)1.0f,
+				0, (float)1.0f,
+				0, (float)1.0f,
 				true, false,
 				ref this.knockDownPropertiesToTransferToPossibleFurtherCollisions, true,
 				ref this.ifThrownThrowerID);

@@ -203,7 +203,7 @@ namespace SkinningSample.CharacterSpecific
         {
 
             // Spacing
-            float spacing = flame_dist / (float)(num_flames);
+            float spacing = flame_dist / (num_flames);
             Vector3 totalSpacing = st_dir * spacing;
 
 
@@ -233,7 +233,7 @@ namespace SkinningSample.CharacterSpecific
 
 
             // Spacing
-            float spacing = flame_dist / (float)(num_flames);
+            float spacing = flame_dist / (num_flames);
             Vector3 totalSpacing = st_dir * spacing;
 
             // Shifts the start within one spacing step so the flames seem to scroll. Example: dist
@@ -309,7 +309,7 @@ namespace SkinningSample.CharacterSpecific
 
 
             // Spacing
-            float spacing = flame_dist / (float)(num_flames);
+            float spacing = flame_dist / (num_flames);
             Vector3 totalSpacing = st_dir * spacing;
             float raiseInitialStep = 0.3f;
 

@@ -72,7 +72,7 @@ namespace SkinningSample.CharacterSpecific
             charcontroller.BlendAnimClips_BlendWithLastAnim(charcontroller.FootStompShortClip, blendimp_NoEffectAtStart);
 
             charcontroller.StampShortCollisionClip.timeline.MoveToPosition(moveTimeline.PositionInPercentage0To1);
-            charcontroller.SetCurrentCollisionClip((int)(individualMoveCounter), charcontroller.StampShortCollisionClip);
+            charcontroller.SetCurrentCollisionClip((individualMoveCounter), charcontroller.StampShortCollisionClip);
 
 
             // The sound and shake fire on a single frame, so they happen once per stomp.

@@ -290,7 +290,7 @@ namespace SkinningSample.CharacterSpecific
 
             //from rmController its 47
             MoveIndentifier m = new MoveIndentifier(
-                                                            (int)individualMoveNumber,
+                                                            individualMoveNumber,
                                                             rmController.GetWorldCharacterIDInteger(),
                                                             47, 0); 
 

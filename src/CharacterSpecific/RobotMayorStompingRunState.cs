@@ -124,7 +124,7 @@ namespace SkinningSample.CharacterSpecific
             // The jump-stomp collision clip is kept at frame 0 during the run, under the same move
             // number for the whole run.
             rmController.JumpStompCollisionClip.timeline.MoveToFrame(0);
-            rmController.SetCurrentCollisionClip((int)individualMoveCounter, rmController.JumpStompCollisionClip);
+            rmController.SetCurrentCollisionClip(individualMoveCounter, rmController.JumpStompCollisionClip);
 
 
 

@@ -282,7 +282,7 @@ namespace SkinningSample.CharacterSpecific
 
                 // End point of the airborne part as a fraction of the clip: frame 30 of 117, about
                 // 0.256.
-                float magic_end_frame = (float)30 / (float)117;
+                float magic_end_frame = (float)30 / 117;
 
                 // Halfway between 0.125 and 0.256, about 0.191.
                 float end_x_offset = start_x_offset + (magic_end_frame - start_x_offset) / 2.0f;

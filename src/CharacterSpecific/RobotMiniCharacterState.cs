@@ -77,7 +77,7 @@ namespace SkinningSample.CharacterSpecific
         public bool UniversalCollisionMessagesDispatcher_KnockDownOnly(RobotMiniCharacterStates knockDown_StateId)
         {
             // 0 is passed for the unused target state.
-            return base.UniversalCollisionMessagesDispatcher_General((int)knockDown_StateId, (int)0);
+            return base.UniversalCollisionMessagesDispatcher_General((int)knockDown_StateId, 0);
         }
 
         public bool UniversalCollisionMessagesDispatcher_KnockBackOnly(RobotMiniCharacterStates knockBack_StateId)

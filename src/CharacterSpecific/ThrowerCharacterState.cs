@@ -68,7 +68,7 @@ namespace SkinningSample.CharacterSpecific
         /// </summary>
         public bool UniversalCollisionMessagesDispatcher_KnockDownOnly(ThrowerCharacterStates knockDown_StateId)
         {
-            return base.UniversalCollisionMessagesDispatcher_General((int)knockDown_StateId, (int)0);
+            return base.UniversalCollisionMessagesDispatcher_General((int)knockDown_StateId, 0);
         }
 
         /// <summary>

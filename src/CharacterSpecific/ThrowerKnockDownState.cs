@@ -167,7 +167,7 @@ namespace SkinningSample.CharacterSpecific
                 if (EnumHelper.IsFlagSet(moveProperty, MiscMoveProperty.KDFlag_NoFurtherOffensiveCollisions))
                 {
                     // the ignore flag..
-                    MiscMoveProperty shuff = (MiscMoveProperty)(
+                    MiscMoveProperty shuff = (
                         MiscMoveProperty.KDFlag_NoPropertiesButThisOne |
                         MiscMoveProperty.KDFlag_IgnoreWeakness);
                     knockDownPropertiesToTransferToPossibleFurtherCollisions = 

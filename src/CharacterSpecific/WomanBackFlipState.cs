@@ -40,7 +40,7 @@ namespace SkinningSample.CharacterSpecific
 		
 		public override void Update()
 		{
-			WomanCharacterController con = (WomanCharacterController)GetCharacterController();
+			WomanCharacterController con = GetCharacterController();
 			
 			// The animation and its collision clip are both driven by 1 - progress, so they stay
 			// in step.

@@ -123,11 +123,11 @@ namespace SkinningSample.CharacterSpecific
             WomanCharacterController cc,
             float modelAnimPosition)
         {
-            int currentFrame = (int)DoNotKnockDown;
+            int currentFrame = DoNotKnockDown;
 
             if (EnumHelper.IsFlagSet(knockDownPropertiesToTransferToPossibleFurtherCollisions, MiscMoveProperty.KnockDown))
             {
-                currentFrame = (int)DoKnockDown;
+                currentFrame = DoKnockDown;
             }
             // Collision stays off for the first 30% of the fall, so the body cannot hit others
             // right away.

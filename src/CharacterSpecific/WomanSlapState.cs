@@ -44,7 +44,7 @@ namespace SkinningSample.CharacterSpecific
 			{
 				return;
 			}
-			WomanCharacterController con = (WomanCharacterController)GetCharacterController();
+			WomanCharacterController con = GetCharacterController();
 			
 			con.SlapClip.timeline.MoveToPosition(moveTimeline.PositionInPercentage0To1);
 			con.animModelController.BlendAnimClipsOverwrite(con.SlapClip);

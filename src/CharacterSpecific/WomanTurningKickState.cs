@@ -44,7 +44,7 @@ namespace SkinningSample.CharacterSpecific
 			{
 				return;
 			}
-			WomanCharacterController con = (WomanCharacterController)GetCharacterController();
+			WomanCharacterController con = GetCharacterController();
 			
 			con.TurningKickClip.timeline.MoveToPosition(moveTimeline.PositionInPercentage0To1);
 			con.animModelController.BlendAnimClipsOverwrite(con.TurningKickClip);

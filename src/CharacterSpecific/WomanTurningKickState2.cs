@@ -49,7 +49,7 @@ namespace SkinningSample.CharacterSpecific
 				return;
 			}
 			
-			WomanCharacterController con = (WomanCharacterController)GetCharacterController();
+			WomanCharacterController con = GetCharacterController();
 			
 			// While the back step is running, the character slides back by -0.0186 per frame and
 			// cannot hit anything.
@@ -106,7 +106,7 @@ namespace SkinningSample.CharacterSpecific
 		/// </summary>
 		public override void Exit()
 		{
-			WomanCharacterController con = (WomanCharacterController)GetCharacterController();
+			WomanCharacterController con = GetCharacterController();
 			con.axes.SetPosition_YtoZero();
 		}
 		

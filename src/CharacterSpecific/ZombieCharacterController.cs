@@ -131,7 +131,7 @@ namespace SkinningSample.CharacterSpecific
             }
 
 			SetCurrentCollisionClip(
-                (ushort)individualMoveNumber,
+                individualMoveNumber,
                 WalkCollisionClip);
         }
 

@@ -453,7 +453,7 @@ namespace SkinningSample.CharacterSpecific
 
 
             controller.WalkCollisionClip.timeline.MoveToFrame(0);
-            controller.SetCurrentCollisionClip((int)individualMoveNumber, MiscMoveProperty.FALL_BACK, controller.WalkCollisionClip);
+            controller.SetCurrentCollisionClip(individualMoveNumber, MiscMoveProperty.FALL_BACK, controller.WalkCollisionClip);
         }
 
         private void SetLurchAnimAndCollisionClip(float position_0_to_1)
@@ -465,7 +465,7 @@ namespace SkinningSample.CharacterSpecific
 
 
             controller.LurchCollisionClip.timeline.MoveToPosition(position_0_to_1);
-            controller.SetCurrentCollisionClip((int)individualMoveNumber, MiscMoveProperty.FALL_BACK, controller.LurchCollisionClip);
+            controller.SetCurrentCollisionClip(individualMoveNumber, MiscMoveProperty.FALL_BACK, controller.LurchCollisionClip);
         }
 
 

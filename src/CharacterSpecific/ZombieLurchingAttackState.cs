@@ -71,7 +71,7 @@ namespace SkinningSample.CharacterSpecific
             controller.animModelController.BlendAnimClipsOverwrite(controller.LurchClip);
 
             controller.LurchCollisionClip.timeline.MoveToPosition( moveTimeline.PositionInPercentage0To1 );
-            controller.SetCurrentCollisionClip((int)individualMoveNumber, MiscMoveProperty.FALL_BACK, controller.LurchCollisionClip);
+            controller.SetCurrentCollisionClip(individualMoveNumber, MiscMoveProperty.FALL_BACK, controller.LurchCollisionClip);
 
             float speed = 6.5f;
             // Forward step per frame; for example 6.5 * 0.007458118 is about 0.0485 local units

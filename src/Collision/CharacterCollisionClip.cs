@@ -52,7 +52,7 @@ namespace SkinningSample.Collision
         {
             // We take of this memory and crete our own. 
             // (We're the  only one's using this data for our purposes)
-            timeline = new AnimKeyframesTimeline((float)durationFrames * GameWorldMetrics.WorldMetrics.SecondsPerFrame);
+            timeline = new AnimKeyframesTimeline(durationFrames * GameWorldMetrics.WorldMetrics.SecondsPerFrame);
 
             if (hit != null)
             {

@@ -192,7 +192,7 @@ namespace SkinningSample.Collision
             movePriority = hitKF.movePriority;
             stunAmount = hitKF.stunAmount;
             // Damage is scaled and then truncated, e.g. 25 damage with a modifier of 0.5 gives 12.
-            damageAmount = (int)((float)hitKF.damageAmount * hack_defenseModifier);
+            damageAmount = (int)(hitKF.damageAmount * hack_defenseModifier);
             messageType = CollisionMessageTypeEnum.Hit;
             
             misc_pos_or_dir = pos_or_dir;

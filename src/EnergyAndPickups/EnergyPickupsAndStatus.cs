@@ -138,7 +138,7 @@ namespace SkinningSample.EnergyAndPickups
         {
 
 
-            float asPercentage = (float)((float)current_LifeGauge / (float)full_LifeGauge);
+            float asPercentage = (float)((float)current_LifeGauge / full_LifeGauge);
 
 
             return asPercentage;

@@ -98,8 +98,8 @@ namespace SkinningSample.FrontEnd
             // Credits
 
             Viewport viewport = graphicsDevice.Viewport;
-            float centreX = (float)viewport.Width * 0.5f;
-            float centreY = (float)viewport.Height * 0.5f;
+            float centreX = viewport.Width * 0.5f;
+            float centreY = viewport.Height * 0.5f;
 
 
 

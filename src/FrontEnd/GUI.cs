@@ -194,11 +194,11 @@ namespace SkinningSample.FrontEnd
 		{
 			if(transitionState == GUIItemTransitionState.GoingIn)
 			{
-				return (float)transitionCounter/(float)numberTransitionInFrames;
+				return (float)transitionCounter/numberTransitionInFrames;
 			}
 			else if(transitionState == GUIItemTransitionState.GoingOut)
 			{
-				return (float)transitionCounter/(float)numberTransitionOutFrames;
+				return (float)transitionCounter/numberTransitionOutFrames;
 			}
 			else
 			{

@@ -117,7 +117,7 @@ namespace SkinningSample.FrontEnd
                 // With a confirm screen up the sound still plays but the selection stays put.
                 if (!confirmScreenUp)
                 {
-                    lastMenuItem = (int)currentMenuItem;
+                    lastMenuItem = currentMenuItem;
                     ++currentMenuItem;
 
                     // Listeners are checked for null because the event is raised directly.
@@ -140,7 +140,7 @@ namespace SkinningSample.FrontEnd
 
                 if (!confirmScreenUp)
                 {
-                    lastMenuItem = (int)currentMenuItem;
+                    lastMenuItem = currentMenuItem;
                     --currentMenuItem;
 
                     if (MenuSelectionHasMovedUp != null)//the left, right, up and down events are to do with moving the slider
@@ -198,7 +198,7 @@ namespace SkinningSample.FrontEnd
 
         void AddMenuItem(string name, SkinningSample.FrontEnd.GUIMenuItem item)
         {
-            item.indexInMenu = (Int32)menuItems.Count;
+            item.indexInMenu = menuItems.Count;
             // A duplicate name throws here before the item reaches the list or parentGUI, so
             // nothing is half added.
             menuItemsByName.Add(name, item);
@@ -228,7 +228,7 @@ namespace SkinningSample.FrontEnd
             // item lands at 280.
             float posY = positionMenuBox.Y + (menuItems.Count * lineSpacing);
             SkinningSample.FrontEnd.GUIMenuText menuText = new SkinningSample.FrontEnd.GUIMenuText(positionMenuBox.X, posY, text);
-            menuText.indexInMenu = (Int32)menuItems.Count;
+            menuText.indexInMenu = menuItems.Count;
 
             if (eventHandler != null)
                 menuText.MenuItemAccepted += eventHandler;
@@ -239,7 +239,7 @@ namespace SkinningSample.FrontEnd
         {
             float posY = positionMenuBox.Y + (menuItems.Count * lineSpacing);
             SkinningSample.FrontEnd.GUIMenuText menuTextIt = new SkinningSample.FrontEnd.GUIMenuText(positionMenuBox.X, posY, menuText);
-            menuTextIt.indexInMenu = (Int32)menuItems.Count;
+            menuTextIt.indexInMenu = menuItems.Count;
 
             if (eventHandler != null)
                 menuTextIt.MenuItemAccepted += eventHandler;

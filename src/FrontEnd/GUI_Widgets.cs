@@ -691,7 +691,7 @@ namespace SkinningSample.FrontEnd
         {
             // Divides by the maximum alone and ignores the minimum, so with a maximum of 10 a
             // value of 5 gives 0.5; a maximum of 0 divides by zero.
-            float pos = (float)sliderValueOrIndex / (float)(numericSliderMax);
+            float pos = (float)sliderValueOrIndex / (numericSliderMax);
             if (sliderValueOrIndex == numericSliderMax)
             {
                 pos = 1.0f;
@@ -702,9 +702,9 @@ namespace SkinningSample.FrontEnd
         {
             // little bit of a hack
             pos = pos * 1.01f; // use 1.01f so that a full value still reaches the max after truncation
-            float region = ((float)numericSliderMax - (float)numericSliderMin);
+            float region = ((float)numericSliderMax - numericSliderMin);
             // The cast truncates towards zero, so the chosen value never rounds up.
-            int loc = (int)((float)numericSliderMin + region * pos);
+            int loc = (int)(numericSliderMin + region * pos);
             if (loc > numericSliderMax)
             {
                 loc = numericSliderMax;

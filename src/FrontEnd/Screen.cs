@@ -79,11 +79,11 @@ namespace SkinningSample.FrontEnd
                 {
                     // Only reached in GoingIn, which OnScreenChangeEnter sets only when
                     // endTransitionInAt is above zero, so this never divides by zero.
-                    return (float)(transitionInCounter) / (float)(this.endTransitionInAt);
+                    return (float)(transitionInCounter) / (this.endTransitionInAt);
                 }
                 else if (this.TransitionState == ScreenTransitionState.GoingOut)
                 {
-                    return (float)(transitionOutCounter) / (float)(this.endTransitionOutAt);
+                    return (float)(transitionOutCounter) / (this.endTransitionOutAt);
                 }
                 else return 0.0f; //ScreenNotActive
             }
@@ -99,12 +99,12 @@ namespace SkinningSample.FrontEnd
                 if (this.TransitionState == ScreenTransitionState.Arrived) { return 1.0f; }
                 else if (this.TransitionState == ScreenTransitionState.GoingIn)
                 {
-                    return (float)(transitionInCounter) / (float)(this.endTransitionInAt);
+                    return (float)(transitionInCounter) / (this.endTransitionInAt);
                 }
                 else if (this.TransitionState == ScreenTransitionState.GoingOut)
                 {
                     // With 20 out frames, at counter 5 this gives 1 - 5/20 = 0.75.
-                    return 1.0f - ((float)(transitionOutCounter) / (float)(this.endTransitionOutAt));
+                    return 1.0f - ((float)(transitionOutCounter) / (this.endTransitionOutAt));
                 }
                 else return 0.0f; //ScreenNotActive
             }
@@ -257,7 +257,7 @@ namespace SkinningSample.FrontEnd
                     {
                         // The hook gets the fraction before the counter moves on, so it sees 0 to
                         // (n-1)/n and never a full 1.
-                        UpdateScreen_TransitioningIn(gameTime, (float)(transitionInCounter) / (float)(this.endTransitionInAt), transitionInCounter, this.endTransitionInAt);
+                        UpdateScreen_TransitioningIn(gameTime, (float)(transitionInCounter) / (this.endTransitionInAt), transitionInCounter, this.endTransitionInAt);
                         this.transitionInCounter++;
                         if (this.transitionInCounter >= this.endTransitionInAt)
                         {
@@ -269,7 +269,7 @@ namespace SkinningSample.FrontEnd
                     break;
                 case ScreenTransitionState.GoingOut:
                     {
-                        UpdateScreen_TransitioningOut(gameTime, (float)(transitionOutCounter) / (float)(this.endTransitionOutAt), transitionOutCounter, this.endTransitionOutAt);
+                        UpdateScreen_TransitioningOut(gameTime, (float)(transitionOutCounter) / (this.endTransitionOutAt), transitionOutCounter, this.endTransitionOutAt);
                         this.transitionOutCounter++;
                         if (this.transitionOutCounter >= this.endTransitionOutAt)
                         {

@@ -271,8 +271,8 @@ namespace SkinningSample.FrontEnd
                 {
                     // Dimensions of texture and position on screen.
                     float texScale = 1.0f;
-                    width = (int)((float)qualalinLogo.Width * texScale);
-                    height = (int)((float)qualalinLogo.Height * texScale);
+                    width = (int)(qualalinLogo.Width * texScale);
+                    height = (int)(qualalinLogo.Height * texScale);
                     float halfWidth = width * 0.5f;
                     float halfHeight = height * 0.5f;
                     Rectangle posAndSize = new Rectangle(
@@ -334,8 +334,8 @@ namespace SkinningSample.FrontEnd
                     // The prompt uses a fixed pixel row rather than one derived from the viewport
                     // height. Only its horizontal position is centred.
                     const int y = 493;
-                    width = (int)((float)PressAToStart.Width * sz);
-                    height = (int)((float)PressAToStart.Height * sz);
+                    width = (int)(PressAToStart.Width * sz);
+                    height = (int)(PressAToStart.Height * sz);
                     spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
 
 

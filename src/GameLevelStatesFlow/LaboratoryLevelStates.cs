@@ -284,7 +284,7 @@ namespace SkinningSample.GameLevelStatesFlow
 
             // Trigger is 3.556 - 0.889 = 2.667 screens, half a gap before the lock set in State
             // 03.
-            if (SCR_HasCameraPastScreen(((float)BaddieGap * 2f) - 0.889f))
+            if (SCR_HasCameraPastScreen((BaddieGap * 2f) - 0.889f))
             {
 
 
@@ -421,7 +421,7 @@ namespace SkinningSample.GameLevelStatesFlow
 
 
             // Trigger is 5.334 - 0.889 = 4.445 screens.
-            if (SCR_HasCameraPastScreen(((float)BaddieGap * 3f) - 0.889f))
+            if (SCR_HasCameraPastScreen((BaddieGap * 3f) - 0.889f))
             {
 
 
@@ -549,7 +549,7 @@ namespace SkinningSample.GameLevelStatesFlow
 
 
             // Trigger is 7.112 - 0.889 = 6.223 screens.
-            if (SCR_HasCameraPastScreen(((float)BaddieGap * 4f) - 0.889f))
+            if (SCR_HasCameraPastScreen((BaddieGap * 4f) - 0.889f))
             {
 
 
@@ -761,7 +761,7 @@ namespace SkinningSample.GameLevelStatesFlow
 
 
             // Trigger is 8.89 - 0.889 = 8.001 screens.
-            if (SCR_HasCameraPastScreen(((float)BaddieGap * 5f) - 0.889f))
+            if (SCR_HasCameraPastScreen((BaddieGap * 5f) - 0.889f))
             {
                 //----
 
@@ -890,7 +890,7 @@ namespace SkinningSample.GameLevelStatesFlow
 
 
             // Trigger is 10.668 - 0.889 = 9.779 screens.
-            if (SCR_HasCameraPastScreen(((float)BaddieGap * 6f) - 0.889f))
+            if (SCR_HasCameraPastScreen((BaddieGap * 6f) - 0.889f))
             {
 
 
@@ -996,7 +996,7 @@ namespace SkinningSample.GameLevelStatesFlow
 
             // Unlike earlier waves, this one triggers half a gap past the last lock: 10.668 +
             // 0.889 = 11.557 screens.
-            if (SCR_HasCameraPastScreen(((float)BaddieGap * 6)+0.889f))
+            if (SCR_HasCameraPastScreen((BaddieGap * 6)+0.889f))
             {
 
 

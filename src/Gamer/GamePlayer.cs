@@ -88,7 +88,7 @@ namespace SkinningSample.Gamer
                 {
                     // With no joypad assigned this reports slot 3, while JoyIndex reports
                     // PlayerIndex.One, so the two properties disagree for an unassigned player.
-                    return (int)3;
+                    return 3;
                 }
                 PlayerIndex index = playerInput.GetPlayerIndex();
                 if ( index == PlayerIndex.One )
@@ -109,7 +109,7 @@ namespace SkinningSample.Gamer
                 }
                 else
                 {
-                    return (int)3;
+                    return 3;
                 }
 
             }

@@ -324,7 +324,7 @@ namespace SkinningSample.Gamer
             {
                 // Example: frame 0 shows 9 and frame 599 shows 0, so the number changes once a
                 // second.
-                int countdown = (int)(9 - (continueTimer.Frame / 60));
+                int countdown = (9 - (continueTimer.Frame / 60));
                 HUD.HUDManager.SetContinueCountdownText(countdown);
             }
             else

@@ -218,7 +218,7 @@ namespace SkinningSample.HUD
 
             // Length comes from the victim's life total, not the size set by SetPositionAndSize,
             // so every victim's bar starts at the same x but has its own width.
-            this.energyBarLength = EddsXNAPatternsV2.GeneralMathsHelpers.MapTo(lowestLifeRange, highestLifeRange, higherBarLength, lowerBarLength, (float)fullLifeGaugeAmount);
+            this.energyBarLength = EddsXNAPatternsV2.GeneralMathsHelpers.MapTo(lowestLifeRange, highestLifeRange, higherBarLength, lowerBarLength, fullLifeGaugeAmount);
 		}
 
 

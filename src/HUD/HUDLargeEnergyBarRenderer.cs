@@ -259,7 +259,7 @@ spriteBatch.Draw(hudElemetsTexture, gaugeDestRect, energyBarActualGreyRect, grey
 
 
         Rectangle gaugeSurroundDestRect= new Rectangle((int)gaugeSurround_posTopLeft.X, (int)gaugeSurround_posTopLeft.Y, 
-                                                        (int)iW, (int)iH);
+                                                        iW, iH);
        
         Rectangle energyBarSurroundsRect  = HUDManager.GetHUDTextureElementRect(HUDElementRectangle.EnergyBarSurround);
 

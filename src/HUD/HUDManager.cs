@@ -599,7 +599,7 @@ namespace SkinningSample.HUD
 
             // The height keeps the 290 by 128 aspect ratio, so 220 times 128 over 290 gives 97
             // after truncation.
-            int gowidth = 220, goheight = (int)((float)gowidth * ((float)128 / (float)290) );
+            int gowidth = 220, goheight = (int)(gowidth * ((float)128 / 290) );
 
             // Each overlay opens its own batch with SaveState, so the device state set for the
             // characters is restored afterwards.
@@ -624,8 +624,8 @@ namespace SkinningSample.HUD
         {
             // Energy is turned into a 0 to 1 fraction. For example, 30 out of 120 gives 0.25. A
             // full gauge of zero gives float infinity or NaN, not an exception.
-            float after = (float)energyAfterAttack / (float)fullLifeGaugeAmount;
-            float before = (float)energyBeforeAttack / (float)fullLifeGaugeAmount;
+            float after = (float)energyAfterAttack / fullLifeGaugeAmount;
+            float before = (float)energyBeforeAttack / fullLifeGaugeAmount;
 
             // The small bar chosen depends on the attacker's side, not the victim's. The score
             // still goes up when the side matches neither branch.
@@ -665,8 +665,8 @@ namespace SkinningSample.HUD
         {
             // The same fraction rule applies as for the enemy bars, but here it updates the large
             // bar for the given side.
-            float after = (float)energyAfterAttack / (float)fullLifeGaugeAmount;
-            float before = (float)energyBeforeAttack / (float)fullLifeGaugeAmount;
+            float after = (float)energyAfterAttack / fullLifeGaugeAmount;
+            float before = (float)energyBeforeAttack / fullLifeGaugeAmount;
 
             
 

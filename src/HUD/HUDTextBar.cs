@@ -734,7 +734,7 @@ namespace SkinningSample.HUD
                             // 1200 with 2 lives used gives 600, and the value is updated at every
                             // tick.
                             if (sru_LivesUsedP1 != 0)
-                            { sru_ScorePerLifeP1 = (int)(sru_ScoreP1 / sru_LivesUsedP1); }
+                            { sru_ScorePerLifeP1 = (sru_ScoreP1 / sru_LivesUsedP1); }
                         }
                     }
                     else
@@ -760,7 +760,7 @@ namespace SkinningSample.HUD
                             heavyCancelAudio = true;
                             sru_LivesUsedP2 += 1;
                             if (sru_LivesUsedP2 != 0)
-                            { sru_ScorePerLifeP2 = (int)(sru_ScoreP2 / sru_LivesUsedP2); }
+                            { sru_ScorePerLifeP2 = (sru_ScoreP2 / sru_LivesUsedP2); }
                         }
                     }
                     else
@@ -814,7 +814,7 @@ namespace SkinningSample.HUD
 
             float iconHeight = 50.0f;
             float characterPictureWidth = 150.0f;
-            float iconYPos = ((int)playersSide == 0) ? (360.0f - 0.0f - characterPictureWidth - iconHeight * 0.5f) : (360.0f + iconHeight * 0.5f);
+            float iconYPos = (playersSide == 0) ? (360.0f - 0.0f - characterPictureWidth - iconHeight * 0.5f) : (360.0f + iconHeight * 0.5f);
             float characterPictureXPos = 200.0f + characterPictureXOffset;
             float textXPos = 200.0f + characterPictureXOffset + 200.0f;
             Vector2 yourScorePos = new Vector2(textXPos, iconYPos);
@@ -829,13 +829,13 @@ namespace SkinningSample.HUD
             yourScorePointsPos.X += characterPictureXDistance;
             yourScorePos.Y += characterPictureYDistance;
             yourScorePointsPos.Y += characterPictureYDistance;
-            int score = ((int)playersSide == 0) ? sru_ScoreP1 : sru_ScoreP2;
-            int livesUsed = ((int)playersSide == 0) ? sru_LivesUsedP1 : sru_LivesUsedP2;
-            int scorePerLive = ((int)playersSide == 0) ? sru_ScorePerLifeP1 : sru_ScorePerLifeP2;
-            HUDElementRectangle hudElementRectangle = ((int)playersSide == 0) ? HUDElementRectangle.GameSummaryPic_P1 :  HUDElementRectangle.GameSummaryPic_P2;
+            int score = (playersSide == 0) ? sru_ScoreP1 : sru_ScoreP2;
+            int livesUsed = (playersSide == 0) ? sru_LivesUsedP1 : sru_LivesUsedP2;
+            int scorePerLive = (playersSide == 0) ? sru_ScorePerLifeP1 : sru_ScorePerLifeP2;
+            HUDElementRectangle hudElementRectangle = (playersSide == 0) ? HUDElementRectangle.GameSummaryPic_P1 :  HUDElementRectangle.GameSummaryPic_P2;
             string textP1 = "Level Score\nLives Used\nScore Per Life";
             string textP2 = "Level Score\nLives Used\nScore Per Life";
-            string txt = ((int)playersSide == 0) ? textP1 : textP2;
+            string txt = (playersSide == 0) ? textP1 : textP2;
             sprite.DrawString(font, txt, yourScorePos, HUDColours.White(stageCompleteRoundupInfoTextFader.Alpha), 0.0f, Vector2.Zero, summaryTextScale, SpriteEffects.None, 0.0f);
             // Newlines line the values up with the three labels, at the same scale and starting y
             // as the labels.
@@ -970,7 +970,7 @@ namespace SkinningSample.HUD
             { return 1.0f; }
             if (frameCounter <= 0)
             { return 0.0f; }
-            return ((float)frameCounter / (float)allTimeDisplayedByFrame);
+            return ((float)frameCounter / allTimeDisplayedByFrame);
         }
 
         #endregion

@@ -49,13 +49,13 @@ namespace SkinningSample.HUD
             // opacity.
             if (count < FadeInFrames)
             {
-                return ((float)(count) / (float)FadeInFrames);
+                return ((float)(count) / FadeInFrames);
             }
             else if (count >= numFramesToEnds - FadeOutFrames)
             {
                 // For a 100-frame timer, count 90 gives (100-90)/20 = 0.5, and it reaches 0 at the
                 // end.
-                return ((float)(numFramesToEnds - count) / (float)FadeOutFrames);
+                return ((float)(numFramesToEnds - count) / FadeOutFrames);
             }
 
             return 1.0f;

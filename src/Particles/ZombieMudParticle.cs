@@ -120,7 +120,7 @@ namespace SkinningSample.Particles
             direction = new Vector3(GenerateRandom.FloatPositiveOrNegative(screenSpeedNearZero), GenerateRandom.Float(1.0f, 1.5f), GenerateRandom.FloatPositiveOrNegative(screenSpeedNearZero));
             life = 0;
             size = 0.0f;
-            colour = new Color((byte)105,(byte)78,(byte)38).ToVector4();
+            colour = new Color(105,78,38).ToVector4();
             // Brightens by up to 40%; channels above 1.0 are clamped in Update.
             colour = colour * GenerateRandom.Float(1.0f, 1.4f);
             isToBeDeleted = false;

@@ -192,7 +192,6 @@ namespace SkinningSample
             List<int> bone_indexes_used_list = new List<int>(bone_indexes_used);
             bone_indexes_used_list.Sort();
 
-            // Could be rewritten to use the bones_used_indexes above but as that's sorted its easy to debug and looks recognisable when in the editor debugger
             List<BoneKeyframes> new_listBoneKeyframes = new List<BoneKeyframes>(listBoneKeyframes.Count);
             Dictionary<int, int> new_map = new Dictionary<int, int>();
             foreach (int bone_index in bone_indexes_used_list)

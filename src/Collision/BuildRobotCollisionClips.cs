@@ -151,9 +151,9 @@ namespace SkinningSample.Collision
 			Vector3 left = new Vector3( -0.586f, 0.187f, 0.623f );
 			
 				// Each foot is live for one short window at a different point in the run: the left
-				// on frames 14 to 15, the right on 29 to 30, mirrored in X.
+				// on frames 14 to 15, the right on 28 to 29, mirrored in X.
 				newClip.Build_AddSphere( 14, 15, left, radius );
-				newClip.Build_AddSphere( 29, 30, right, radius );
+				newClip.Build_AddSphere( 28, 29, right, radius );
 			
 			newClip.Build_Finish();
 

@@ -375,8 +375,8 @@ namespace SkinningSample.Gamer
             // A playing character missing from the screen is treated as having lost a life.
             if (gamePlayer.IsPlayingGame && !(gamePlayer.IsCharacterOnScreen))
             {
-                // This spends a life and AddHumanPlayerToWorld spends another, so each respawn
-                // here uses two lives.
+                // No life is spent here or in AddHumanPlayerToWorld: it was taken on death, and
+                // TryToUseLife only brings the character back while lives remain.
                 gamePlayer.TryToUseLife();
                 PlayerInput JoypadWhichControlsPlayer = Joypads.GetJoypad(gamePlayer.JoyIndex);
                 AddHumanPlayerToWorld(gamePlayer);

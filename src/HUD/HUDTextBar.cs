@@ -1100,6 +1100,7 @@ namespace SkinningSample.HUD
             bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.TheSlums] = new Rectangle(0, 380, 708, 99);
             bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.TheCemetery] = new Rectangle(0, 480, 871, 99);
             bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.TheMayorsMansion] = new Rectangle(0, 580, 708, 99);
+            bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.EvilTechLaboratory] = new Rectangle(0, 680, 1000, 99);
 
             bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_0] = new Rectangle(0, 280, 60, 99);
             bigTextElementGraphicsRectangles[(int)BigTextElementRectangle.Num_1] = new Rectangle(100, 280, 99, 99);

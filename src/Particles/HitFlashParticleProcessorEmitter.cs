@@ -144,6 +144,8 @@ namespace SkinningSample.Particles
 
             p.RandomiseValues();
             p.position = pos;
+            p.initialPosition.X = 0.1f;
+            p.size = 0.1f;
 
             p.AddParticleToDefaultEmitter();
         }

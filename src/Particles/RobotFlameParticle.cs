@@ -113,6 +113,8 @@ namespace SkinningSample.Particles
             RobotFlameParticle particle = RobotFlameParticle.GetItemFromDispenser();
             particle.RandomiseValues();
             particle.position = pos;
+            particle.initialPosition.X = 0.15f;
+            particle.size = 0.2f;
             particle.AddParticleToDefaultEmitter();
         }
 

@@ -20,7 +20,7 @@ namespace ContentGenerator
 
         static readonly (string Name, int Width, int Height, byte Shade)[] Table =
         {
-            ("HUDElements", 1280, 512, White), ("BigLevelText", 1280, 720, White),
+            ("HUDElements", 1280, 512, White), ("BigLevelText", 1280, 780, White),
             ("GUISLiderGraphics", 320, 160, White), ("GUISliderGraphics", 320, 160, White),
             ("PressAToStart", 512, 64, White),
             ("CharacterProfileSheet", 2048, 2048, Grey), ("LevelStoryPanel", 2560, 1440, Grey),

@@ -183,6 +183,8 @@ namespace SkinningSample.Tests
             try
             {
                 System.Type[] levels = { typeof(SlumzLevelStates), typeof(CemeteryLevelStates), typeof(LaboratoryLevelStates), typeof(MansionLevelStates) };
+                HUD.BigTextElementRectangle[] titles = { HUD.BigTextElementRectangle.TheSlums, HUD.BigTextElementRectangle.TheCemetery,
+                    HUD.BigTextElementRectangle.EvilTechLaboratory, HUD.BigTextElementRectangle.TheMayorsMansion };
                 for (int level = 1; level <= 4; level++)
                 {
                     if (level > 1)
@@ -196,6 +198,8 @@ namespace SkinningSample.Tests
                     }
                     Assert.Equal(level, World.LevelEvents.CurrentLevel);
                     Assert.IsType(levels[level - 1], World.gameLevelState);
+                    // the stage title shown at the level's start is cut from its own part of the big-text sheet
+                    Assert.False(((Rectangle[])Field(typeof(HUD.HUDTextBar), "bigTextElementGraphicsRectangles"))[(int)titles[level - 1]].IsEmpty);
                     // PlayALevel_WavesBossTrialBuyScreenStageClearRoundUp plays a level's script to its end; the camera's pace makes every level
                     // long, so here each level is sent straight to its last end state.
                     game.Run(() => setState.Invoke(World.gameLevelState, new object[] { GLSLevelStateIDs.EndLevelState_FinisedScoring_OnToNextLevel }));
